@@ -1,0 +1,25 @@
+using ZenmeNia;
+using TabTale;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Grid that holds the gift cards; each added gift becomes a child of the layout group.
+/// </summary>
+public class GameContactGiftItemGrid : GameView
+{
+	[SerializeField]
+	private GridLayoutGroup m_Grid;
+
+	public static GameContactGiftItemGrid Create(Transform pParent)
+	{
+		var ctrl = TallenorLoad.Instantiate<GameContactGiftItemGrid>("GameContactGiftItemGrid", pParent);
+		return ctrl;
+	}
+
+	public void AddGiftItem(ContactGiftData pGiftData)
+	{
+		GameContactGiftItem.Create(pGiftData, m_Grid.transform);
+	}
+
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GameContactPhoneHand : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

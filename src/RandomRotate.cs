@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class RandomRotate : MonoBehaviour
+{
+    private CCRotate rotate;
+
+    private void Start()
+    {
+        rotate = GetComponent<CCRotate>();
+        if (rotate == null)
+        {
+            return;
+        }
+        Vector3 localEulerAngles = base.transform.localEulerAngles;
+        // When m_Rotate_Z is set, the yaw is randomised to a whole number of degrees from 0 to
+        // 179.
+        if (rotate.m_Rotate_Z)
+        {
+            localEulerAngles.y = Random.Range(0, 180);
+        }
+        base.transform.localEulerAngles = localEulerAngles;
+    }
+}
