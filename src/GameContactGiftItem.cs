@@ -7,14 +7,6 @@ using TabTale;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum GiftOutLockState
-{
-    IAPUnlock,
-    Free,
-    TimeLock,
-    IAPLock
-}
-
 /// <summary>
 /// One gift card in the contact screen; it shows name, affection bonus and icon, and switches its
 /// buttons by the combined purchase, timer and per-gift lock state.

@@ -249,7 +249,7 @@ public class GameMapSceneManager : GameGenericSceneBase
 
         if (key == "RoleSelectPopup")
         {
-            m_NameText.text = gameGlobalData.GetRoleConfigID (gameGlobalData.GetRoleId());
+            m_NameText.text = gameGlobalData.curRoleInfos.name;
         }
 
         // Map clicks are re-enabled after any popup closes; opening a popup disables them.

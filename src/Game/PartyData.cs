@@ -26,6 +26,7 @@ namespace Game
     /// </summary>
     public enum GameRoleID
     {
+        None = -1,
         Tallenor = 0,
         Ava = 1,
         Bella = 2,

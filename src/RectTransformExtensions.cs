@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Size helpers for UI rectangles.
+/// </summary>
+public static class RectTransformExtensions
+{
+    /// <summary>
+    /// The rectangle's current width and height.
+    /// </summary>
+    public static Vector2 GetSize(this RectTransform trans)
+    {
+        return trans.rect.size;
+    }
+
+    /// <summary>
+    /// Resizes the rectangle to newSize around its pivot, whatever its anchors are (the stretch from the anchors
+    /// is kept and sizeDelta takes the difference).
+    /// </summary>
+    public static void SetSize(this RectTransform trans, Vector2 newSize)
+    {
+        trans.sizeDelta += newSize - trans.rect.size;
+    }
+
+    /// <summary>
+    /// Sets the rectangle's height, keeping its width.
+    /// </summary>
+    public static void SetHeight(this RectTransform trans, float newHeight)
+    {
+        trans.SetSize(new Vector2(trans.rect.size.x, newHeight));
+    }
+}
