@@ -3,8 +3,10 @@
 // Usage: dotnet run --project player [-- --data DIR]; then one command a line: frames N | click NAME | quit
 using System;
 using System.IO;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using ZenmeNia;
 
 public static class Program
@@ -19,6 +21,7 @@ public static class Program
         GameTables.Register();
         new GameObject("TallenorRoot").AddComponent<TallenorRoot>();
         Player.Step(60);
+        PrintScreen();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -29,16 +32,31 @@ public static class Program
                 case "quit": return;
                 case "frames":
                     Player.Step(parts.Length > 1 && int.TryParse(parts[1], out var n) ? n : 1);
+                    PrintScreen();
                     break;
                 case "click":
                     var go = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
                     if (go == null) Console.WriteLine("no active object named " + (parts.Length > 1 ? parts[1] : ""));
-                    else { Player.Click(go); Player.Step(1); }
+                    else { Player.Click(go); Player.Step(1); PrintScreen(); }
                     break;
                 default:
                     Console.WriteLine("commands: frames N | click NAME | quit");
                     break;
             }
+        }
+    }
+
+    private static readonly Dictionary<Text, string> s_Shown = new Dictionary<Text, string>();
+
+    /// <summary>Nothing is drawn: the texts that the screen shows anew are printed instead.</summary>
+    private static void PrintScreen()
+    {
+        foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
+        {
+            if (!text.gameObject.activeInHierarchy || string.IsNullOrEmpty(text.text)) continue;
+            if (s_Shown.TryGetValue(text, out var shown) && shown == text.text) continue;
+            s_Shown[text] = text.text;
+            Console.WriteLine("[Screen] " + text.name + ": " + text.text);
         }
     }
 }

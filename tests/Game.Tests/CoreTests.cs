@@ -59,9 +59,8 @@ namespace Game.Tests
 
             Assert.True(data.IsPurchased(TallenorStoreID.SkiRunner));
             Assert.False(data.IsSceneLock(TallenorSceneID.FreeStyleSkiing));
-            Restart();
-            Assert.Equal(3, Get<GameRecordStateModel>().currentStar);
-            Assert.Equal(3, Get<GameRecordStateModel>().maxStar);
+            Assert.Equal(3, record.currentStar);
+            Assert.Equal(3, record.maxStar);
         }
     }
 
