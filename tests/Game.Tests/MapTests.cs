@@ -1,0 +1,291 @@
+using System;
+using System.IO;
+using System.Reflection;
+using TabTale;
+using TabTale.Plugins.PSDK;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using ZenmeNia;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>The map hub (issue 3): buildings, stars, rank, guide, store, avatar, name and role.</summary>
+    public class MapTests : GameTest
+    {
+        const int Slide = 80; // the map's 2.5 s opening slide, after which it takes input
+
+        GameMapSceneManager map;
+        GameRecordStateModel record;
+
+        static T F<T>(object o, string field)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (f != null) return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(field);
+        }
+
+        static GameObject Child(Component parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        static GameObject Button(Component parent, string key) => Child(parent, key).AddComponent<TallenorUINormalButton>().gameObject;
+
+        /// <summary>The start enters the map; its buildings (the scene's part) are placed before the map starts.</summary>
+        void OpenMap(params TallenorSceneID[] houses)
+        {
+            new GameObject("TallenorRoot").AddComponent<TallenorRoot>();
+            map = Object.FindObjectOfType<GameMapSceneManager>();
+            record = Get<GameRecordStateModel>();
+            foreach (var id in houses)
+            {
+                var house = Child(map.MapBuildingParent.transform, "House_" + id);
+                house.AddComponent<Image>();
+                house.AddComponent<MapHouseButton>().m_SceneID = id;
+            }
+        }
+
+        static Color House(TallenorSceneID id) => GameObject.Find("House_" + id).GetComponent<Image>().color;
+        static readonly Color Grey = new Color32(150, 150, 150, 255);
+
+        [Fact]
+        public void StartShowsNameRankAndStars()
+        {
+            OpenMap();
+            Player.Step(3);
+
+            Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.Equal(Get<GameGlobalData>().curRoleInfos.name, F<Text>(map, "m_NameText").text);
+            Assert.Equal("100th", F<Text>(map, "RankText").text);
+            Assert.Equal("0 / 1", F<Text>(map, "m_StarText").text);
+        }
+
+        [Fact]
+        public void HouseClickZoomsThenEntersItsScene()
+        {
+            OpenMap(TallenorSceneID.Jump, TallenorSceneID.Clinic);
+            Player.Step(Slide);
+            Assert.Equal(Grey, House(TallenorSceneID.Clinic));
+            Assert.Equal(Color.white, House(TallenorSceneID.Jump));
+
+            Player.Click(GameObject.Find("House_Jump"));
+            Player.Step(10);
+            Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.True(map.MapBuildingParent.transform.localScale.x > 1.1f);
+
+            Player.Step(25);
+            Assert.Equal("Jump", SceneManager.GetActiveScene().name);
+            Assert.Equal(TallenorSceneID.Jump, Get<GameGlobalData>().CurSceneID);
+        }
+
+        [Fact]
+        public void SkiRunnerWithTooFewStarsShowsTheStarPopup()
+        {
+            OpenMap(TallenorSceneID.FreeStyleSkiing);
+            record.FlowStep = 5;
+            record.maxStar = 3;
+            record.currentStar = 2;
+            Player.Step(Slide);
+
+            Player.Click(GameObject.Find("House_FreeStyleSkiing"));
+            Player.Step(40);
+
+            Assert.NotNull(Object.FindObjectOfType<StarStatePopup>());
+            Assert.Equal("Map", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void FinishedSceneStarsFlyToTheCounter()
+        {
+            OpenMap();
+            record.FlowStep = 5;
+            record.ShowCompleteTimes = 1;
+            record.currentStar = 1;
+            Player.Step(3);
+            TallenorMainController.EnterScene(TallenorSceneID.Spa);
+            Player.Step(3);
+            // The scene is finished: its star is recorded, then the player goes back to the map.
+            Get<ProgressData>().AddSceneFinishStar(TallenorSceneID.Spa);
+            record.currentStar = 2;
+            TallenorMainController.EnterScene(TallenorSceneID.Map);
+            Player.Step(3);
+            map = Object.FindObjectOfType<GameMapSceneManager>();
+            Assert.Equal("1 / 3", F<Text>(map, "m_StarText").text);
+            Assert.NotNull(map.MapBuildingParent.transform.Find("MapStar(Clone)"));
+
+            Player.Step(50);
+
+            Assert.Equal("2 / 3", F<Text>(map, "m_StarText").text);
+            Assert.Equal(2f / 3, F<Image>(map, "m_Starbg").fillAmount, 3);
+            Assert.Empty(Get<ProgressData>().SceneFinishStar);
+        }
+
+        [Fact]
+        public void RankButtonShowsTheClimbAsAMedalAndCloseGivesTheMapBack()
+        {
+            OpenMap();
+            record.CharacterFans = 98 * RankItemData.FansPerPlace; // enough for 2nd place
+            Player.Step(Slide);
+            var rankText = F<Text>(map, "RankText");
+            var rankImage = F<Image>(map, "RankImage");
+            var popup = F<RankPopupControl>(map, "m_RankPop");
+            var particle = F<ParticleSystem>(map, "m_GymParticle").gameObject;
+            Assert.True(rankText.gameObject.activeSelf);
+            Assert.False(popup.gameObject.activeSelf);
+
+            Player.Click(Button(map, "rankbutton"));
+            Player.Step(50);
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.False(particle.activeSelf);
+            Assert.True(rankImage.gameObject.activeSelf);
+            Assert.False(rankText.gameObject.activeSelf);
+            Assert.Equal("ranking_2nd", rankImage.sprite.name);
+
+            Player.Click(Button(map, "CloseRank"));
+            Player.Step(10);
+            Assert.False(popup.gameObject.activeSelf);
+            Assert.True(particle.activeSelf);
+        }
+
+        [Fact]
+        public void FirstTimeGuideHighlightsDressUpAndTheTapEntersIt()
+        {
+            OpenMap(TallenorSceneID.DressUp);
+            record.FlowStep = 1;
+            Assert.True(Get<global::FTUE.FTUEControl>().CanShowRankStory()); // the rank story has been told
+            var tap = Child(map.focusUIParent.transform, "focus");
+            tap.AddComponent<Image>();
+            tap.AddComponent<Button>();
+            Player.Step(35);
+            Assert.True(map.handTipParent.activeSelf);
+            Assert.Equal(Vector3.one * 2, map.focusUIParent.transform.localScale);
+
+            Player.Click(tap);
+            Player.Step(50);
+
+            Assert.Equal("DressUp", SceneManager.GetActiveScene().name);
+            Assert.Equal(2, record.FlowStep);
+        }
+
+        [Fact]
+        public void StorePurchaseRecoloursTheUnlockedBuildingOnly()
+        {
+            OpenMap(TallenorSceneID.Clinic, TallenorSceneID.Party);
+            Player.Step(2);
+            Assert.Equal(Grey, House(TallenorSceneID.Clinic));
+
+            PSDKMgr.Instance.Billing.MarkPurchased("Doctor");
+            Get<TallenorStoreUpdateStateSignal>().Dispatch();
+            Player.Step(1);
+
+            Assert.Equal(Color.white, House(TallenorSceneID.Clinic));
+            Assert.Equal(Grey, House(TallenorSceneID.Party));
+        }
+
+        [Fact]
+        public void MapWritesTheAvatarPhotoThatTheRoleButtonShows()
+        {
+            OpenMap();
+            Player.Step(5);
+            foreach (var name in new[] { "characterAvatarImage", "characterAvatarImageBig", "characterAvatarImageSamll" })
+                Assert.True(File.Exists(Path.Combine(DataDir, name + "_gymgirl.png")), name);
+
+            var button = Object.Instantiate(Resources.Load<GameShapingRoleButton>("AvatarButton"));
+            Player.Step(3);
+
+            var image = F<Image>(button, "m_RoleButton");
+            Assert.Equal(880, image.sprite.texture.width);
+        }
+
+        [Fact]
+        public void RenameSavesTheNameInUpperCaseAndTheMapShowsIt()
+        {
+            OpenMap();
+            Player.Step(3);
+            var popup = TallenorMainController.ShowPopup<ShapingNamePopup>("ShapingNamePopup", IModalMaskType.Masked);
+            Player.Step(3);
+            var input = F<InputField>(popup, "m_InputField");
+            input.text = "";
+            Player.Step(1);
+            Assert.True(F<Image>(popup, "conformButton_gray").gameObject.activeSelf);
+            Assert.False(F<Image>(popup, "conformButton").gameObject.activeSelf);
+
+            input.text = "Lucy";
+            var save = Button(popup, "Save");
+            save.GetComponent<TallenorUINormalButton>().ButtonID = TallenorUIButtonID.Popup_Save;
+            Player.Step(1);
+            Player.Click(save);
+            Player.Step(10);
+
+            Assert.Equal("LUCY", Get<GameGlobalData>().curRoleInfos.name);
+            Assert.Equal("LUCY", F<Text>(map, "m_NameText").text);
+        }
+
+        RoleSelectedPopup ShowRoleSelect()
+        {
+            var popup = TallenorMainController.ShowPopup<RoleSelectedPopup>("RoleSelectPopup", IModalMaskType.Masked);
+            foreach (var field in new[] { "selectSprites", "nameSelectSprites" })
+            {
+                var marks = new GameObject[4];
+                for (int i = 0; i < 4; i++) marks[i] = Child(popup, field + i);
+                typeof(RoleSelectedPopup).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(popup, marks);
+            }
+            Player.Step(10);
+            return popup;
+        }
+
+        [Fact]
+        public void RoleSelectSetsTheRoleAndNameAndRefusesBackUntilChosen()
+        {
+            OpenMap();
+            Player.Step(3);
+            var popup = ShowRoleSelect();
+            Get<IBackButtonService>().PressBackButton();
+            Player.Step(10);
+            Assert.False(popup.IsClosed);
+
+            Player.Click(Button(popup, "character2"));
+            Player.Step(75);
+
+            Assert.Null(Object.FindObjectOfType<RoleSelectedPopup>());
+            Assert.Equal(GameRoleID.Ava, Get<GameRoleStateModel>().curGameRoleId);
+            Assert.Equal("Mia", Get<GameGlobalData>().curRoleInfos.name);
+            Assert.Equal("Mia", F<Text>(map, "m_NameText").text);
+
+            ShowRoleSelect();
+            Get<IBackButtonService>().PressBackButton();
+            Player.Step(15);
+            Assert.Null(Object.FindObjectOfType<RoleSelectedPopup>());
+        }
+
+        [Theory]
+        [InlineData(1, "1st")]
+        [InlineData(2, "2nd")]
+        [InlineData(3, "3rd")]
+        [InlineData(4, "4th")]
+        [InlineData(11, "11th")]
+        [InlineData(12, "12th")]
+        [InlineData(13, "13th")]
+        [InlineData(21, "21st")]
+        [InlineData(22, "22nd")]
+        [InlineData(111, "111th")]
+        public void RankSuffixIsTheEnglishOrdinal(int rank, string text) => Assert.Equal(text, CCTool.RankSuffix(rank));
+
+        [Theory]
+        [InlineData(0, 100)]
+        [InlineData(39, 100)]
+        [InlineData(40, 99)]
+        [InlineData(3960, 1)]
+        [InlineData(100000, 1)]
+        public void EachFortyFansLiftThePlayerOnePlace(int fans, int place) => Assert.Equal(place, RankItemData.RankOfFans(fans));
+    }
+}
