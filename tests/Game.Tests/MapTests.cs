@@ -40,21 +40,15 @@ namespace Game.Tests
 
         static GameObject Button(Component parent, string key) => Child(parent, key).AddComponent<TallenorUINormalButton>().gameObject;
 
-        /// <summary>The start enters the map; its buildings (the scene's part) are placed before the map starts.</summary>
-        void OpenMap(params TallenorSceneID[] houses)
+        /// <summary>The start enters the map, with its buildings and buttons as the player's table places them.</summary>
+        void OpenMap()
         {
             new GameObject("TallenorRoot").AddComponent<TallenorRoot>();
             map = Object.FindObjectOfType<GameMapSceneManager>();
             record = Get<GameRecordStateModel>();
-            foreach (var id in houses)
-            {
-                var house = Child(map.MapBuildingParent.transform, "House_" + id);
-                house.AddComponent<Image>();
-                house.AddComponent<MapHouseButton>().m_SceneID = id;
-            }
         }
 
-        static Color House(TallenorSceneID id) => GameObject.Find("House_" + id).GetComponent<Image>().color;
+        static Color House(TallenorSceneID id) => GameObject.Find(id.ToString()).GetComponent<Image>().color;
         static readonly Color Grey = new Color32(150, 150, 150, 255);
 
         [Fact]
@@ -72,12 +66,12 @@ namespace Game.Tests
         [Fact]
         public void HouseClickZoomsThenEntersItsScene()
         {
-            OpenMap(TallenorSceneID.Jump, TallenorSceneID.Clinic);
+            OpenMap();
             Player.Step(Slide);
             Assert.Equal(Grey, House(TallenorSceneID.Clinic));
             Assert.Equal(Color.white, House(TallenorSceneID.Jump));
 
-            Player.Click(GameObject.Find("House_Jump"));
+            Player.Click(GameObject.Find("Jump"));
             Player.Step(10);
             Assert.Equal("Map", SceneManager.GetActiveScene().name);
             Assert.True(map.MapBuildingParent.transform.localScale.x > 1.1f);
@@ -90,13 +84,13 @@ namespace Game.Tests
         [Fact]
         public void SkiRunnerWithTooFewStarsShowsTheStarPopup()
         {
-            OpenMap(TallenorSceneID.FreeStyleSkiing);
+            OpenMap();
             record.FlowStep = 5;
             record.maxStar = 3;
             record.currentStar = 2;
             Player.Step(Slide);
 
-            Player.Click(GameObject.Find("House_FreeStyleSkiing"));
+            Player.Click(GameObject.Find("FreeStyleSkiing"));
             Player.Step(40);
 
             Assert.NotNull(Object.FindObjectOfType<StarStatePopup>());
@@ -142,7 +136,7 @@ namespace Game.Tests
             Assert.True(rankText.gameObject.activeSelf);
             Assert.False(popup.gameObject.activeSelf);
 
-            Player.Click(Button(map, "rankbutton"));
+            Player.Click(GameObject.Find("rankbutton"));
             Player.Step(50);
             Assert.True(popup.gameObject.activeSelf);
             Assert.False(particle.activeSelf);
@@ -150,26 +144,47 @@ namespace Game.Tests
             Assert.False(rankText.gameObject.activeSelf);
             Assert.Equal("ranking_2nd", rankImage.sprite.name);
 
-            Player.Click(Button(map, "CloseRank"));
+            Player.Click(GameObject.Find("CloseRank"));
             Player.Step(10);
             Assert.False(popup.gameObject.activeSelf);
             Assert.True(particle.activeSelf);
         }
 
         [Fact]
+        public void ProfileAndStoreButtonsOpenTheirPopupsOnceTheSlideIsOver()
+        {
+            OpenMap();
+            Player.Step(3);
+            Player.Click(GameObject.Find("OpenProfile"));
+            Player.Step(3);
+            Assert.Null(Object.FindObjectOfType<GameCenter>()); // the map takes no input while it slides in
+
+            Player.Step(Slide);
+            Player.Click(GameObject.Find("MapStore"));
+            Player.Step(3);
+            Assert.Equal("buttonStore", StoreFlurryManager.mainStoreName);
+            Assert.NotNull(Object.FindObjectOfType<TallenorStorePopup>());
+            Get<IBackButtonService>().PressBackButton();
+            Player.Step(30);
+            Assert.Null(Object.FindObjectOfType<TallenorStorePopup>());
+
+            Player.Click(GameObject.Find("OpenProfile"));
+            Player.Step(3);
+            Assert.NotNull(Object.FindObjectOfType<GameCenter>());
+            Assert.False(F<UnityEngine.UI.GraphicRaycaster>(map, "mapRayCastControl").enabled);
+        }
+
+        [Fact]
         public void FirstTimeGuideHighlightsDressUpAndTheTapEntersIt()
         {
-            OpenMap(TallenorSceneID.DressUp);
+            OpenMap();
             record.FlowStep = 1;
             Assert.True(Get<global::FTUE.FTUEControl>().CanShowRankStory()); // the rank story has been told
-            var tap = Child(map.focusUIParent.transform, "focus");
-            tap.AddComponent<Image>();
-            tap.AddComponent<Button>();
             Player.Step(35);
             Assert.True(map.handTipParent.activeSelf);
             Assert.Equal(Vector3.one * 2, map.focusUIParent.transform.localScale);
 
-            Player.Click(tap);
+            Player.Click(GameObject.Find("GuideButton"));
             Player.Step(50);
 
             Assert.Equal("DressUp", SceneManager.GetActiveScene().name);
@@ -179,7 +194,7 @@ namespace Game.Tests
         [Fact]
         public void StorePurchaseRecoloursTheUnlockedBuildingOnly()
         {
-            OpenMap(TallenorSceneID.Clinic, TallenorSceneID.Party);
+            OpenMap();
             Player.Step(2);
             Assert.Equal(Grey, House(TallenorSceneID.Clinic));
 
