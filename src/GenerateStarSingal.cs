@@ -1,6 +1,6 @@
 using strange.extensions.signal.impl;
 /// <summary>
-/// Describe:产生星星(int:总共星星个数，int：索引)<br/>
+/// A finished task: the number of coins that fly to the score bar, and the score they carry together.
 /// </summary>
 public class GenerateStarSingal : Signal<int, int>
 {

@@ -33,6 +33,33 @@ public class GymGoldFlyView : GameView {
 		set;
 	}
 
+	[Inject]
+	public GenerateStarSingal generateStarSingal{
+		get;
+		set;
+	}
+
+	protected override void OnRegister(){
+		base.OnRegister();
+		generateStarSingal.AddListener(GenerateStars);
+		danceData.danceClickButtonSignal.AddListener(GenerateStar);
+	}
+
+	protected override void OnUnRegister(){
+		generateStarSingal.RemoveListener(GenerateStars);
+		danceData.danceClickButtonSignal.RemoveListener(GenerateStar);
+		base.OnUnRegister();
+	}
+
+	/// <summary>
+	/// A finished task: count coins fly from the middle of the UI, and together they carry its score.
+	/// </summary>
+	void GenerateStars(int count, int score){
+		for (int i = 0; i < count; i++) {
+			GenerateStar(score / count + (i < score % count ? 1 : 0), ParentGameObject.transform.position);
+		}
+	}
+
 	public void GenerateStar(int value , Vector3 pos){
 
 		// A zero or negative value spawns no coin but still sends the finish signal, so the score

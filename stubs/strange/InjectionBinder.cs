@@ -17,8 +17,21 @@ namespace strange.extensions.injector.impl
         class Binding { public object Value; public Type Concrete; }
 
         readonly Dictionary<(Type, object), Binding> bindings = new Dictionary<(Type, object), Binding>();
+        // A scene's binding over one of the whole app's shadows it, as a scene context over the root context: unbinding it
+        // brings the app's binding back.
+        readonly Dictionary<(Type, object), Stack<Binding>> shadowed = new Dictionary<(Type, object), Stack<Binding>>();
 
-        public void Bind(Type type, object value, object name = null) { bindings[(type, name)] = new Binding { Value = value }; }
+        void Set((Type, object) key, Binding b)
+        {
+            if (bindings.TryGetValue(key, out var old))
+            {
+                if (!shadowed.TryGetValue(key, out var stack)) shadowed[key] = stack = new Stack<Binding>();
+                stack.Push(old);
+            }
+            bindings[key] = b;
+        }
+
+        public void Bind(Type type, object value, object name = null) { Set((type, name), new Binding { Value = value }); }
 
         // One instance of `concrete` (default: type itself), made on the first get and then injected.
         public void BindSingleton(Type type, Type concrete = null, object name = null)
@@ -26,7 +39,7 @@ namespace strange.extensions.injector.impl
             concrete = concrete ?? type;
             if (concrete.IsAbstract || !type.IsAssignableFrom(concrete))
                 throw new InjectionException("cannot bind " + type + " to a single " + concrete);
-            bindings[(type, name)] = new Binding { Concrete = concrete };
+            Set((type, name), new Binding { Concrete = concrete });
         }
 
         public void Bind<T>(T value, object name = null) { Bind(typeof(T), value, name); }
@@ -36,7 +49,11 @@ namespace strange.extensions.injector.impl
         public bool HasBinding(Type type, object name = null) { return bindings.ContainsKey((type, name)); }
         public bool HasBinding<T>(object name = null) { return HasBinding(typeof(T), name); }
 
-        public void Unbind(Type type, object name = null) { bindings.Remove((type, name)); }
+        public void Unbind(Type type, object name = null)
+        {
+            if (shadowed.TryGetValue((type, name), out var stack) && stack.Count > 0) bindings[(type, name)] = stack.Pop();
+            else bindings.Remove((type, name));
+        }
         public void Unbind<T>(object name = null) { Unbind(typeof(T), name); }
 
         public T GetInstance<T>(object name = null) { return (T)GetInstance(typeof(T), name); }
