@@ -1,6 +1,7 @@
 // The start: does the engine's part and no more. It creates the first object the engine would create,
-// runs frames printing the log, and passes typed input on as clicks.
-// Usage: dotnet run --project player [-- --data DIR]; then one command a line: frames N | click NAME | quit
+// runs frames printing the log, and passes typed input on as clicks, drags and swipes.
+// Usage: dotnet run --project player [-- --data DIR]; then one command a line:
+// frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | quit
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -39,12 +40,33 @@ public static class Program
                     if (go == null) Console.WriteLine("no active object named " + (parts.Length > 1 ? parts[1] : ""));
                     else { Player.Click(go); Player.Step(1); PrintScreen(); }
                     break;
+                case "drag":
+                    var names = parts.Length > 1 ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    var from = names.Length == 2 ? GameObject.Find(names[0]) : null;
+                    var to = names.Length == 2 ? GameObject.Find(names[1]) : null;
+                    if (from == null || to == null) Console.WriteLine("drag NAME TARGET: both must be active objects");
+                    else { Player.Drag(from, to, 10); Player.Step(1); PrintScreen(); }
+                    break;
+                case "swipe":
+                    Vector2 dir;
+                    if (parts.Length < 2 || !s_Directions.TryGetValue(parts[1].Trim(), out dir)) Console.WriteLine("swipe up|down|left|right");
+                    else
+                    {
+                        var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                        Player.Drag(centre - dir * 150, centre + dir * 150, 5); Player.Step(1); PrintScreen();
+                    }
+                    break;
                 default:
-                    Console.WriteLine("commands: frames N | click NAME | quit");
+                    Console.WriteLine("commands: frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | quit");
                     break;
             }
         }
     }
+
+    private static readonly Dictionary<string, Vector2> s_Directions = new Dictionary<string, Vector2>
+    {
+        { "up", Vector2.up }, { "down", Vector2.down }, { "left", Vector2.left }, { "right", Vector2.right },
+    };
 
     private static readonly Dictionary<Text, string> s_Shown = new Dictionary<Text, string>();
 

@@ -13,4 +13,25 @@ public static class MyGameObjectExtensions
 			SetLayer(trans.gameObject,layer);
 		}
 	}
+
+	public static void SetLocal_X(this Transform _this, float x)
+	{
+		Vector3 pos = _this.localPosition;
+		pos.x = x;
+		_this.localPosition = pos;
+	}
+
+	public static void SetLocal_Y(this Transform _this, float y)
+	{
+		Vector3 pos = _this.localPosition;
+		pos.y = y;
+		_this.localPosition = pos;
+	}
+
+	public static void SetLocal_Z(this Transform _this, float z)
+	{
+		Vector3 pos = _this.localPosition;
+		pos.z = z;
+		_this.localPosition = pos;
+	}
 }

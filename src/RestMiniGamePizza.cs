@@ -5,7 +5,7 @@ using ZenmeNia;
 public class RestMiniGamePizza : TabTale.GameView
 {
     //代码中的PaintKit使用，用与绘制
-    TallenorPaintKit paintKit;
+    TallenorMakeupPaintKit paintKit;
     [SerializeField]
     GameObject pizza_Root;
     [SerializeField]
@@ -134,12 +134,12 @@ public class RestMiniGamePizza : TabTale.GameView
     //初始化
     private void InitPaint()
     {
-        paintKit = new TallenorPaintKit();
+        paintKit = new TallenorMakeupPaintKit();
         MeshRenderer renderer = pizza_Pasta.GetComponentInChildren<MeshRenderer>();
         Material material = renderer.materials[0];
         // Sauce is painted into the _MainTex of the base's first material instance. The paint kit
         // built on the line above is replaced here.
-        paintKit = new TallenorPaintKit(material, "_MainTex");
+        paintKit = new TallenorMakeupPaintKit(material, "_MainTex");
         paintKit.CurrentBrush = new TallenorMakeupBrush(Resources.Load<Texture2D>("brush/Pizza_brush"));
         // An 80x80 brush with at most 30 pixel spacing between stamps, so fast drags still leave a
         // continuous stroke.

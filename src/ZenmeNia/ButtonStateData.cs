@@ -12,6 +12,17 @@ namespace ZenmeNia
 
 		private readonly Dictionary<string, bool> m_States = new Dictionary<string, bool>();
 
+		public void SetState(string key, bool state)
+		{
+			m_States[key] = state;
+		}
+
+		public bool GetState(string key)
+		{
+			bool state;
+			return m_States.TryGetValue(key, out state) && state;
+		}
+
 		public void Clear()
 		{
 			m_States.Clear();

@@ -59,6 +59,8 @@ namespace ZenmeNia
 			BindGlobalData();
 			StartModules();
 			BindInjectedTypes();
+			// The gestures are read from the first frame on.
+			GetInstance<TallenorTouchPriorityControl>();
 
 			m_GlobalRecordModel = GetInstance<TallenorGlobalRecordModel>();
 			m_GlobalRecordModel.StartSession();
@@ -100,6 +102,12 @@ namespace ZenmeNia
 			m_Binder.BindSingleton<UpdateRvStatusSignal>();
 			m_Binder.BindSingleton<TallenorUIButtonClickSignal>();
 			m_Binder.BindSingleton<LocationClosedSignal>();
+			m_Binder.BindSingleton<DragGestureSignal>();
+			m_Binder.BindSingleton<SwipeGestureSignal>();
+			m_Binder.BindSingleton<TwoFingerDragGestureSignal>();
+			m_Binder.BindSingleton<EnableFingerGestureSignal>();
+			m_Binder.BindSingleton<DownEventSignal>();
+			m_Binder.BindSingleton<UpEventSignal>();
 		}
 
 		private void BindServices()
@@ -109,6 +117,7 @@ namespace ZenmeNia
 			m_Binder.BindSingleton<ShapingRoleData>();
 			m_Binder.BindSingleton<ITallenorAudioData, GameAudioData>();
 			m_Binder.BindSingleton<SoundManager>();
+			m_Binder.BindSingleton<TallenorTouchPriorityControl>();
 
 			RateUsService tRateUs = new RateUsService();
 			m_Binder.Bind<RateUsService>(tRateUs);

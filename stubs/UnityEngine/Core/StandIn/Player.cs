@@ -65,6 +65,19 @@ namespace UnityEngine.StandIn
             Frame(() => PointerInput.Release(pos, go.activeInHierarchy ? go : null));
         }
 
+        // Where the object is on the screen (a UI rect's centre, else its position through the main camera).
+        public static Vector2 ScreenPoint(GameObject go) => PointerInput.ScreenPoint(go);
+
+        // A drag that presses on the object itself (as Click does) and is let go over the target.
+        public static void Drag(GameObject go, GameObject target, int steps)
+        {
+            Vector2 from = ScreenPoint(go), to = ScreenPoint(target);
+            Input.SetPointer(from, TouchPhase.Began);
+            Frame(() => PointerInput.Press(from, go));
+            Move(from, to, steps);
+            PointerUp(to);
+        }
+
         public static void PointerDown(Vector2 screenPos)
         {
             Input.SetPointer(screenPos, TouchPhase.Began);
@@ -80,6 +93,12 @@ namespace UnityEngine.StandIn
         public static void Drag(Vector2 from, Vector2 to, int steps)
         {
             PointerDown(from);
+            Move(from, to, steps);
+            PointerUp(to);
+        }
+
+        static void Move(Vector2 from, Vector2 to, int steps)
+        {
             steps = Math.Max(1, steps);
             for (int i = 1; i <= steps; i++)
             {
@@ -87,7 +106,6 @@ namespace UnityEngine.StandIn
                 Input.SetPointer(p, TouchPhase.Moved);
                 Frame(() => PointerInput.Move(p, PointerInput.Raycast(p)));
             }
-            PointerUp(to);
         }
     }
 }
