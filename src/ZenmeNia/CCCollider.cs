@@ -32,6 +32,14 @@ namespace ZenmeNia
         }
 
         /// <summary>
+        /// IsTouchCollider with the collider first (the salon's curler asks so).
+        /// </summary>
+        public static bool GetHitEnable(Collider collider, Vector3 screenPos, Camera camera)
+        {
+            return IsTouchCollider(camera, collider, screenPos);
+        }
+
+        /// <summary>
         /// Whether the pointer is on the collider.
         /// </summary>
         public static bool IsTouchCollider(Camera camera, Collider collider)

@@ -7,7 +7,7 @@ namespace ZenmeNia
     /// <summary>
     /// One dress item worn by a role: its id, category and cover layer, the model objects it put
     /// on the role and their renderers. The dress art is not in the project, so each model is a
-    /// blank object with one skinned renderer whose material is named after the item.
+    /// blank object with one skinned renderer whose material and mesh (a flat unit square facing forward) are named after the item.
     /// </summary>
     public class TallenorDressItemModelSet
     {

@@ -70,6 +70,7 @@ namespace ZenmeNia
 	{
 		ChangeTexture,
 		PaintTexture,
+		PaintMesh,
 	}
 
 	public enum TallenorMiniStoreOpenType

@@ -47,6 +47,7 @@ namespace ZenmeNia
                 part.transform.SetParent(model.transform, false);
                 SkinnedMeshRenderer renderer = part.AddComponent<SkinnedMeshRenderer>();
                 renderer.sharedMaterial = new Material { name = rendererName };
+                renderer.sharedMesh = new Mesh { name = rendererName, bounds = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0.1f)) };
                 item.ItemRenderers.Add(renderer);
             }
             AddItem(item);

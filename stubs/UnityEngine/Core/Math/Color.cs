@@ -53,3 +53,22 @@ namespace UnityEngine
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 }
+
+namespace UnityEngine
+{
+    public static class ColorUtility
+    {
+        // "#RGB", "#RRGGBB" or "#RRGGBBAA"; false (and clear) for anything else.
+        public static bool TryParseHtmlString(string htmlString, out Color color)
+        {
+            color = Color.clear;
+            if (string.IsNullOrEmpty(htmlString) || htmlString[0] != '#') return false;
+            string h = htmlString.Substring(1);
+            if (h.Length == 3) h = string.Concat(h[0], h[0], h[1], h[1], h[2], h[2]);
+            if (h.Length == 6) h += "FF";
+            if (h.Length != 8 || !uint.TryParse(h, System.Globalization.NumberStyles.HexNumber, null, out uint v)) return false;
+            color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
+            return true;
+        }
+    }
+}
