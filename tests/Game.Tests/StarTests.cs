@@ -1,63 +1,73 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>The star that ends a scene: a task's coins fill the score bar, the full bar's star popup completes the scene.</summary>
+    /// <summary>The star that ends a scene, seen through make-up: a task's coins fill the score bar, the full bar's star completes the scene.</summary>
     public class StarTests : GameTest
     {
-        GoldScoreBarView EnterStarScene()
+        static GoldScoreBarView EnterMakeup()
         {
+            typeof(MakeupRoleData).GetField("s_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             StartGame();
-            var map = Object.FindObjectOfType<GameMapSceneManager>();
-            return GameTables.PlaceScoreBar(map.transform);
+            TallenorMainController.EnterScene(TallenorSceneID.MakeUp);
+            Player.Step(60);
+            Press("Lipstick");
+            return Object.FindObjectOfType<GoldScoreBarView>();
+        }
+
+        static void Press(string name, int frames = 30)
+        {
+            Player.Click(GameObject.Find(name));
+            Player.Step(frames);
         }
 
         [Fact]
         public void TasksFillTheBarAndItsStarCompletesTheScene()
         {
-            var bar = EnterStarScene();
+            var bar = EnterMakeup();
             var record = Get<GameRecordStateModel>();
-            record.currentStar = 1;
-            record.maxStar = 3;
-            var scene = Object.FindObjectOfType<Game.GameGenericSceneBase>();
-            Player.Step(2);
+            var scene = Object.FindObjectOfType<GameGenericSceneBase>();
 
-            Get<GenerateStarSingal>().Dispatch(3, 40);
-            Player.Step(5);
+            Press("Lipstick_001", 5);
             Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(t => t.name == "GymGold(Clone)"));
-            Get<GenerateStarSingal>().Dispatch(5, 65);
-            Player.Step(40);
+            Press("Lipstick_002");
+            Press("Lipstick_003", 40);
             Assert.Equal(0, Object.FindObjectsOfType<Transform>().Count(t => t.name == "GymGold(Clone)"));
             Assert.Equal(100, bar.CurScore());
             Assert.NotNull(Object.FindObjectOfType<FinishedStarPopup>());
             Assert.False(scene.nextButton.activeSelf);
 
             Player.Step(90);
-
             Assert.Null(Object.FindObjectOfType<FinishedStarPopup>());
             Assert.True(scene.nextButton.activeSelf);
-            Assert.Equal(2, record.currentStar);
-            Assert.Contains(Get<GameGlobalData>().CurSceneID, Get<ProgressData>().SceneFinishStar);
+            Assert.Equal(1, record.currentStar);
+            Assert.Contains(TallenorSceneID.MakeUp, Get<ProgressData>().SceneFinishStar);
+
+            Press("nextButton", 120);
+            Assert.Equal(TallenorSceneID.Map, Get<GameGlobalData>().CurSceneID);
+            Assert.Equal("1 / 1", GameObject.Find("m_StarText").GetComponent<Text>().text);
         }
 
         [Fact]
         public void ABarThatIsNotFullOpensNoStarAndAZeroScoreStillReachesIt()
         {
-            var bar = EnterStarScene();
+            var bar = EnterMakeup();
             var arrived = new List<int>();
             Get<GoldFlyToScoreBarFinishSignal>().AddListener(arrived.Add);
 
-            Get<GenerateStarSingal>().Dispatch(5, 13);
+            Press("Lipstick_001", 1);
             Get<GenerateStarSingal>().Dispatch(1, 0);
             Player.Step(60);
 
-            Assert.Equal(new[] { 0, 3, 3, 3, 2, 2 }, arrived.ToArray());
-            Assert.Equal(13, bar.CurScore());
+            Assert.Equal(new[] { 0, 12, 12, 11 }, arrived.ToArray());
+            Assert.Equal(35, bar.CurScore());
             Assert.Null(Object.FindObjectOfType<FinishedStarPopup>());
         }
     }
