@@ -264,6 +264,21 @@ public class ClinicSceneManager : GameGenericSceneBase
     }
 
     /// <summary>
+    /// The arrows flip the tool pages of the item panel: "downArrow" shows its second page,
+    /// "upArrow" its first.
+    /// </summary>
+    protected override void OnButtonClickWithButtonName(TallenorUINormalButton pButton, string pButtonName)
+    {
+        base.OnButtonClickWithButtonName(pButton, pButtonName);
+        if (pButtonName == "downArrow" || pButtonName == "upArrow")
+        {
+            bool down = pButtonName == "downArrow";
+            itemPanel.transform.GetChild(0).gameObject.SetActive(!down);
+            itemPanel.transform.GetChild(1).gameObject.SetActive(down);
+        }
+    }
+
+    /// <summary>
     /// 播放结束动画，转身挥手
     /// </summary>
     void PlayWinAnimation()

@@ -22,6 +22,11 @@ public static class RectTransformExtensions
         trans.sizeDelta += newSize - trans.rect.size;
     }
 
+    public static float GetHeight(this RectTransform trans)
+    {
+        return trans.rect.height;
+    }
+
     /// <summary>
     /// Sets the rectangle's height, keeping its width.
     /// </summary>

@@ -43,8 +43,15 @@ namespace UnityEngine
         readonly System.Collections.Generic.Dictionary<int, float> m_Weights = new System.Collections.Generic.Dictionary<int, float>();
         public Mesh sharedMesh;
         public void SetBlendShapeWeight(int index, float value) => m_Weights[index] = value;
-        // The current pose is the mesh itself here (no skinning): its vertices are copied.
-        public void BakeMesh(Mesh mesh) { if (mesh != null) mesh.vertices = sharedMesh != null ? sharedMesh.vertices : new Vector3[0]; }
+        public float GetBlendShapeWeight(int index) => m_Weights.TryGetValue(index, out var v) ? v : 0f;
+        // The current pose is the mesh itself here (no skinning): its vertices are copied; a placeholder mesh that has
+        // only its bounds keeps them.
+        public void BakeMesh(Mesh mesh)
+        {
+            if (mesh == null) return;
+            mesh.vertices = sharedMesh != null ? sharedMesh.vertices : new Vector3[0];
+            if (sharedMesh != null && mesh.vertices.Length == 0) mesh.bounds = sharedMesh.bounds;
+        }
     }
 
     public class Mesh : Object
