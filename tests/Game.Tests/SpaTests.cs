@@ -99,6 +99,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PerfumeIsTheLastStepAndPutsTheToolAway()
+        {
+            EnterSpa();
+            Tab(SpaCategory.Perfume);
+            Stroke(new Vector2(0.5f, 0.5f));
+            Stroke(new Vector2(0.5f, 0.5f));
+
+            Assert.Equal(SpaCategory.None, Step);
+            Assert.False(nozzle.activeSelf);
+            Assert.Single(stars);
+        }
+
+        [Fact]
         public void DragOffTheNozzleTurnsTheCustomerAndOnTheCategoryColumnDoesNothing()
         {
             EnterSpa();
