@@ -2,8 +2,8 @@ using strange.extensions.signal.impl;
 using UnityEngine;
 
 /// <summary>
-/// The dance's state and signals. DanceSceneModule binds a fresh one for the party; the score chain
-/// (ProgressModule) binds one for the other scenes, whose GymGoldFlyView injects it too.
+/// The dance's state and signals. DanceSceneModule binds a fresh one for the party; the one of the
+/// whole app serves GymGoldFlyView in the other scenes.
 /// </summary>
 public class DanceData
 {

@@ -1,7 +1,7 @@
 using ZenmeNia;
 
 /// <summary>
-/// Binds the progress signals, ProgressData and the DanceData that the score bar's coin flight injects; CleanSignals and CleanDatas must
+/// Binds the progress signals and ProgressData for this module; CleanSignals and CleanDatas must
 /// unbind the same set.
 /// </summary>
 public class ProgressModule : TallenorModuleBase
@@ -32,13 +32,11 @@ public class ProgressModule : TallenorModuleBase
     {
         base.InitDatas();
         Bind<ProgressData>();
-        Bind<DanceData>();
     }
 
     protected override void CleanDatas()
     {
         base.CleanDatas();
         Unbind<ProgressData>();
-        Unbind<DanceData>();
     }
 }

@@ -11,8 +11,6 @@ namespace ZenmeNia
 	/// </summary>
 	public abstract class TallenorModuleBase
 	{
-		private List<Type> m_Collected;
-
 		public void Init()
 		{
 			InitSignals();
@@ -36,33 +34,12 @@ namespace ZenmeNia
 
 		protected void Bind<T>()
 		{
-			if (m_Collected != null) {
-				m_Collected.Add(typeof(T));
-				return;
-			}
 			TallenorRoot.Binder.BindSingleton<T>();
 		}
 
 		protected void Unbind<T>()
 		{
-			if (m_Collected == null) {
-				TallenorRoot.Binder.Unbind<T>();
-			}
-		}
-
-		/// <summary>
-		/// The types InitSignals and InitDatas would bind, without binding them.
-		/// </summary>
-		internal List<Type> CollectBoundTypes()
-		{
-			m_Collected = new List<Type>();
-			try {
-				InitSignals();
-				InitDatas();
-				return m_Collected;
-			} finally {
-				m_Collected = null;
-			}
+			TallenorRoot.Binder.Unbind<T>();
 		}
 	}
 }

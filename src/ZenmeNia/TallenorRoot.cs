@@ -177,19 +177,15 @@ namespace ZenmeNia
 
 		/// <summary>
 		/// Binds, as one shared instance each, every type that the game injects and that nothing
-		/// above or in a scene module binds: an interface goes to its only implementation. A type
-		/// that cannot be made that way is reported and left unbound.
+		/// above binds, other than the scene modules themselves: an interface goes to its only
+		/// implementation. A scene module's own binding of such a type shadows it while its scene
+		/// runs. A type that cannot be made that way is reported and left unbound.
 		/// </summary>
 		private void BindInjectedTypes()
 		{
 			HashSet<Type> tSceneTypes = new HashSet<Type>();
 			foreach (Type tType in GameTypes()) {
 				if (typeof(TallenorSceneModuleBase).IsAssignableFrom(tType) && !tType.IsAbstract) {
-					try {
-						tSceneTypes.UnionWith(((TallenorSceneModuleBase)Activator.CreateInstance(tType)).CollectBoundTypes());
-					} catch (Exception e) {
-						Debug.LogWarning("TallenorRoot: cannot list the bindings of " + tType.Name + ": " + e.Message);
-					}
 					for (Type t = tType; t != typeof(TallenorModuleBase); t = t.BaseType) {
 						tSceneTypes.Add(t);
 					}
