@@ -13,6 +13,11 @@ public static class RectTransformExtensions
         return trans.rect.size;
     }
 
+    public static float GetWidth(this RectTransform trans)
+    {
+        return trans.rect.width;
+    }
+
     /// <summary>
     /// Resizes the rectangle to newSize around its pivot, whatever its anchors are (the stretch from the anchors
     /// is kept and sizeDelta takes the difference).

@@ -20,7 +20,7 @@ namespace ZenmeNia
 			SceneManager = pScene;
 			InjectionBinder tBinder = TallenorRoot.Binder;
 			for (Type t = GetType(); t != typeof(TallenorModuleBase); t = t.BaseType) {
-				tBinder.Bind(t, this);
+				tBinder.Bind(t, this, null);
 			}
 			Init();
 			tBinder.Inject(this);

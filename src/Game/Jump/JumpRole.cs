@@ -524,7 +524,7 @@ namespace Game.Jump
         private void FallByLosingBalance(bool front)
         {
             _acceleration = SceneModule.Control.FlyFallAcceleration;
-            Fall(front ? FailType.FrontLostBalance : FailType.BackLostBalance);
+            Fall(front ? FailType.FallFront : FailType.FallBack);
         }
 
         private void Fly()
