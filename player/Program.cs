@@ -1,7 +1,7 @@
 // The start: does the engine's part and no more. It creates the first object the engine would create,
 // runs frames printing the log, and passes typed input on as clicks, drags and swipes.
 // Usage: dotnet run --project player [-- --data DIR]; then one command a line:
-// frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | quit
+// frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | tap | press | release | quit
 using System;
 using System.IO;
 using System.Collections.Generic;
@@ -56,8 +56,17 @@ public static class Program
                         Player.Drag(centre - dir * 150, centre + dir * 150, 5); Player.Step(1); PrintScreen();
                     }
                     break;
+                case "tap":
+                case "press":
+                case "release":
+                    // A touch on the scene (not on a UI object) at the screen's centre; press holds it until release.
+                    var at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    if (parts[0] != "release") Player.PointerDown(at);
+                    if (parts[0] != "press") Player.PointerUp(at);
+                    Player.Step(1); PrintScreen();
+                    break;
                 default:
-                    Console.WriteLine("commands: frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | quit");
+                    Console.WriteLine("commands: frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | tap | press | release | quit");
                     break;
             }
         }

@@ -68,11 +68,11 @@ namespace Game.Tests
             Tap();
         }
 
-        /// <summary>The star the first valid jump fills: the star chain reports it complete.</summary>
+        /// <summary>The star the first valid jump fills: its popup completes the scene.</summary>
         void CompleteStar()
         {
-            Until(() => Object.FindObjectOfType<GoldScoreBarView>()?.CurScore() == 100);
-            Get<FinishedStarCompleteSignal>().Dispatch();
+            Until(() => Object.FindObjectOfType<FinishedStarPopup>() != null);
+            Until(() => Get<ProgressData>().SceneFinishStar.Contains(TallenorSceneID.Jump));
         }
 
         /// <summary>One clean jump from the cutscene to the end of its run.</summary>
@@ -106,6 +106,7 @@ namespace Game.Tests
             Assert.Equal(new[] { RoleStatus.None, RoleStatus.Preparing, RoleStatus.RunStarting, RoleStatus.Running, RoleStatus.PreparingTakingOff,
                 RoleStatus.TakingOff, RoleStatus.Flying, RoleStatus.Landing, RoleStatus.Ending, RoleStatus.End }, statuses);
             Assert.Equal(new[] { BubblePromptId.SpeedUp, BubblePromptId.TakeOff, BubblePromptId.Excellent }, bubbles);
+            Assert.Equal("", GameObject.Find("bubbleText").GetComponent<Text>().text);
         }
 
         [Fact]
@@ -363,12 +364,42 @@ namespace Game.Tests
             var events = PSDKMgr.Instance.Analytics.Events.Select(e => e.Name).ToList();
             Assert.Contains("Jump_tutorial_Run_Completed", events);
             Assert.Contains("Jump_tutorial_TakeOff_Starts", events);
+            var prompt = GameObject.Find("screenText").GetComponent<Text>();
+            Assert.Equal("Tap now to take off!", prompt.text);
 
             Tap();
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(RoleStatus.TakingOff, Status);
+            Assert.Equal("", prompt.text);
             Until(() => Status == RoleStatus.End);
             Assert.True(Unit.IsIntroFinished(IntroId.TakeOff));
+        }
+
+        // 8. Camera
+
+        [Fact]
+        public void TheCameraFollowsTheRunThroughItsGuides()
+        {
+            OpenJump();
+            var camera = GameObject.Find("JumpCamera").transform;
+            StartRun();
+            Assert.Equal("CameraGuideRun", camera.parent.name);
+            Assert.True(camera.parent.GetComponent<JumpCameraGuideMove>().enabled);
+
+            TakeOffAt(ZoneCentre);
+            Until(() => Status == RoleStatus.Flying);
+            Player.Step(2);
+            Assert.Equal("CameraGuideRun", camera.parent.name);
+            Player.Step(10);
+            Assert.Equal("CameraGuideFly", camera.parent.name);
+            Assert.False(GameObject.Find("CameraGuideRun").GetComponent<JumpCameraGuideMove>().enabled);
+            Assert.True(camera.parent.GetComponent<Game.Common.ObjectOffsetLook>().Offset.magnitude < new Vector3(0f, 2f, -6f).magnitude);
+            Assert.True(camera.Find("jump_wind").gameObject.activeSelf);
+
+            Until(() => Status == RoleStatus.Landing);
+            Player.Step(1);
+            Assert.Equal("CameraGuideLand", camera.parent.name);
+            Assert.False(camera.Find("jump_wind").gameObject.activeSelf);
         }
 
         // 9. HUD

@@ -31,6 +31,8 @@ namespace Game.Jump
         public EffectInfo WindEffectInfo = new EffectInfo();
         public EffectInfo SpeedUpEffectInfo = new EffectInfo();
         public EffectInfo SpeedFullEffectInfo = new EffectInfo();
+        /// <summary>The prompts' texts by prompt name (a screen text, finger or bubble prompt).</summary>
+        public Dictionary<string, string> PromptTexts = new Dictionary<string, string>();
 
         public JumpConfigData()
         {
@@ -48,6 +50,15 @@ namespace Game.Jump
         {
             var info = RoleStatusUIInfos.Find(i => i.RoleStatus == roleStatus);
             return info != null ? info.AssetPath : null;
+        }
+
+        /// <summary>
+        /// A prompt without a text shows nothing.
+        /// </summary>
+        public string GetPromptText(string promptName)
+        {
+            string text;
+            return PromptTexts.TryGetValue(promptName, out text) ? text : string.Empty;
         }
 
         public HillTitleInfo GetHillTitleInfo(HillType hillType)
