@@ -1,4 +1,3 @@
-using Game.Jump;
 using ZenmeNia;
 
 namespace Game.GLD

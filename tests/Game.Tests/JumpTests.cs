@@ -421,6 +421,25 @@ namespace Game.Tests
             Assert.Null(Object.FindObjectOfType<JumpRoleInfoMeter>());
         }
 
+        [Fact]
+        public void TheDebugHudShowsTheJumpsMeasures()
+        {
+            TallenorDebugSettingsData.Instance.IsFPSHudEnabled = true;
+            try
+            {
+                OpenJump();
+                StartRun();
+                TakeOffAt(ZoneCentre);
+                Until(() => Status == RoleStatus.Flying);
+                Player.Step(5);
+
+                var info = Role.JumpSingleInfo;
+                Assert.Equal(string.Format("take off factor ({0:N2})\nbalance angle ({1:N2})\nbalance time ({2:N2}/{3:N2})", info.TakingOffFactor, info.BalanceAngle, info.BalanceTime, info.FlyingTime),
+                    GameObject.Find("RoleInfo").GetComponent<Text>().text);
+            }
+            finally { TallenorDebugSettingsData.Instance.IsFPSHudEnabled = false; }
+        }
+
         // 10. FTUE gating
 
         [Fact]

@@ -28,8 +28,6 @@ namespace Game.Jump
         private IEnumerator _cutscene;
         private HillType _hillType;
 
-        public JumpControl Control { get { return _control; } }
-
         protected override void initCharacter()
         {
             base.initCharacter();
