@@ -34,4 +34,12 @@ public static class MyGameObjectExtensions
 		pos.z = z;
 		_this.localPosition = pos;
 	}
+
+	/// <summary>
+	/// The nearest active descendant of that name (TabTale's FindNode), for callers without TabTale.
+	/// </summary>
+	public static Transform FindNode(this Transform _this, string name)
+	{
+		return TabTale.TransformExtensions.FindNode(_this, name);
+	}
 }

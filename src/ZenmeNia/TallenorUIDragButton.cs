@@ -86,7 +86,8 @@ namespace ZenmeNia
         }
 
         /// <summary>
-        /// Ends the drag at once: later moves of the pointer are ignored, and the object goes back.
+        /// Ends the drag at once: the pointer's drag is let go (no more moves or end reach this
+        /// button), and the object goes back.
         /// </summary>
         protected virtual void StopDrag(PointerEventData eventData)
         {
@@ -95,6 +96,10 @@ namespace ZenmeNia
                 return;
             }
             m_InDrag = false;
+            if (eventData != null)
+            {
+                eventData.pointerDrag = null;
+            }
             if (isActiveAndEnabled)
             {
                 StartCoroutine(MoveBack());

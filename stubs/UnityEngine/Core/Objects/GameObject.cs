@@ -5,6 +5,8 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
     public sealed class GameObject : Object
     {
         internal Transform m_Transform;
@@ -87,6 +89,15 @@ namespace UnityEngine
                 if (includeInactive || ch.gameObject.m_ActiveSelf) ch.gameObject.Collect(into, true, includeInactive);
         }
         static Component[] Cast(Type type, Component[] all) => Array.FindAll(all, c => type.IsInstanceOfType(c));
+
+        // Calls the named method with no arguments on every script of this object, as the engine does.
+        public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool found = false;
+            foreach (var c in m_Components.ToArray())
+                if (c is MonoBehaviour && !c.m_Destroyed && Messages.Find(c.GetType(), methodName, 0) != null) { found = true; Messages.Send(c, methodName); }
+            if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
+        }
 
         public static GameObject Find(string name)
         {

@@ -49,6 +49,7 @@ namespace UnityEngine
             if (s_Cache.TryGetValue((path, typeof(GameObject)), out var t) && !Object.IsNull(t)) return (GameObject)t;
             var go = Placeholders.Build(Path.GetFileName(path), root, true, out _);
             s_Cache[(path, typeof(GameObject))] = go;
+            Player.PrefabBuilt?.Invoke(path, go);
             return go;
         }
 

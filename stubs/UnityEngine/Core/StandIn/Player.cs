@@ -14,6 +14,8 @@ namespace UnityEngine.StandIn
         public static string PersistentDataPath { get; set; }
         public static Dictionary<string, Type> Scenes { get; } = new Dictionary<string, Type>();
         public static Dictionary<string, Type> Prefabs { get; } = new Dictionary<string, Type>();
+        // Called when a prefab is first loaded, with its (not live) root, so that the table can place the objects its scripts read.
+        public static Action<string, GameObject> PrefabBuilt { get; set; }
         public static List<string> Logs { get; } = new List<string>();
         public static bool Echo { get; set; }
         public static event Action OnReset;
