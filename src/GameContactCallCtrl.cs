@@ -29,7 +29,7 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
     //点击空白处继续下一句对话
     [SerializeField] private ZenmeNia.TallenorUINormalButton m_MaskBtn;
 
-    [SerializeField] private GameContactPopup m_ContactPopup;
+    [SerializeField] private GameContactPopupOLD m_ContactPopup;
 
     private bool mCanMoveNextText;
     private RuntimeAnimatorController mGirlOriginRunTimeAnimCtrl;

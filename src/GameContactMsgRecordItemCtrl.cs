@@ -65,8 +65,8 @@ public class GameContactMsgRecordItemCtrl : GameView
         }
         else
         {
-            // Left bubbles show the current role's avatar, chosen by GameContactPopup.curMsgRole.
-            string resName = string.Format("avatar/contact_boy_{0:D3}", GameContactPopup.curMsgRole);
+            // Left bubbles show the current role's avatar, chosen by GameContactPopupOLD.curMsgRole.
+            string resName = string.Format("avatar/contact_boy_{0:D3}", GameContactPopupOLD.curMsgRole);
             TallenorSprite.SetSprite(m_HeadImage, resName, true);
             m_BGImage.transform.localScale = Vector3.one;
         }

@@ -268,6 +268,9 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 
 	void UpdateRoleItemList() {
 		m_RoleRoot.gameObject.SetActive(true);
+		m_CallBtn.gameObject.SetActive(true);
+		m_GiftBtn.gameObject.SetActive(true);
+		m_MsgBtn.gameObject.SetActive(true);
 		InitRoleItems(GameContactData.Instance.recordModel.RoleList);
 	}
 	

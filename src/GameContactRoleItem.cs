@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using ZenmeNia;
+using TabTale;
 using System;
 
 /// <summary>

@@ -42,4 +42,15 @@ public static class MyGameObjectExtensions
 	{
 		return TabTale.TransformExtensions.FindNode(_this, name);
 	}
+
+	/// <summary>
+	/// Destroys every child (at the end of the frame, as Destroy does).
+	/// </summary>
+	public static void RemoveAllChildren(this Transform _this)
+	{
+		foreach(Transform trans in _this)
+		{
+			Object.Destroy(trans.gameObject);
+		}
+	}
 }

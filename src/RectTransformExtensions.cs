@@ -39,4 +39,12 @@ public static class RectTransformExtensions
     {
         trans.SetSize(new Vector2(trans.rect.size.x, newHeight));
     }
+
+    /// <summary>
+    /// Sets the rectangle's width, keeping its height.
+    /// </summary>
+    public static void SetWidth(this RectTransform trans, float newWidth)
+    {
+        trans.SetSize(new Vector2(newWidth, trans.rect.size.y));
+    }
 }

@@ -77,7 +77,7 @@ public static class CCTool
     /// <summary>
     /// Keeps the image's colour and sets only its alpha.
     /// </summary>
-    public static void SetImageOpacity(Image image, float opacity)
+    public static void SetImageOpacity(this Image image, float opacity)
     {
         if (image == null)
         {

@@ -8,15 +8,18 @@ namespace TabTale
     {
         bool registered;
 
-        protected virtual void Awake()
+        protected virtual void Awake() { Register(); }
+
+        // A view whose own Awake hides this one registers when it starts.
+        protected virtual void Start() { if (!registered) Register(); }
+
+        void Register()
         {
             InjectionBinder.Current?.Inject(this);
             registered = true;
             OnRegister();
             AddListeners();
         }
-
-        protected virtual void Start() { }
 
         protected virtual void OnDestroy()
         {
