@@ -27,6 +27,16 @@ namespace ZenmeNia
     {
         public Vector3 From;
         public Vector3 To;
+
+        public TallenorVector3Range()
+        {
+        }
+
+        public TallenorVector3Range(Vector3 from, Vector3 to)
+        {
+            From = from;
+            To = to;
+        }
     }
 
     /// <summary>
