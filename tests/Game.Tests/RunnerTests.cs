@@ -221,9 +221,9 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(1, false)] // no video ready
-        [InlineData(0, true)] // the first-time flow
-        public void NoReviveWithoutAVideoOrInTheFirstFlow(int flowStep, bool videoReady)
+        [InlineData(1, false, "Panel_RateUSPop")] // no video ready; after the first-time flow rate-us follows the score
+        [InlineData(0, true, "SpecialOffer")] // the first-time flow, with the offer after the score
+        public void NoReviveWithoutAVideoOrInTheFirstFlow(int flowStep, bool videoReady, string afterScore)
         {
             StartApp(flowStep);
             PSDKMgr.Instance.Ads.RewardedReady = videoReady;
@@ -232,6 +232,9 @@ namespace Game.Tests
             Player.Step(GameOverDelay + 15);
             Assert.Null(Object.FindObjectOfType<RevivePopupControl>());
             Assert.NotNull(Object.FindObjectOfType<FreeskiScorePopup>());
+
+            Close<FreeskiScorePopup>();
+            Assert.Equal(afterScore, Object.FindObjectOfType<TallenorGenericPopupBase>().PopupKey);
         }
 
         [Theory]
