@@ -302,8 +302,8 @@ public class CharacterMoveControl : GameView
         }
         if (trigger.type == ObstacleType.Prop)
         {
-            StartItem(pOther.name.Contains("rocket") ? 2 : 1);
             Destroy(pOther.gameObject);
+            StartItem(pOther.name.Contains("rocket") ? 2 : 1);
         }
         else if (!IsInvincible && !(trigger.type == ObstacleType.Jump && IsJumping) && !(trigger.type == ObstacleType.Slide && IsSliding))
         {
@@ -321,23 +321,23 @@ public class CharacterMoveControl : GameView
         m_ItemLeft = ItemTime;
         FreeSkiingGameData.IsmagnetState = true;
         Raise(effectShow, true, true);
-        Raise(OnUpdateItem, true, 1f, pItemType);
         if (pItemType == 2)
         {
             Raise(OnTriggerFly, true);
         }
+        Raise(OnUpdateItem, true, 1f, pItemType);
     }
 
     private void EndItem()
     {
         m_ItemLeft = 0;
         FreeSkiingGameData.IsmagnetState = false;
-        Raise(OnUpdateItem, false, 0f, m_ItemType);
+        Raise(effectShow, true, false);
         if (m_ItemType == 2)
         {
             Raise(OnTriggerFly, false);
         }
-        Raise(effectShow, true, false);
+        Raise(OnUpdateItem, false, 0f, m_ItemType);
     }
 
     /// <summary>

@@ -127,6 +127,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ARocketFliesTheRoleAboveTheTrackThroughItsCoins()
+        {
+            StartApp();
+            record.IsHasSki = record.IsHasSkipoles = true;
+            EnterRunner();
+            var track = Object.FindObjectOfType<EnvironmnetControl>().transform;
+            ColliderTrigger rocket = null;
+            for (int i = 0; i < 14 && rocket == null; i++)
+            {
+                SkiTo(track.Cast<Transform>().First(g => g.GetComponentInChildren<RacePartControl>() == null).position.z - 195);
+                rocket = Object.FindObjectsOfType<ColliderTrigger>().FirstOrDefault(o => o.name == "rocket");
+            }
+            data.CurBloodNum = 3;
+            SkiTo(rocket.transform.position.z - 8);
+            Swipe(rocket.transform.position.x < 0 ? Vector2.left : Vector2.right);
+            Player.Step(30);
+
+            Assert.True(rocket == null);
+            Assert.True(FreeSkiingGameData.IsmagnetState);
+            Assert.True(Role.transform.position.y > 3);
+            Assert.Equal("RocketIcon", GameObject.Find("progressTypeIcon").GetComponent<Image>().sprite.name);
+            Assert.Equal(60f, GameObject.Find("snowMobileProgress").transform.localPosition.y, 1);
+            int coins = data.GetCoinNum;
+            Player.Step(60);
+            Assert.True(data.GetCoinNum > coins); // the coins laid ahead of the flight
+
+            Player.Step(120); // the 5 s are over
+            Assert.False(FreeSkiingGameData.IsmagnetState);
+            Assert.True(Role.transform.position.y < 1);
+            Assert.Equal(0, GameObject.Find("Coins").transform.childCount);
+            Assert.Equal(3, data.CurBloodNum);
+        }
+
+        [Fact]
         public void FallsCostLivesAndTheLastEndsTheRunWithScoreThenOfferThenMap()
         {
             StartApp();
