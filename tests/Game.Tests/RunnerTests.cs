@@ -207,7 +207,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWatchedVideoRevivesWithOneLifeAndTheOfferComesOnce()
+        public void AWatchedVideoRevivesWithOneLifeAndAMomentOfSafetyAndTheOfferComesOnce()
         {
             StartApp(flowStep: 1);
             PSDKMgr.Instance.Ads.RewardedReady = true;
@@ -228,9 +228,14 @@ namespace Game.Tests
             Assert.True(Role.transform.position.z > z);
             Assert.Equal(0, record.ShowCompleteTimes);
 
-            // The next fall ends the run: the offer is not made again.
-            PSDKMgr.Instance.Ads.RewardedReady = true;
+            // For 2 s nothing throws the role down: the bar at 130 m does not.
+            SkiTo(125);
             RunTo(135);
+            Assert.Equal(1, data.CurBloodNum);
+
+            // The next fall, at the rock at 230 m, ends the run: the offer is not made again.
+            PSDKMgr.Instance.Ads.RewardedReady = true;
+            RunTo(235);
             Assert.Equal(0, data.CurBloodNum);
             Player.Step(GameOverDelay + 15);
             Assert.Null(Object.FindObjectOfType<RevivePopupControl>());
