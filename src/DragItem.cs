@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Passes a list item's drag on to whoever scrolls the list (the item wheels).
+/// Passes an item's drag on to whoever listens: the item wheels, the age wheel.
 /// </summary>
 public class DragItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
