@@ -193,13 +193,7 @@ public class RestaurantSceneManager : GameGenericSceneBase
 		if (modelName != null) {
 			curMiniGameModel = TallenorLoad.InstantiateOrCreate(modelName, this.gameModelRoot, TallenorLoad.TransStayOption.Local);
 		}
-		MiniGaneAnim popup = curMiniGameModel.GetComponent<MiniGaneAnim> ();
-		// The mini-game starts when the pop-in ends (the chocolate names it StarGame).
-		popup.OnAnimOver.AddListener (() => {
-			popup.SendMessage ("StartGame", SendMessageOptions.DontRequireReceiver);
-			popup.SendMessage ("StarGame", SendMessageOptions.DontRequireReceiver);
-		});
-		popup.PopupShow (scaleRatio, animTime);
+		curMiniGameModel.GetComponent<MiniGaneAnim> ().PopupShow (scaleRatio, animTime);
 		string uiName = FoodTypeExtensions.GetUIName (type);
 		if (uiName != null) {
 			curMiniGameUI = TallenorLoad.InstantiateOrCreate(uiName, this.gameUIRoot, TallenorLoad.TransStayOption.Local);

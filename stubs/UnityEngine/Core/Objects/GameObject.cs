@@ -5,8 +5,6 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal Transform m_Transform;
@@ -91,12 +89,12 @@ namespace UnityEngine
         static Component[] Cast(Type type, Component[] all) => Array.FindAll(all, c => type.IsInstanceOfType(c));
 
         // Calls the named method with no arguments on every script of this object, as the engine does.
-        public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName)
         {
             bool found = false;
             foreach (var c in m_Components.ToArray())
                 if (c is MonoBehaviour && !c.m_Destroyed && Messages.Find(c.GetType(), methodName, 0) != null) { found = true; Messages.Send(c, methodName); }
-            if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
+            if (!found) Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
         public static GameObject Find(string name)

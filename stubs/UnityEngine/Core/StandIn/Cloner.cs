@@ -82,8 +82,10 @@ namespace UnityEngine.StandIn
                     if (f.IsLiteral || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType))
                     {   // listeners added at run time are not copied, as in the engine; the copy gets an event of its own
-                        var ev = f.GetValue(src);
+                        var ev = f.GetValue(src);   // with the persistent calls, each on the copy of its object
                         if (ev != null && f.GetValue(dst) == null) f.SetValue(dst, Activator.CreateInstance(ev.GetType(), true));
+                        if (ev is UnityEventBase se) foreach (var p in se.m_PersistentCalls)
+                            ((UnityEventBase)f.GetValue(dst)).m_PersistentCalls.Add(new KeyValuePair<Object, MethodInfo>(map.TryGetValue(p.Key, out var m) ? (Object)m : p.Key, p.Value));
                         continue;
                     }
                     if (!engine && (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)
