@@ -15,13 +15,10 @@ public class CCCharacterAnimation : MonoBehaviour
     private bool m_AutoSwitch;
     private bool m_CrossEnable = true;
     private bool m_SoundEnable = true;
-    private string m_ControllerName;
     private const float CrossFadeTime = 0.1f;
 
     public CCAnimationData CurrAnimData { get { return m_CurrAnimData; } }
     public ISceneAnimationData SceneAnimData { get { return m_SceneAnimData; } }
-    public string AnimatorControllerName { get { return m_ControllerName; } }
-    public bool AutoSwitchEnable { get { return m_AutoSwitch; } }
 
     private Animator Animator
     {
@@ -41,13 +38,11 @@ public class CCCharacterAnimation : MonoBehaviour
 
     public void SetAnimatorController(string controllerName)
     {
-        m_ControllerName = controllerName;
         Animator.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>(controllerName);
     }
 
     public void CleanAnimatorController()
     {
-        m_ControllerName = null;
         m_CurrAnimData = null;
         Animator.runtimeAnimatorController = null;
     }

@@ -19,11 +19,6 @@ namespace ZenmeNia
 		private bool m_HasFrom;
 		private Vector3 m_From;
 
-		public TallenorStoreID StoreID
-		{
-			get { return m_StoreID; }
-		}
-
 		internal void Setup(TallenorStoreID pStoreID, Action<bool> pOnClose)
 		{
 			m_StoreID = pStoreID;

@@ -12,19 +12,15 @@ namespace strange.extensions.signal.impl
     public abstract class BaseSignal<TDelegate> where TDelegate : Delegate
     {
         readonly List<TDelegate> listeners = new List<TDelegate>();
-        readonly List<TDelegate> onceListeners = new List<TDelegate>();
 
         public void AddListener(TDelegate callback) { if (callback != null && !listeners.Contains(callback)) listeners.Add(callback); }
-        public void AddOnce(TDelegate callback) { if (callback != null && !onceListeners.Contains(callback)) onceListeners.Add(callback); }
-        public void RemoveListener(TDelegate callback) { listeners.Remove(callback); onceListeners.Remove(callback); }
-        public void RemoveAllListeners() { listeners.Clear(); onceListeners.Clear(); }
+        public void RemoveListener(TDelegate callback) { listeners.Remove(callback); }
+        public void RemoveAllListeners() { listeners.Clear(); }
 
         // Listeners added or removed while dispatching take effect on the next dispatch.
         protected void Invoke(Action<TDelegate> call)
         {
             var now = new List<TDelegate>(listeners);
-            now.AddRange(onceListeners);
-            onceListeners.Clear();
             foreach (var listener in now) call(listener);
         }
     }

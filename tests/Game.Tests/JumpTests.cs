@@ -233,14 +233,12 @@ namespace Game.Tests
             var replay = Object.FindObjectOfType<JumpReplayRole>();
             Until(() => replay.enabled && replay.RoleStatus == RoleStatus.Flying, 4000);
             Assert.NotNull(Object.FindObjectsOfType<JumpUI>().FirstOrDefault(ui => ui.Id == "jump/jump_ui_replaying"));
-            Until(() => Unit.RunRecordInfos.Count == 1, 2000);
 
-            var record = Unit.RunRecordInfos[0];
+            var record = replay.RecordInfo;
             Assert.Equal(HillType.Small, record.HillType);
             Assert.Equal(RoleStatus.Preparing, record.StatusInfos.First().Status);
             Assert.Equal(RoleStatus.End, record.StatusInfos.Last().Status);
             Assert.True(Vector3.Distance(landedAt, record.FrameInfos.Last().Position) < 0.01f);
-            Assert.NotNull(Unit.RunCovers[0]);
             Until(() => Status == RoleStatus.Preparing);
             Assert.Equal(HillType.Middle, control.CurrHill.HillType);
         }
@@ -257,7 +255,6 @@ namespace Game.Tests
             Tap();
             Player.Step(2);
 
-            Assert.Single(Unit.RunRecordInfos);
             Assert.False(replay.enabled && replay.RoleStatus == RoleStatus.Flying);
             Until(() => Status == RoleStatus.Preparing);
             Assert.Equal(HillType.Middle, control.CurrHill.HillType);

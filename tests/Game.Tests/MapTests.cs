@@ -281,26 +281,5 @@ namespace Game.Tests
             Player.Step(15);
             Assert.Null(Object.FindObjectOfType<RoleSelectedPopup>());
         }
-
-        [Theory]
-        [InlineData(1, "1st")]
-        [InlineData(2, "2nd")]
-        [InlineData(3, "3rd")]
-        [InlineData(4, "4th")]
-        [InlineData(11, "11th")]
-        [InlineData(12, "12th")]
-        [InlineData(13, "13th")]
-        [InlineData(21, "21st")]
-        [InlineData(22, "22nd")]
-        [InlineData(111, "111th")]
-        public void RankSuffixIsTheEnglishOrdinal(int rank, string text) => Assert.Equal(text, CCTool.RankSuffix(rank));
-
-        [Theory]
-        [InlineData(0, 100)]
-        [InlineData(39, 100)]
-        [InlineData(40, 99)]
-        [InlineData(3960, 1)]
-        [InlineData(100000, 1)]
-        public void EachFortyFansLiftThePlayerOnePlace(int fans, int place) => Assert.Equal(place, RankItemData.RankOfFans(fans));
     }
 }

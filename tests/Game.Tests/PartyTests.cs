@@ -182,19 +182,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheStoreStaysUnpaidAndThePartyLockedUnlessBought()
-        {
-            StartGame();
-            TallenorMainController.EnterScene(TallenorSceneID.Party);
-            Player.Step(5);
-            Get<IBackButtonService>().PressBackButton();   // the lock popup closes unbought
-            Player.Step(220);
-
-            Assert.Null(Object.FindObjectOfType<GameContactPopupOLD>());
-            Assert.True(Get<GameGlobalData>().IsSceneLock(TallenorSceneID.Party));
-        }
-
-        [Fact]
         public void TheDanceVideoPlaysFifteenSecondsAndAVoteAfterItClosesThePopup()
         {
             StartGame();

@@ -80,7 +80,7 @@ namespace Game.Tests
             Enter();
 
             var role = F<TallenorRoleEntity>(Scene, "m_CurRole");
-            Assert.Equal("RestaurantAnim_animator", role.Animation.AnimatorControllerName);
+            Assert.Equal("RestaurantAnim_animator", role.Animation.animator.runtimeAnimatorController.name);
             Assert.IsType<RestaurantAnimData>(role.Animation.SceneAnimData);
             var foods = Go("m_foodGrid").GetComponentsInChildren<FoodItemButton>().Select(b => b.name);
             Assert.Equal(new[] { "Oatmeal", "Banana", "Salad", "Pizza", "Chocolate" }, foods);

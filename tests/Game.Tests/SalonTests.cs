@@ -198,7 +198,6 @@ namespace Game.Tests
             look.Dispatch(data.CA_Salon_Look, true);
             look.Dispatch(data.CA_Salon_Standby01_Noloop, false);
             Assert.Same(data.CA_Salon_Look, Role.Animation.CurrAnimData);
-            Assert.False(Role.Animation.AutoSwitchEnable);
             look.Dispatch(data.CA_Salon_Standby01, true);
             Assert.Same(data.CA_Salon_Standby01, Role.Animation.CurrAnimData);
         }

@@ -149,12 +149,6 @@ namespace Game.GLD
         private readonly List<RoleRunRecordInfo> m_RunRecordInfos = new List<RoleRunRecordInfo>();
         private readonly List<Texture2D> m_RunCovers = new List<Texture2D>();
 
-        /// <summary>
-        /// The recorded runs of this session with their cover images, oldest first.
-        /// </summary>
-        public List<RoleRunRecordInfo> RunRecordInfos { get { return m_RunRecordInfos; } }
-        public List<Texture2D> RunCovers { get { return m_RunCovers; } }
-
         public void AddRunRecordInfo(RoleRunRecordInfo recordInfo, Texture2D cover)
         {
             if (recordInfo == null)

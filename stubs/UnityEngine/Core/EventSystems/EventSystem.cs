@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-        public virtual bool IsActive() => isActiveAndEnabled;
     }
 
     // The scene's event system. current stays set while it is disabled, so that the game can switch UI input off and on.

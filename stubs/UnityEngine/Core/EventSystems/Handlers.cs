@@ -12,10 +12,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        protected bool m_Used;
         public BaseEventData(EventSystem eventSystem) { }
-        public virtual bool used => m_Used;
-        public virtual void Use() => m_Used = true;
     }
 
     public struct RaycastResult

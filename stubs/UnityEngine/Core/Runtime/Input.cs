@@ -19,19 +19,17 @@ namespace UnityEngine
     public static class Input
     {
         static Vector2 s_Pos;
-        static bool s_Held, s_Down, s_Up, s_Touching;
+        static bool s_Held, s_Down, s_Touching;
         static TouchPhase s_Phase;
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition => new Vector3(s_Pos.x, s_Pos.y, 0f);
         public static bool GetMouseButton(int button) => button == 0 && s_Held;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
-        public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
         // The host has no keyboard: no key ever goes down.
         public static bool GetKeyDown(KeyCode key) => false;
 
         public static int touchCount => s_Touching ? 1 : 0;
-        public static Touch[] touches => s_Touching ? new[] { GetTouch(0) } : new Touch[0];
         public static Touch GetTouch(int index)
         {
             if (!s_Touching || index != 0) throw new System.ArgumentException("Index out of bounds.");
@@ -41,7 +39,7 @@ namespace UnityEngine
         internal static void SetPointer(Vector2 pos, TouchPhase phase)
         {
             s_Pos = pos; s_Phase = phase; s_Touching = true;
-            s_Down = phase == TouchPhase.Began; s_Up = phase == TouchPhase.Ended;
+            s_Down = phase == TouchPhase.Began;
             s_Held = phase != TouchPhase.Ended && phase != TouchPhase.Canceled;
         }
 
@@ -49,12 +47,12 @@ namespace UnityEngine
         {
             if (s_Phase == TouchPhase.Ended || s_Phase == TouchPhase.Canceled) s_Touching = false;
             else if (s_Touching) s_Phase = TouchPhase.Stationary;
-            s_Down = s_Up = false;
+            s_Down = false;
         }
 
         internal static void Reset()
         {
-            s_Pos = Vector2.zero; s_Held = s_Down = s_Up = s_Touching = false;
+            s_Pos = Vector2.zero; s_Held = s_Down = s_Touching = false;
         }
     }
 }

@@ -31,13 +31,11 @@ namespace UnityEngine
         public const float DefaultStateLength = 1f;
 
         [SerializeField] RuntimeAnimatorController m_Controller;
-        readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         readonly List<StateMachineBehaviour> m_Behaviours = new List<StateMachineBehaviour>();
         string m_State;
         float m_StateTime, m_Synced;
-        float m_Speed = 1f;
 
         // A new controller starts from no state; without a controller Play does nothing, as in the engine.
         public RuntimeAnimatorController runtimeAnimatorController
@@ -45,7 +43,6 @@ namespace UnityEngine
             get => m_Controller;
             set { if (value != m_Controller) { m_Controller = value; m_State = null; m_StateTime = 0; } }
         }
-        public float speed { get { Sync(); return m_Speed; } set { Sync(); m_Speed = value; } }
 
         static uint[] s_Crc;
         // Unity's hash of a state or parameter name: the CRC-32 of its text.
@@ -66,22 +63,16 @@ namespace UnityEngine
         void Sync()
         {
             float now = Time.time;
-            if (m_State != null && isActiveAndEnabled) m_StateTime += (now - m_Synced) * m_Speed;
+            if (m_State != null && isActiveAndEnabled) m_StateTime += now - m_Synced;
             m_Synced = now;
         }
 
-        public void SetFloat(string name, float value) => m_Floats[StringToHash(name)] = value;
-        public void SetFloat(int id, float value) => m_Floats[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => m_Floats.TryGetValue(id, out var v) ? v : 0f;
         public void SetInteger(string name, int value) => m_Ints[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => m_Ints[id] = value;
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => m_Ints.TryGetValue(id, out var v) ? v : 0;
         public void SetBool(string name, bool value) => m_Bools[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => m_Bools[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => m_Bools.TryGetValue(id, out var v) && v;
         // A trigger stays set until reset (no controller here consumes it).
         public void SetTrigger(string name) => m_Bools[StringToHash(name)] = true;
 

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (not rebuilt): AudioSource keeping its clip and settings and whether it plays (no sound here).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -13,16 +11,12 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [SerializeField] AudioClip m_Clip;
-        [SerializeField] float m_Volume = 1f;
         public bool loop;
         public bool mute;
         bool m_Playing;
         float m_Time, m_Synced;
-        // Every one-shot clip played, in order, so a test can read what was heard.
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
-        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float time { get { Sync(); return m_Time; } set { Sync(); m_Time = value; } }
         public bool isPlaying { get { Sync(); return m_Playing; } }
 
@@ -44,7 +38,5 @@ namespace UnityEngine
         public void Stop() { Sync(); m_Playing = false; m_Time = 0; }
         public void Pause() { Sync(); m_Playing = false; }
         void OnDisable() => Stop();
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null && isActiveAndEnabled) oneShots.Add(clip); }
     }
 }

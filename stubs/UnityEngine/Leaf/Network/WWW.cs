@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
         public string error { get; }
-        public bool isDone => true;
         public override bool keepWaiting => false;
 
         public WWW(string url)

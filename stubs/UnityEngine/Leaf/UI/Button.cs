@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 
         public virtual bool IsInteractable() => m_Interactable;
     }
