@@ -197,6 +197,7 @@ public class GameMapSceneManager : GameGenericSceneBase
 	{
 		base.OnLoadingFinished ();
 
+        ProcessCheckStory();
         StartCoroutine(MapAnimation());
         StartCoroutine(MapStarAnimation());
         checkFirstFlowFinish();
@@ -343,6 +344,10 @@ public class GameMapSceneManager : GameGenericSceneBase
 	{
 		if (pButtonName == "CloseRank") {
 			m_RankPop.CloseBtnClick ();
+			// At flow step 1 the rank popup is the map's story, so its close is the story's close.
+			if (recordStateModel.FlowStep == 1 && ftueContorl.NeedShowDialog) {
+				ftueContorl.ProcessCheckStory (null, OnDialogClose);
+			}
 		}
 		// Every button except CloseRank is ignored while the map is locked, for example during an
 		// animation or while the rank popup is open.

@@ -174,21 +174,54 @@ namespace Game.Tests
             Assert.False(F<UnityEngine.UI.GraphicRaycaster>(map, "mapRayCastControl").enabled);
         }
 
-        [Fact]
-        public void FirstTimeGuideHighlightsDressUpAndTheTapEntersIt()
+        static void Press(string name, int frames)
         {
-            OpenMap();
-            record.FlowStep = 1;
-            Assert.True(Get<global::FTUE.FTUEControl>().CanShowRankStory()); // the rank story has been told
-            Player.Step(35);
-            Assert.True(map.handTipParent.activeSelf);
-            Assert.Equal(Vector3.one * 2, map.focusUIParent.transform.localScale);
+            Player.Click(GameObject.Find(name));
+            Player.Step(frames);
+        }
 
-            Player.Click(GameObject.Find("GuideButton"));
-            Player.Step(50);
+        static string Stars => GameObject.Find("m_StarText").GetComponent<Text>().text;
 
-            Assert.Equal("DressUp", SceneManager.GetActiveScene().name);
-            Assert.Equal(2, record.FlowStep);
+        [Fact]
+        public void AfterTheFirstRunTheRankStoryGuidesToDressUpThenTheJumpAndTheStarsOpenTheRunner()
+        {
+            StartGame();
+            record = Get<GameRecordStateModel>();
+            record.FlowStep = 1; // the first run is over
+            record.ShowCompleteTimes = 1;
+            TallenorMainController.EnterScene(TallenorSceneID.Map);
+            Player.Step(Slide);
+            Assert.True(GameObject.Find("CloseRank").activeInHierarchy); // the rank popup is the map's story
+
+            Press("CloseRank", 35);
+            Press("GuideButton", 120); // DressUp, an empty scene, goes back to the map
+            Assert.Equal(3, record.FlowStep);
+            Press("GuideButton", 60);
+            Assert.Equal("Jump", SceneManager.GetActiveScene().name);
+
+            // A tap on the slope for each prompt of the jump's three hills, until the contest's total.
+            for (int i = 0; i < 100 && GameObject.Find("Jump_NextPlay") == null; i++)
+            {
+                Player.PointerDown(new Vector2(100, 100));
+                Player.PointerUp(new Vector2(100, 100));
+                Player.Step(30);
+            }
+            Press("Jump_NextPlay", 100);
+            Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.Equal("1 / 3", Stars);
+
+            Press("CloseRank", 30);
+            foreach (var stars in new[] { "2 / 3", "3 / 3" })
+            {
+                Press("MakeUp", 60);
+                Press("Lipstick", 30);
+                foreach (var item in new[] { "Lipstick_001", "Lipstick_002", "Lipstick_003" }) Press(item, 30);
+                Player.Step(100);
+                Press("nextButton", 150);
+                Assert.Equal(stars, Stars);
+            }
+            Press("FreeStyleSkiing", 60);
+            Assert.Equal("FreeStyleSkiing", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
