@@ -6,12 +6,14 @@ using ZenmeNia;
 
 /// <summary>
 /// The spa's tool on the plate. Dragged over the customer's face it works the current step: the
-/// cleanser and the mask cream paint the face's detail layer; the needle, then (in a later drag)
+/// cleanser and the mask cream paint the face's detail layer; they, the nose strip and the steam take
+/// their own layer off the face (EraseTextures); the needle, then (in a later drag)
 /// the swab, take each pimple off its two layers, with the pimple guide showing the pimples left;
 /// the concealer and the pouch cream take their layers off the face (the pouch guide shows the
 /// sides left); steam and perfume play their particles. A drag that ends with the step done ends
 /// the step (SpaNextSignal): all pimples swabbed, or StepPaintCount strokes over the face. The
-/// mask step ends when its cucumbers have come off and the tool comes back (Show).
+/// mask step ends when its cucumbers have come off and the tool comes back (Show); the tray comes for
+/// them when the cream is done, whether they went on before or after it.
 /// </summary>
 public class GameSpaNozzleItemView : GameView
 {
@@ -111,6 +113,10 @@ public class GameSpaNozzleItemView : GameView
 		case SpaCategory.Mask:
 			character.DetailPaintKit.Paint (uv);
 			SpaData.Instance.AddCleanser ();
+			character.EraseTextures (m_Category);
+			break;
+		case SpaCategory.Nosestrip:
+			character.EraseTextures (m_Category);
 			break;
 		case SpaCategory.Pimple:
 			WorkPimples (character, uv, screenPos);
@@ -125,6 +131,7 @@ public class GameSpaNozzleItemView : GameView
 			SpaData.Instance.m_ConcealerData.Add (uv.x < 0.5f ? 0 : 1);
 			break;
 		case SpaCategory.Steam:
+			character.EraseTextures (m_Category);
 			if (SpaData.Instance.m_Particle != null)
 				SpaData.Instance.m_Particle.ShowSteam (screenPos);
 			break;
@@ -170,6 +177,9 @@ public class GameSpaNozzleItemView : GameView
 		}
 		if (IsStepDone (character))
 			nextSignal.Dispatch (m_Category);
+		else if (m_Category == SpaCategory.Mask)
+			// The cream is done after the cucumbers: the tray comes now.
+			FindObjectOfType<SpaMaskControl> ().CheckFaceFinished ();
 	}
 
 	private bool IsStepDone (SpaCharacterControl character)

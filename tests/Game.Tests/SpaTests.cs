@@ -191,7 +191,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CucumbersBeforeTheCreamBringNoTray()
+        public void CucumbersBeforeTheCreamBringTheTrayWhenTheCreamIsDone()
         {
             EnterSpa();
             Tab(SpaCategory.Mask);
@@ -201,6 +201,31 @@ namespace Game.Tests
 
             Assert.True(nozzle.activeSelf);
             Assert.Null(Object.FindObjectOfType<SpaTrayView>());
+
+            Stroke(new Vector2(0.5f, 0.5f));
+            Stroke(new Vector2(0.5f, 0.5f));
+            Assert.False(nozzle.activeSelf);
+            foreach (var i in new[] { 1, 2 })
+            {
+                Player.Drag(GameObject.Find("Cucumber" + i), GameObject.Find("TraySlot" + i), 5);
+                Player.Step(20);
+            }
+            Assert.Equal(SpaCategory.Pimple, Step);
+            Assert.Equal(new[] { (5, 13) }, stars);
+        }
+
+        [Fact]
+        public void CleanserMaskNosestripAndSteamStrokesTakeTheirLayersOff()
+        {
+            EnterSpa();
+            var uv = new Vector2(0.5f, 0.5f);
+            foreach (var category in new[] { SpaCategory.Cleanser, SpaCategory.Mask, SpaCategory.Nosestrip, SpaCategory.Steam })
+            {
+                Tab(category);
+                Assert.Equal(1, Layer(category, uv).a);
+                Stroke(uv);
+                Assert.Equal(0, Layer(category, uv).a);
+            }
         }
     }
 }
