@@ -6,7 +6,8 @@ using TabTale;
 using System.Linq;
 
 /// <summary>
-/// Draggable treatment tool. It registers itself in clinic data on Start and counts as finished
+/// Draggable treatment tool. It registers itself in clinic data on Start (the scene registers the
+/// tools of both pages at its start) and counts as finished
 /// once cureSickCount reaches SickCount, or once clinic data marks it complete.
 /// </summary>
 public class ClinicItemView : TallenorUIDragButton {

@@ -192,6 +192,16 @@ public class ClinicSceneManager : GameGenericSceneBase
         
     }
 
+    protected override void initScene()
+    {
+        base.initScene();
+        // The tools of both pages count from the start: a hidden page's tools have not started yet.
+        foreach (ClinicItemView item in itemPanel.GetComponentsInChildren<ClinicItemView>(true))
+        {
+            clinicData.AddTreatItems(item.ItemID, item.gameObject);
+        }
+    }
+
     protected override void initCharacter()
     {
         base.initCharacter();
@@ -265,7 +275,7 @@ public class ClinicSceneManager : GameGenericSceneBase
 
     /// <summary>
     /// The arrows flip the tool pages of the item panel: "downArrow" shows its second page,
-    /// "upArrow" its first.
+    /// "upArrow" its first; isDown tells that the first page is shown.
     /// </summary>
     protected override void OnButtonClickWithButtonName(TallenorUINormalButton pButton, string pButtonName)
     {
@@ -273,6 +283,7 @@ public class ClinicSceneManager : GameGenericSceneBase
         if (pButtonName == "downArrow" || pButtonName == "upArrow")
         {
             bool down = pButtonName == "downArrow";
+            isDown = !down;
             itemPanel.transform.GetChild(0).gameObject.SetActive(!down);
             itemPanel.transform.GetChild(1).gameObject.SetActive(down);
         }

@@ -109,7 +109,36 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstPageDoneFlipsToTheSecondAndAllDonePlaysTheWin()
+        public void CottonCuresItsWoundTicksAndTakesItsUsedSwab()
+        {
+            EnterClinic();
+
+            Treat(GameClinicItemId.Cotton, GameClinicItemId.Cotton);
+
+            Assert.Null(Wound(GameClinicItemId.Cotton));
+            Assert.True(Ticked(GameClinicItemId.Cotton));
+            var swab = F<Transform>(Tool(GameClinicItemId.Cotton).GetComponent<ClinicItemView>(), "m_DragTrans");
+            Assert.Equal("cotton_swab_1", swab.GetComponent<UnityEngine.UI.Image>().sprite.name);
+        }
+
+        [Fact]
+        public void SecondPageDoneFirstFlipsBackToTheFirst()
+        {
+            EnterClinic();
+            Player.Click(GameObject.Find("downArrow"));
+            Player.Step(5);
+            foreach (var id in new[] { GameClinicItemId.Injector, GameClinicItemId.Pill, GameClinicItemId.Thermometer, GameClinicItemId.Stethoscope })
+            {
+                Treat(id, id);
+                Player.Step(30);
+            }
+
+            Assert.NotNull(GameObject.Find("Page1"));
+            Assert.Null(GameObject.Find("Page2"));
+        }
+
+        [Fact]
+        public void FirstPageDoneFlipsToTheSecondAndOnlyAllEightDonePlayTheWin()
         {
             EnterClinic();
             var page2 = GameObject.Find("Page1").transform.parent.Find("Page2").gameObject;
@@ -120,6 +149,8 @@ namespace Game.Tests
             }
             Assert.Null(GameObject.Find("Page1"));
             Assert.True(page2.activeSelf);
+            Assert.NotEqual("clinic_win", clinic.ClinicCharacter.Animation.CurrAnimData.AnimName);
+            Assert.False(F<bool>(clinic, "isWin"));
 
             foreach (var id in new[] { GameClinicItemId.Injector, GameClinicItemId.Pill, GameClinicItemId.Thermometer, GameClinicItemId.Stethoscope })
             {
