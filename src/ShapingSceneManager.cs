@@ -6,7 +6,8 @@ using ZenmeNia;
 /// <summary>
 /// The face shaping scene: the tabs of ShapingData; a tab shows its options; an option that the
 /// player owns changes the face (GameMorphController) and the look being picked (selectRoleDB),
-/// which is saved.
+/// which is saved. An eyebrow or eye colour (make-up items) puts its texture on through
+/// ShapingRoleData.
 /// </summary>
 public class ShapingSceneManager : GameGenericSceneBase
 {
@@ -14,6 +15,8 @@ public class ShapingSceneManager : GameGenericSceneBase
 	public ShapingCategoryClickSignal categoryClickSignal { get; set; }
 	[Inject]
 	public ShapingItemClickSignal itemClickSignal { get; set; }
+	[Inject]
+	public MakeupItemClickSignal makeupItemClickSignal { get; set; }
 	[Inject]
 	public GameRoleStateModel roleStateModel { get; set; }
 
@@ -26,18 +29,21 @@ public class ShapingSceneManager : GameGenericSceneBase
 
 	private readonly ShapingData m_ShapingData = new ShapingData ();
 	private readonly List<ShapingItemButton> m_Items = new List<ShapingItemButton> ();
+	private readonly List<MakeupItemButton> m_MakeupItems = new List<MakeupItemButton> ();
 
 	protected override void AddListeners ()
 	{
 		base.AddListeners ();
 		categoryClickSignal.AddListener (OnCategoryClick);
 		itemClickSignal.AddListener (OnItemClick);
+		makeupItemClickSignal.AddListener (OnMakeupItemClick);
 	}
 
 	protected override void RemoveListeners ()
 	{
 		categoryClickSignal.RemoveListener (OnCategoryClick);
 		itemClickSignal.RemoveListener (OnItemClick);
+		makeupItemClickSignal.RemoveListener (OnMakeupItemClick);
 		base.RemoveListeners ();
 	}
 
@@ -63,8 +69,18 @@ public class ShapingSceneManager : GameGenericSceneBase
 			Destroy (item.gameObject);
 		}
 		m_Items.Clear ();
+		foreach (MakeupItemButton item in m_MakeupItems) {
+			Destroy (item.gameObject);
+		}
+		m_MakeupItems.Clear ();
 		List<ShapingItemData> list = m_ShapingData.GetItemList (button.CategoryData.Category);
 		if (list == null) {
+			foreach (TallenorMakeupItemData data in m_ShapingData.GetMakeupItemList (button.CategoryData.Category)) {
+				MakeupItemButton item = MakeupItemButton.Create (button.CategoryData.m_ItemPrefabsPath, m_ItemScroll.GridGroup.transform);
+				item.InitInfo (data);
+				m_MakeupItems.Add (item);
+			}
+			m_ItemScroll.InitSize ();
 			return;
 		}
 		foreach (ShapingItemData data in list) {
@@ -99,6 +115,24 @@ public class ShapingSceneManager : GameGenericSceneBase
 		}
 		roleStateModel.PublicSave ();
 		foreach (ShapingItemButton item in m_Items) {
+			item.SetUnselected ();
+		}
+		button.SetSelected ();
+	}
+
+	/// <summary>Eyebrows are numbered from 0 in the look, eye colours from 1.</summary>
+	private void OnMakeupItemClick (MakeupItemButton button)
+	{
+		TallenorMakeupItemData data = button.MakeupItemData;
+		GameRoleDB look = roleStateModel.selectRoleDB;
+		if (data.Category == TallenorMakeupCategory.Eyebrow) {
+			look.eyebrow = data.m_Index;
+		} else {
+			look.eyeball = data.m_Index + 1;
+		}
+		shapingRoleData.SetRoleData (m_CurRole, look);
+		roleStateModel.PublicSave ();
+		foreach (MakeupItemButton item in m_MakeupItems) {
 			item.SetUnselected ();
 		}
 		button.SetSelected ();

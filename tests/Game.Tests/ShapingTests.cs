@@ -78,6 +78,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EyebrowAndEyeColourChangeTheFaceAndAreSaved()
+        {
+            EnterShaping();
+            var role = Get<TallenorRoleControl>().CurRole;
+            Click("Eyebrow");
+            Assert.Equal(12, Object.FindObjectsOfType<MakeupItemButton>().Length);
+            Click("Eyebrow_005");
+            Click("Eyecolor");
+            Assert.Null(GameObject.Find("Eyebrow_005"));
+            Click("Eyecolor_003");
+
+            Assert.StartsWith("eyebrow_006", role.Body.GetRenderer(TallenorRoleRendererID.EyeBrow).material.mainTexture.name);
+            Assert.StartsWith("eyecolor_004", role.Body.GetRenderer(TallenorRoleRendererID.EyeBall).material.mainTexture.name);
+            Restart();
+            Assert.Equal(5, Get<GameRoleStateModel>().selectRoleDB.eyebrow);
+            Assert.Equal(4, Get<GameRoleStateModel>().selectRoleDB.eyeball);
+        }
+
+        [Fact]
+        public void BackReturnsToTheMap()
+        {
+            EnterShaping();
+            Click("Back");
+            Player.Step(10);
+            Assert.Equal(TallenorSceneID.Map, Get<GameGlobalData>().CurSceneID);
+        }
+
+        [Fact]
         public void LockedOptionsTryTheirUnlockAndStayLocked()
         {
             EnterShaping();
