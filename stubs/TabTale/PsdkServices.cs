@@ -1,4 +1,4 @@
-// Stand-in for the TabTale publishing SDK (not rebuilt): billing (unpaid), ads (never ready), analytics, game centre / Play Games and notifications, recording what they are sent.
+// Stand-in for the TabTale publishing SDK (not rebuilt): billing (unpaid), ads (a rewarded video always ready, no interstitial), analytics, game centre / Play Games and notifications, recording what they are sent.
 using System;
 using System.Collections.Generic;
 
@@ -24,17 +24,18 @@ namespace TabTale.Plugins.PSDK
 
     public class PsdkAds
     {
-        // No ad network here: nothing is ready until a test sets it.
-        public bool RewardedReady { get; set; }
+        // No ad network here: a rewarded video is ready whenever asked and watched to its end (an ad is
+        // not a purchase); a test that needs none ready sets RewardedReady false. No interstitial is ready.
+        public bool RewardedReady { get; set; } = true;
         public bool InterstitialReady { get; set; }
         public int RewardedShown { get; private set; }
         public int InterstitialShown { get; private set; }
 
-        // Shows a ready ad (which then is used up); onResult gets whether one was shown and watched to its end.
+        // Shows a ready video and records it; onResult gets whether one was shown and watched to its end.
         public void ShowRewarded(Action<bool> onResult)
         {
             bool shown = RewardedReady;
-            if (shown) { RewardedReady = false; RewardedShown++; }
+            if (shown) RewardedShown++;
             onResult?.Invoke(shown);
         }
 

@@ -210,7 +210,6 @@ namespace Game.Tests
         public void AWatchedVideoRevivesWithOneLifeAndAMomentOfSafetyAndTheOfferComesOnce()
         {
             StartApp(flowStep: 1);
-            PSDKMgr.Instance.Ads.RewardedReady = true;
             EnterRunner();
             LoseTheLastLife();
             Player.Step(GameOverDelay + 15);
@@ -234,7 +233,6 @@ namespace Game.Tests
             Assert.Equal(1, data.CurBloodNum);
 
             // The next fall, at the rock at 230 m, ends the run: the offer is not made again.
-            PSDKMgr.Instance.Ads.RewardedReady = true;
             RunTo(235);
             Assert.Equal(0, data.CurBloodNum);
             Player.Step(GameOverDelay + 15);
@@ -246,7 +244,6 @@ namespace Game.Tests
         public void RefusingTheReviveEndsTheRun()
         {
             StartApp(flowStep: 1);
-            PSDKMgr.Instance.Ads.RewardedReady = true;
             EnterRunner();
             LoseTheLastLife();
             Player.Step(GameOverDelay + 15);

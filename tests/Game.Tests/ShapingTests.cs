@@ -84,6 +84,7 @@ namespace Game.Tests
             Click("Face");
             var before = Face(6);
 
+            PSDKMgr.Instance.Ads.RewardedReady = false;
             Click("Face_002"); // rewarded video, none ready
             Click("Face_003"); // bought in the store
             Assert.Equal(before, Face(6));
@@ -108,7 +109,6 @@ namespace Game.Tests
             Click("Face_003");
             Assert.Equal(100, Face(6)[2]);
 
-            PSDKMgr.Instance.Ads.RewardedReady = true;
             Click("Face_002");
             Assert.Equal(100, Face(6)[1]);
             Assert.Equal(1, Get<GameRoleStateModel>().selectRoleDB.facesize);

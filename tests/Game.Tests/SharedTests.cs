@@ -23,6 +23,7 @@ namespace Game.Tests
             StartGame();
             Assert.True(Lock(TallenorLockType.Non, "free").IsPurchased);
 
+            PSDKMgr.Instance.Ads.RewardedReady = false;
             var rv = Lock(TallenorLockType.RV, "rv");
             int released = 0;
             rv.OnReleased = () => released++;
