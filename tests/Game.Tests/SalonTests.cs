@@ -132,6 +132,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHairstyleAndADyeFillTheBarAndTheMapCountsItsStar()
+        {
+            EnterSalon();
+            var bar = Object.FindObjectOfType<GoldScoreBarView>();
+            Assert.Equal(64, bar.CurScore());
+            Press("Hair salon_style_004");
+            Press("HairColorAuto");
+            Press("hair_button_color_auto_004", 60);
+            Assert.Equal(100, bar.CurScore());
+            Assert.NotNull(Object.FindObjectOfType<FinishedStarPopup>());
+
+            Player.Step(90);
+            Press("nextButton", 200);
+            Assert.Equal("1 / 1", GameObject.Find("m_StarText").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
         public void DragsRotateTheCustomerHalfADegreeAPixel()
         {
             EnterSalon();
@@ -177,8 +194,9 @@ namespace Game.Tests
             float[] zones = { -0.05f, 0.01f, 0.06f };
             for (int i = 0; i < 3; i++)
             {
+                // As the player's `drag CurlerN X,Y` does it.
                 Vector2 zone = Camera.main.WorldToScreenPoint(new Vector3(zones[i], 1.24f, -0.23f));
-                Player.Drag(Player.ScreenPoint(GameObject.Find("Curler" + (i + 1))), zone, 20);
+                Player.Drag(GameObject.Find("Curler" + (i + 1)), zone, 10);
                 Player.Step(40);
             }
             Assert.Equal(new[] { "hair_01", "hair_02", "hair_03" }, role.curlyAnimList);
