@@ -7,7 +7,8 @@ using ZenmeNia;
 /// The party's dance: from the start signal, a double-tap prompt (DanceSceneDoubleButton) on each
 /// beat while prompts may be made. Its rings shrink through the prompt's show (from too early to too
 /// late) and the show's end is the prompt's onButtonShowEnd. The prompts' scores are summed; when the
-/// song is over, the chosen boy likes the player more, by a win at half the best score or more.
+/// song is over, the chosen boy likes the player more, by a win at half the best score or more,
+/// less his drop after a dance.
 /// </summary>
 public class DanceGameControl : GameView
 {
@@ -60,6 +61,7 @@ public class DanceGameControl : GameView
 		danceData.isCanCreateGymBtn = false;
 		// Two targets a beat, 50 at best each: a win is half of that or more.
 		GameContactData.Instance.UpdateFavorPoints(Score >= beatCount * 50 ? FavorPointsActivityType.DanceWin : FavorPointsActivityType.DanceLose);
+		GameContactData.Instance.HeartAutoReduceAfterDance();
 		contactHeartSingal.Dispatch(GameContactData.Instance.curRoleData);
 	}
 

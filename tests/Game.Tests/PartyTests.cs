@@ -124,11 +124,14 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(true, 80 + 18)]    // a won dance
-        [InlineData(false, 80 + 4)]    // every target missed
+        [InlineData(true, 70 + 18 - 2)]    // a won dance, less Evan's drop after a dance
+        [InlineData(false, 70 + 4 - 2)]    // every target missed
         public void TheEndOfTheDanceGivesTheStarAndTheChosenBoysFavour(bool tap, int hearts)
         {
             StartDance();
+            // The chosen boy is Evan, liked enough to dance; his favour drops by 2 after a dance.
+            GameContactData.Instance.GetRoleData(ContactRoleName.Evan).relationship = 70;
+            GameContactData.Instance.recordModel.curRole = ContactRoleName.Evan;
             var control = party.GetComponent<DanceGameControl>();
             var seen = new Dictionary<DanceSceneDoubleButton, int>();
             for (int frame = 0; frame < control.beatCount * 75 + 30; frame++)
@@ -148,7 +151,7 @@ namespace Game.Tests
             Assert.Equal(control.beatCount, seen.Count);
             Assert.False(dance.isCanCreateGymBtn);
             Assert.Equal(tap ? control.beatCount * 100 : 0, control.Score);
-            Assert.Equal(hearts, GameContactData.Instance.GetRoleData(ContactRoleName.Boy).relationship);
+            Assert.Equal(hearts, GameContactData.Instance.GetRoleData(ContactRoleName.Evan).relationship);
             Assert.Equal(tap, Get<ProgressData>().SceneFinishStar.Contains(TallenorSceneID.Party));
             Assert.Equal(tap, party.nextButton.activeSelf);
             Player.Step(60);
