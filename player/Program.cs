@@ -1,10 +1,11 @@
 // The start: does the engine's part and no more. It creates the first object the engine would create,
 // runs frames printing the log, and passes typed input on as clicks, drags and swipes.
 // Usage: dotnet run --project player [-- --data DIR]; then one command a line:
-// frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | tap | press | release | quit
+// frames N | click NAME | drag NAME|X,Y TARGET|X,Y | swipe up|down|left|right | tap | press | release | quit
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -44,8 +45,16 @@ public static class Program
                     var names = parts.Length > 1 ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
                     var from = names.Length == 2 ? GameObject.Find(names[0]) : null;
                     var to = names.Length == 2 ? GameObject.Find(names[1]) : null;
-                    if (from == null || to == null) Console.WriteLine("drag NAME TARGET: both must be active objects");
-                    else { Player.Drag(from, to, 10); Player.Step(1); PrintScreen(); }
+                    // Either end may be a screen point X,Y instead of an object's name.
+                    Vector2? fromPoint = names.Length == 2 ? ScreenPoint(names[0], from) : null;
+                    Vector2? toPoint = names.Length == 2 ? ScreenPoint(names[1], to) : null;
+                    if (fromPoint == null || toPoint == null) Console.WriteLine("drag NAME|X,Y TARGET|X,Y: each an active object or a screen point");
+                    else
+                    {
+                        if (from != null) Player.Drag(from, toPoint.Value, 10);
+                        else Player.Drag(fromPoint.Value, toPoint.Value, 10);
+                        Player.Step(1); PrintScreen();
+                    }
                     break;
                 case "swipe":
                     Vector2 dir;
@@ -66,10 +75,20 @@ public static class Program
                     Player.Step(1); PrintScreen();
                     break;
                 default:
-                    Console.WriteLine("commands: frames N | click NAME | drag NAME TARGET | swipe up|down|left|right | tap | press | release | quit");
+                    Console.WriteLine("commands: frames N | click NAME | drag NAME|X,Y TARGET|X,Y | swipe up|down|left|right | tap | press | release | quit");
                     break;
             }
         }
+    }
+
+    /// <summary>A drag's end: the screen point X,Y, or where the named object is (null if neither).</summary>
+    private static Vector2? ScreenPoint(string end, GameObject go)
+    {
+        if (go != null) return Player.ScreenPoint(go);
+        var xy = end.Split(',');
+        if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+            && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y)) return new Vector2(x, y);
+        return null;
     }
 
     private static readonly Dictionary<string, Vector2> s_Directions = new Dictionary<string, Vector2>

@@ -543,9 +543,6 @@ public class RestMiniGameSalad : GameView
         string res_name = type.GetFoodDecorateName(index);
         if (string.IsNullOrEmpty(res_name))
             return;
-        // Each topping index is recorded once, however many copies are placed.
-        if (!gameData.saladDecorate.Contains(index))
-            gameData.saladDecorate.Add(index);
 
         // Toppings share one parent under the bowl, made on first use; the scale of 20 and offset
         // of 1.4 forward set where placed toppings sit.
@@ -566,6 +563,9 @@ public class RestMiniGameSalad : GameView
             // along the surface normal.
             if (hit.transform.name == "bowl_collider")
             {
+                // Each topping index is recorded once, however many copies are placed.
+                if (!gameData.saladDecorate.Contains(index))
+                    gameData.saladDecorate.Add(index);
                 GameObject point_go = TallenorLoad.InstantiateOrCreate(res_name, gameData.foodAddDecoreate.transform, TallenorLoad.TransStayOption.Non);
                 point_go.transform.position = hit.point;
                 point_go.transform.forward = hit.normal;

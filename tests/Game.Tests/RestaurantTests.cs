@@ -130,6 +130,7 @@ namespace Game.Tests
         public void ALockedFoodTriesTheVideoAndOpensNothing()
         {
             Enter();
+            TabTale.Plugins.PSDK.PSDKMgr.Instance.Ads.RewardedReady = false;
             var icon = Go("Banana").transform.localPosition;
 
             Player.Drag(UI("Banana"), UI("trigerTarget"), 8);
@@ -266,6 +267,7 @@ namespace Game.Tests
             Assert.True(Shown("ItemPanel0"));
 
             var bowl = Seen(game.modelCamera, "bowl_collider");
+            Drop("Salad_item_2", UI("GameClose"));   // off the bowl: not on the dish
             for (int i = 0; i < 9; i++) Drop(i % 2 == 0 ? "Salad_item_1" : "Salad_item_3", bowl);
             Assert.False(Shown("animButton"));
             Drop("Salad_item_1", bowl);
@@ -319,10 +321,9 @@ namespace Game.Tests
             Assert.Equal(1, Get<GameCenterRecordModel>().DrinkChocolateNum);
         }
 
-        /// <summary>The pizza is locked by a rewarded video: a ready one (the ads stand-in's test call) opens it.</summary>
+        /// <summary>The food is locked by a rewarded video: the one the ads stand-in has ready opens it.</summary>
         void UnlockByVideo(FoodType food)
         {
-            TabTale.Plugins.PSDK.PSDKMgr.Instance.Ads.RewardedReady = true;
             Player.Drag(UI(food.ToString()), UI("trigerTarget"), 8);
             Player.Step(10);
             Assert.True(Go(food.ToString()).GetComponentInChildren<GameButtonStateControl>().IsPurchased);
@@ -340,12 +341,12 @@ namespace Game.Tests
             var before = canvas.GetPixel(32, 32);
             Vector2 At(float u, float v) => camera.WorldToScreenPoint(pasta.TransformPoint(new Vector3(u * 200 - 100, 0.5f, v * 200 - 100)));
 
-            // Strokes along the rows of the 4 x 4 grid (0.2 to 0.8); the first move of a stroke only starts the drag.
-            foreach (var v in new[] { 0.2f, 0.4f, 0.6f }) Player.Drag(At(-0.2f, v), At(0.8f, v), 5);
-            Player.Drag(At(-0.2f, 0.8f), At(0.6f, 0.8f), 4);
+            // The player's strokes (README): along the rows of the 4 x 4 grid (0.2 to 0.8), ten moves each; the
+            // first move of a stroke only starts the drag.
+            foreach (var v in new[] { 0.2f, 0.4f, 0.6f }) Player.Drag(At(-0.2f, v), At(0.8f, v), 10);
             Assert.NotEqual(before, canvas.GetPixel(32, 32));
             Assert.Equal(CookPizzaStep.Smear, F<CookPizzaStep>(game, "curStep"));
-            Player.Drag(At(0.6f, 0.8f), At(0.8f, 0.8f), 2);
+            Player.Drag(At(-0.2f, 0.8f), At(0.8f, 0.8f), 10);
             Assert.Equal(CookPizzaStep.Cheese, F<CookPizzaStep>(game, "curStep"));
 
             Player.Step(35);

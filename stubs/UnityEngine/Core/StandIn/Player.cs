@@ -71,9 +71,12 @@ namespace UnityEngine.StandIn
         public static Vector2 ScreenPoint(GameObject go) => PointerInput.ScreenPoint(go);
 
         // A drag that presses on the object itself (as Click does) and is let go over the target.
-        public static void Drag(GameObject go, GameObject target, int steps)
+        public static void Drag(GameObject go, GameObject target, int steps) => Drag(go, ScreenPoint(target), steps);
+
+        // The same, let go at a screen point.
+        public static void Drag(GameObject go, Vector2 to, int steps)
         {
-            Vector2 from = ScreenPoint(go), to = ScreenPoint(target);
+            Vector2 from = ScreenPoint(go);
             Input.SetPointer(from, TouchPhase.Began);
             Frame(() => PointerInput.Press(from, go));
             Move(from, to, steps);
