@@ -26,6 +26,14 @@ namespace ZenmeNia
 			get { return PlayerPrefs.GetInt(AgeKey, 0) >= MinAllowedAge; }
 		}
 
+		/// <summary>At a start with no age saved, the age gate asks for one.</summary>
+		public void OpenAgeGateIfNoAge()
+		{
+			if (PlayerPrefs.GetInt(AgeKey, 0) == 0) {
+				TallenorMainController.ShowPopup("AgeGatePopup", TabTale.IModalMaskType.Masked);
+			}
+		}
+
 		public void SetAgeGateAge(int age, bool picked)
 		{
 			Debug.Log("AgeGate age " + age + (picked ? " picked" : " skipped"));

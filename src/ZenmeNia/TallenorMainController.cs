@@ -199,14 +199,22 @@ namespace ZenmeNia
 
 		/// <summary>
 		/// The lock popup of a scene that needs pStoreID; it closes with the key "SceneLock", and
-		/// pOnClose (may be null) is told whether the product is bought then.
+		/// pOnClose is told whether the product is bought then. Without pOnClose, a close while the
+		/// product is not bought leaves the locked scene for the Map.
 		/// </summary>
 		public static void ShowSceneLockPopup(TallenorStoreID pStoreID, Action<bool> pOnClose)
 		{
 			TallenorStorePopup tPopup = ShowPopup<TallenorStorePopup>("Popup/SceneLockPopup", IModalMaskType.Masked);
 			if (tPopup != null) {
 				tPopup.PopupKey = "SceneLock";
-				tPopup.Setup(pStoreID, pOnClose);
+				tPopup.Setup(pStoreID, pOnClose ?? LeaveLockedScene);
+			}
+		}
+
+		private static void LeaveLockedScene(bool pBought)
+		{
+			if (!pBought) {
+				EnterScene(TallenorSceneID.Map);
 			}
 		}
 

@@ -11,7 +11,8 @@ namespace ZenmeNia
 	/// <summary>
 	/// The first object of the app. When it wakes it owns the injection binder, binds the global
 	/// models, services and signals, starts the global modules, sets up audio and the main
-	/// controller, and enters the first scene, the Map. It stays for the life of the app.
+	/// controller, and enters the first scene, the Map, with the age gate over it at a start with no age
+	/// saved. It stays for the life of the app.
 	/// </summary>
 	public class TallenorRoot : MonoBehaviour
 	{
@@ -69,6 +70,7 @@ namespace ZenmeNia
 			Debug.Log("TallenorRoot: ready, session " + m_GlobalRecordModel.SessionNumber);
 
 			TallenorMainController.EnterScene(TallenorSceneID.Map);
+			TallenorGcGpgsService.Instance.OpenAgeGateIfNoAge();
 		}
 
 		void OnDestroy()

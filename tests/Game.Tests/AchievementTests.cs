@@ -77,32 +77,27 @@ namespace Game.Tests
     /// <summary>The profile panel's buttons open the game centre's screens.</summary>
     public class ProfileTests : GameTest
     {
-        static GameObject Child(Component parent, string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
         [Fact]
-        public void ProfileButtonsOpenLeaderboardAndAchievements()
+        public void AfterAnAgeOfThirteenTheProfileShowsPlayGamesThatOpenTheirScreensAndCloses()
         {
-            StartGame();
-            var panel = new GameObject("Profile").AddComponent<GameCenter>();
-            panel.GameCenterIOS = Child(panel, "GameCenterIOS");
-            panel.GameCenterGP = Child(panel, "GameCenterGP");
-            panel.LeaderBoardGP = Child(panel, "LeaderBoardGP");
-            var leaderboard = Child(panel, "Profile_GameCenter");
-            leaderboard.AddComponent<TallenorUINormalButton>();
-            var list = Child(panel, "Profile_Achievement");
-            list.AddComponent<TallenorUINormalButton>();
-            Player.Step();
+            StartAtAgeGate(15);
+            var gate = Object.FindObjectOfType<GameAgeGateManagerView>();
+            Player.Click(gate.scrollRect.transform.Find("itemPrefab_13").gameObject);
+            Player.Step(40);
+            Player.Click(gate.transform.Find("AgeGateOK").gameObject);
+            Player.Step(80); // the map's slide
+            Player.Click(GameObject.Find("OpenProfile"));
+            Player.Step(15);
 
-            Player.Click(leaderboard);
+            Player.Click(GameObject.Find("Profile_GameCenter"));
             Assert.Equal(1, PSDKMgr.Instance.GameServices.LeaderboardShown);
             Assert.Equal(0, PSDKMgr.Instance.GameServices.AchievementsShown);
-            Player.Click(list);
+            Player.Click(GameObject.Find("Profile_Achievement"));
             Assert.Equal(1, PSDKMgr.Instance.GameServices.AchievementsShown);
+
+            Player.Click(Object.FindObjectOfType<GameCenter>().transform.parent.Find("Close").gameObject);
+            Player.Step(15);
+            Assert.Null(Object.FindObjectOfType<GameCenter>());
         }
     }
 }

@@ -18,21 +18,11 @@ namespace Game.Tests
 
         static bool IsOpen => UnityEngine.Object.FindObjectOfType<GameAgeGateManagerView>() != null;
 
-        /// <summary>Opens the age gate; its prefab's row template (a drag view with a label) and its background
-        /// (an image with a drag view) are the scene's part that no asset holds here.</summary>
+        /// <summary>A new save folder starts at the age gate.</summary>
         static GameAgeGateManagerView Open()
         {
-            var prefab = Resources.Load<GameAgeGateManagerView>("AgeGatePopup");
-            prefab.itemPrefab.AddComponent<RectTransform>();
-            prefab.itemPrefab.AddComponent<GameAgeGateDragView>();
-            var label = new GameObject("Label");
-            label.transform.SetParent(prefab.itemPrefab.transform, false);
-            label.AddComponent<Text>();
-            prefab.imageBgUI.AddComponent<Image>();
-            prefab.imageBgUI.AddComponent<GameAgeGateDragView>();
-            var popup = TallenorMainController.ShowPopup<GameAgeGateManagerView>("AgeGatePopup", IModalMaskType.Masked);
-            Player.Step(15);
-            return popup;
+            StartAtAgeGate(15);
+            return UnityEngine.Object.FindObjectOfType<GameAgeGateManagerView>();
         }
 
         /// <summary>Taps the row of an age; the wheel scrolls it to the centre.</summary>
@@ -44,30 +34,32 @@ namespace Game.Tests
 
         static void Press(GameAgeGateManagerView popup, string key)
         {
-            var go = new GameObject(key);
-            go.transform.SetParent(popup.transform, false);
-            go.AddComponent<TallenorUINormalButton>();
-            Player.Click(go);
+            Player.Click(popup.transform.Find(key).gameObject);
             Player.Step(15);
         }
 
         [Fact]
-        public void PickedAgeSendsItsBirthYear()
+        public void PickedAgeSendsItsBirthYearAndTheGateDoesNotOpenAgain()
         {
-            StartGame();
             var popup = Open();
 
             Pick(popup, 9);
+            Press(popup, "AgeGateUp");   // the wheel turns back one row
+            Press(popup, "AgeGateDown");
+            Press(popup, "AgeGateDown");
+            Player.Step(30);
             Press(popup, "AgeGateOK");
 
-            Assert.Equal(new[] { YearOfAge(9) }, BirthYears);
+            Assert.Equal(new[] { YearOfAge(10) }, BirthYears);
+            Assert.False(IsOpen);
+            Player.Reset(DataDir);   // the next start
+            StartAtAgeGate(15);
             Assert.False(IsOpen);
         }
 
         [Fact]
         public void SkipSendsAgeEleven()
         {
-            StartGame();
             var popup = Open();
 
             Press(popup, "age_skip");
@@ -83,7 +75,6 @@ namespace Game.Tests
         [InlineData(13, true)]
         public void BackSavesOnlyOverTwelve(int age, bool saved)
         {
-            StartGame();
             var popup = Open();
             Pick(popup, age);
 

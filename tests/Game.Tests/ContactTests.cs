@@ -46,7 +46,16 @@ namespace Game.Tests
         }
 
         static ContactRoleData Role(ContactRoleName name) => GameContactData.Instance.GetRoleData(name);
-        static void Choose(GameContactPopupOLD popup, int index) => F<ScrollSnap>(popup, "m_RoleScrollSnap").onRelease.Invoke(index);
+        /// <summary>Swipes left across the boys' list until the boy at index is in the middle.</summary>
+        static void Choose(GameContactPopupOLD popup, int index)
+        {
+            var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            for (int i = 0; i < index; i++)
+            {
+                Player.Drag(centre + Vector2.right * 150, centre + Vector2.left * 150, 5);
+                Player.Step(30);
+            }
+        }
         static GameObject Find(string name) => GameObject.Find(name);
         static Text[] Texts(Component c) => c.GetComponentsInChildren<Text>(true);
 

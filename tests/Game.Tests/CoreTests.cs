@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using TabTale.Plugins.PSDK;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
 using Xunit;
+using ZenmeNia;
 
 namespace Game.Tests
 {
@@ -42,6 +45,24 @@ namespace Game.Tests
             if (bought != null) PSDKMgr.Instance.Billing.MarkPurchased(bought);
 
             Assert.Equal(locked, Get<GameGlobalData>().IsSceneLock(scene));
+        }
+
+        [Theory]
+        [InlineData(false, "Map")]     // closed unbought: the clinic is left unplayed
+        [InlineData(true, "Clinic")]   // bought while its lock popup shows
+        public void ClosingASceneLockPopupLeavesTheSceneUnlessBought(bool bought, string scene)
+        {
+            StartGame();
+            TallenorMainController.EnterScene(TallenorSceneID.Clinic);
+            Player.Step(10);
+            var popup = UnityEngine.Object.FindObjectOfType<TallenorStorePopup>();
+            if (bought) PSDKMgr.Instance.Billing.MarkPurchased("Doctor");
+
+            Player.Click(popup.transform.Find("Close").gameObject);
+            Player.Step(20);
+
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.Equal(bought, UnityEngine.Object.FindObjectOfType<ClinicSceneManager>() != null);
         }
 
         [Fact]

@@ -22,8 +22,18 @@ namespace Game.Tests
             GameTables.Register();
         }
 
-        /// <summary>Creates the root object as the engine would and runs frames.</summary>
+        /// <summary>Creates the root object as the engine would and runs frames; a new save folder's age gate is skipped, as a user would.</summary>
         protected static void StartGame(int frames = 5)
+        {
+            StartAtAgeGate(frames);
+            var gate = UnityEngine.Object.FindObjectOfType<GameAgeGateManagerView>();
+            if (gate == null) return;
+            Player.Click(gate.transform.Find("age_skip").gameObject);
+            Player.Step(15);
+        }
+
+        /// <summary>Creates the root object as the engine would and runs frames: a new save folder starts at the age gate.</summary>
+        protected static void StartAtAgeGate(int frames = 5)
         {
             new GameObject("TallenorRoot").AddComponent<TallenorRoot>();
             Player.Step(frames);

@@ -9,17 +9,11 @@ using ZenmeNia;
 
 namespace Game.Tests
 {
-    /// <summary>Popups of the core: pause, rate-us, and the back key closing the top one.</summary>
+    /// <summary>Popups of the core: pause, rate-us, star state, profile, no internet, and the back key closing the top one.</summary>
     public class PopupTests : GameTest
     {
-        /// <summary>A button of the prefab, routed by its key (the object's name).</summary>
-        static GameObject AddButton(Component popup, string key)
-        {
-            var go = new GameObject(key);
-            go.transform.SetParent(popup.transform, false);
-            go.AddComponent<TallenorUINormalButton>();
-            return go;
-        }
+        /// <summary>A button that the player's table places in the popup.</summary>
+        static GameObject Button(Component popup, string key) => popup.transform.Find(key).gameObject;
 
         public PopupTests()
         {
@@ -29,46 +23,91 @@ namespace Game.Tests
 
         static PausePopup[] PausePopups() => Object.FindObjectsOfType<PausePopup>();
 
-        [Fact]
-        public void PauseOpensOnceStopsTimeAndResumeRestoresIt()
+        static float RoleZ => GameObject.Find("Tallenor").transform.position.z;
+
+        /// <summary>The ski runner entered past its stars, its guide done, once its intro and countdown are over.</summary>
+        void EnterRunner(int flowStep)
         {
             StartGame();
+            var record = Get<GameRecordStateModel>();
+            record.FlowStep = flowStep;
+            record.currentStar = record.maxStar = 3;
+            Get<FreeSkiingGameData>().GuideNum = 1;
+            TallenorMainController.EnterScene(TallenorSceneID.FreeStyleSkiing);
+            Player.Step(140);
+        }
 
-            PausePopup.CreatePapupPopup();
-            PausePopup.CreatePapupPopup();
+        [Fact]
+        public void RunnerPauseOpensOnceStopsTheRunAndCloseResumesIt()
+        {
+            EnterRunner(0);
+
+            Player.Click(GameObject.Find("PauseButton"));
+            Player.Click(GameObject.Find("PauseButton"));
             Player.Step(15);
 
             var popup = Assert.Single(PausePopups());
             Assert.Equal(0f, Time.timeScale);
             Assert.True(TallenorMainController.isPopupShowing);
+            float z = RoleZ;
+            Player.Step(10);
+            Assert.Equal(z, RoleZ);
 
-            Player.Click(AddButton(popup, "Close"));
+            Player.Click(Button(popup, "Close"));
             Player.Step(15);
 
             Assert.Empty(PausePopups());
             Assert.Equal(1f, Time.timeScale);
             Assert.False(TallenorMainController.isPopupShowing);
+            Assert.True(RoleZ > z);
+        }
+
+        [Theory]
+        [InlineData(0, "FreeStyleSkiing", 1)] // the first-time flow greys home out: the run stays paused
+        [InlineData(1, "Map", 0)]
+        public void PauseHomeButtonEntersTheMapOnceTheFlowAllowsIt(int flowStep, string scene, int pausesLeft)
+        {
+            EnterRunner(flowStep);
+
+            Player.Click(GameObject.Find("PauseButton"));
+            Player.Step(15);
+            Player.Click(Button(Assert.Single(PausePopups()), "homeBtn"));
+            Player.Step(15);
+
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.Equal(pausesLeft, PausePopups().Length);
+            Assert.Equal(1f - pausesLeft, Time.timeScale);
         }
 
         [Fact]
-        public void PauseHomeButtonEntersTheMap()
+        public void StarStateRefusesAnUnpaidBuyAndCloses()
         {
             StartGame();
-            TallenorMainController.EnterScene(TallenorSceneID.Spa);
-            Player.Step(5);
-
-            PausePopup.CreatePapupPopup();
+            var popup = TallenorMainController.ShowPopup("StarStatePopup", IModalMaskType.NonMasked);
             Player.Step(15);
-            var popup = Assert.Single(PausePopups());
-            var home = popup.transform.Find("homeButton").gameObject;
-            home.GetComponent<TallenorUINormalButton>().ButtonKey = "homeBtn";
-            Player.Click(home);
-            Player.Step(5);
 
-            Assert.Equal("Map", SceneManager.GetActiveScene().name);
-            Assert.Equal(TallenorSceneID.Map, Get<GameGlobalData>().CurSceneID);
-            Assert.Empty(PausePopups());
-            Assert.Equal(1f, Time.timeScale);
+            Player.Click(Button(popup, "Buy"));
+            Player.Step(15);
+            Assert.False(Get<TallenorStoreControl>().IsPurchased(TallenorStoreID.SkiRunner));
+            Assert.NotNull(Object.FindObjectOfType<StarStatePopup>());
+
+            Player.Click(Button(popup, "Close"));
+            Player.Step(15);
+            Assert.Null(Object.FindObjectOfType<StarStatePopup>());
+        }
+
+        [Fact]
+        public void NoInternetCloses()
+        {
+            StartGame();
+            var popup = TallenorMainController.ShowPopup("Store_NoInternet", IModalMaskType.NonMasked);
+            Player.Step(15);
+
+            Player.Click(Button(popup, "Close"));
+            Player.Step(15);
+
+            Assert.False(TallenorMainController.isPopupShowing);
+            Assert.Null(GameObject.Find("Store_NoInternet"));
         }
 
         [Theory]
@@ -81,7 +120,7 @@ namespace Game.Tests
             var popup = TallenorMainController.ShowPopup("Panel_RateUSPop", IModalMaskType.Masked);
             Player.Step(15);
 
-            foreach (var key in clicks) Player.Click(AddButton(popup, key));
+            foreach (var key in clicks) Player.Click(Button(popup, key));
             Player.Step(15);
 
             var reported = Assert.Single(Get<RateUsService>().Results);

@@ -51,12 +51,15 @@ namespace Game.Tests
 
         static GameButtonStateControl Lock(string item) => GameObject.Find(item).GetComponentInChildren<GameButtonStateControl>();
 
+        /// <summary>A drag gesture, with the finger that makes it on the screen while it runs (the device reads its touch).</summary>
         static void Gesture<TSignal>(Vector2 from, Vector2 delta) where TSignal : strange.extensions.signal.impl.Signal<DragGesture>
         {
             var signal = Get<TSignal>();
+            Player.PointerDown(from);
             signal.Dispatch(new DragGesture { Phase = ContinuousGesturePhase.Started, Position = from, StartPosition = from });
             signal.Dispatch(new DragGesture { Phase = ContinuousGesturePhase.Updated, Position = from + delta, StartPosition = from, DeltaMove = delta });
             signal.Dispatch(new DragGesture { Phase = ContinuousGesturePhase.Ended, Position = from + delta, StartPosition = from });
+            Player.PointerUp(from + delta);
         }
 
         [Fact]
@@ -141,7 +144,6 @@ namespace Game.Tests
             // A one-finger drag that starts on the role's area turns her too.
             var area = F<HairSalonRotateControl>(ui, "m_RotateControl").m_RotateCollider;
             Vector2 on = TallenorMainController.UICamera.WorldToScreenPoint(area.bounds.center);
-            Player.PointerDown(on);
             Gesture<DragGestureSignal>(on, new Vector2(-20, 0));
             Assert.Equal(350f, Role.transform.localEulerAngles.y, 2);
         }

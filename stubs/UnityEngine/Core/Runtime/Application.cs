@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): Application and Screen of a desktop player (Linux, 1920x1080).
+// Stand-in for the Unity engine (not rebuilt): Application and Screen of the device the game is made for (Android, 1920x1080).
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -8,7 +8,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath => Player.PersistentDataPath;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
