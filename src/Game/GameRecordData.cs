@@ -62,8 +62,8 @@ namespace Game
         public string cur_EarmuffsId = string.Empty;
         public int skiIndex;
         public int skipolesIndex;
-        public bool isHasSki;
-        public bool isHasSkipoles;
+        public bool isHasSki = true;
+        public bool isHasSkipoles = true;
         public int skiUiStatusIndex;
         public int skipolesUiStatusIndex;
         public bool makeupComplete;

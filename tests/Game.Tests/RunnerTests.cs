@@ -129,8 +129,7 @@ namespace Game.Tests
         [Fact]
         public void ARocketFliesTheRoleAboveTheTrackThroughItsCoins()
         {
-            StartApp();
-            record.IsHasSki = record.IsHasSkipoles = true;
+            StartApp(); // a new player, with the skis and poles she starts with
             EnterRunner();
             var track = Object.FindObjectOfType<EnvironmnetControl>().transform;
             ColliderTrigger rocket = null;
@@ -158,6 +157,7 @@ namespace Game.Tests
             Assert.True(Role.transform.position.y < 1);
             Assert.Equal(0, GameObject.Find("Coins").transform.childCount);
             Assert.Equal(3, data.CurBloodNum);
+            Assert.DoesNotContain(Player.Logs, l => l.StartsWith("[Exception]"));
         }
 
         [Fact]
