@@ -258,7 +258,12 @@ namespace Game.Tests
             Player.Step(2);
 
             Assert.Single(Unit.RunRecordInfos);
-            Assert.False(replay.enabled && replay.RoleStatus == RoleStatus.Flying);
+            Assert.False(replay.enabled);
+            var skier = Role.RoleEntity.transform;
+            var stoppedAt = skier.position;
+            Player.Step(60); // into the next hill's 3 s opening
+            Assert.NotNull(Object.FindObjectOfType<JumpHillTitle>());
+            Assert.Equal(stoppedAt, skier.position);
             Until(() => Status == RoleStatus.Preparing);
             Assert.Equal(HillType.Middle, control.CurrHill.HillType);
         }

@@ -104,8 +104,16 @@ namespace Game.Jump
             dress.AddDressItem(skisId);
         }
 
+        /// <summary>
+        /// Stops the replay skier where it is and puts it to sleep, so that it does not run on into
+        /// what follows the replay.
+        /// </summary>
         public virtual void ReplayEnd()
         {
+            foreach (var replayRole in GetComponentsInChildren<JumpReplayRole>())
+            {
+                replayRole.Clean();
+            }
         }
     }
 }
