@@ -295,6 +295,29 @@ namespace Game.Tests
             Assert.Equal(337, Get<GameRecordStateModel>().CharacterFans);
             Assert.True(Get<FTUE.FTUEControl>().haveShowFinishJump);
             Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.Equal("92", GameObject.Find("m_tempRankText").GetComponent<Text>().text); // the place the fans give
+        }
+
+        [Fact]
+        public void AContestOfMissedTakeOffsBringsNoFans()
+        {
+            OpenJump();
+            foreach (var last in new[] { false, false, true })
+            {
+                StartRun(); // no tap: the role leaves the lip without taking off
+                Until(() => Status == RoleStatus.End);
+                if (!last) FinishHill(false);
+            }
+            Until(() => Popup<JumpPopupTotalScore>() != null, 4000);
+            Player.Step(10);
+            Assert.Equal(0f, Unit.FinalScore);
+
+            Player.Click(GameObject.Find("Jump_NextPlay"));
+            Player.Step(20);
+
+            Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.Equal(0, Get<GameRecordStateModel>().CharacterFans);
+            Assert.Equal("100", GameObject.Find("m_tempRankText").GetComponent<Text>().text);
         }
 
         [Fact]

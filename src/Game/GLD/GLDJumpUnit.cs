@@ -124,13 +124,13 @@ namespace Game.GLD
         }
 
         /// <summary>
-        /// The player took the final result: the contest is held, and counted.
+        /// The player took the final result: the contest is over.
         /// </summary>
         public bool IsFinalResultFinish { get { return m_IsFinalResultFinish; } }
 
         /// <summary>
-        /// Ends the contest with its results: one more contest held, which brings the fans of the
-        /// nth contest.
+        /// Ends the contest with its results. One that scored (a total above 0) was held
+        /// successfully: one more such contest, which brings the fans of the nth.
         /// </summary>
         public void CommitFinalResult()
         {
@@ -139,6 +139,10 @@ namespace Game.GLD
                 return;
             }
             m_IsFinalResultFinish = true;
+            if (FinalScore <= 0)
+            {
+                return;
+            }
             int times = Record.GetInt(ContestTimesKey) + 1;
             Record.SetData(ContestTimesKey, times);
             TallenorRoot.GetInstance<GameGlobalData>().SetContestScore(times);
