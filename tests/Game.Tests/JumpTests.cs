@@ -255,7 +255,12 @@ namespace Game.Tests
             Tap();
             Player.Step(2);
 
-            Assert.False(replay.enabled && replay.RoleStatus == RoleStatus.Flying);
+            Assert.False(replay.enabled);
+            var skier = Role.RoleEntity.transform;
+            var stoppedAt = skier.position;
+            Player.Step(60); // into the next hill's 3 s opening
+            Assert.NotNull(Object.FindObjectOfType<JumpHillTitle>());
+            Assert.Equal(stoppedAt, skier.position);
             Until(() => Status == RoleStatus.Preparing);
             Assert.Equal(HillType.Middle, control.CurrHill.HillType);
         }
@@ -287,6 +292,29 @@ namespace Game.Tests
             Assert.Equal(337, Get<GameRecordStateModel>().CharacterFans);
             Assert.True(Get<FTUE.FTUEControl>().haveShowFinishJump);
             Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.Equal("92", GameObject.Find("m_tempRankText").GetComponent<Text>().text); // the place the fans give
+        }
+
+        [Fact]
+        public void AContestOfMissedTakeOffsBringsNoFans()
+        {
+            OpenJump();
+            foreach (var last in new[] { false, false, true })
+            {
+                StartRun(); // no tap: the role leaves the lip without taking off
+                Until(() => Status == RoleStatus.End);
+                if (!last) FinishHill(false);
+            }
+            Until(() => Popup<JumpPopupTotalScore>() != null, 4000);
+            Player.Step(10);
+            Assert.Equal(0f, Unit.FinalScore);
+
+            Player.Click(GameObject.Find("Jump_NextPlay"));
+            Player.Step(20);
+
+            Assert.Equal("Map", SceneManager.GetActiveScene().name);
+            Assert.Equal(0, Get<GameRecordStateModel>().CharacterFans);
+            Assert.Equal("100", GameObject.Find("m_tempRankText").GetComponent<Text>().text);
         }
 
         [Fact]
