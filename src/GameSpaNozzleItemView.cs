@@ -108,15 +108,14 @@ public class GameSpaNozzleItemView : GameView
 			return;
 		Vector2 uv = character.HeadCollider.GetColliderHit (screenPos).textureCoord;
 		m_PaintCount++;
+		// The step's first stroke over the face takes the step's own layer off it.
+		if (m_PaintCount == 1 && (m_Category == SpaCategory.Cleanser || m_Category == SpaCategory.Mask || m_Category == SpaCategory.Nosestrip || m_Category == SpaCategory.Steam))
+			character.EraseTextures (m_Category);
 		switch (m_Category) {
 		case SpaCategory.Cleanser:
 		case SpaCategory.Mask:
 			character.DetailPaintKit.Paint (uv);
 			SpaData.Instance.AddCleanser ();
-			character.EraseTextures (m_Category);
-			break;
-		case SpaCategory.Nosestrip:
-			character.EraseTextures (m_Category);
 			break;
 		case SpaCategory.Pimple:
 			WorkPimples (character, uv, screenPos);
@@ -131,7 +130,6 @@ public class GameSpaNozzleItemView : GameView
 			SpaData.Instance.m_ConcealerData.Add (uv.x < 0.5f ? 0 : 1);
 			break;
 		case SpaCategory.Steam:
-			character.EraseTextures (m_Category);
 			if (SpaData.Instance.m_Particle != null)
 				SpaData.Instance.m_Particle.ShowSteam (screenPos);
 			break;
