@@ -346,6 +346,7 @@ public class GameMapSceneManager : GameGenericSceneBase
 			m_RankPop.CloseBtnClick ();
 			// At flow step 1 the rank popup is the map's story, so its close is the story's close.
 			if (recordStateModel.FlowStep == 1 && ftueContorl.NeedShowDialog) {
+				ftueContorl.HaveShowRankStory = true; // the popup has told the rank story
 				ftueContorl.ProcessCheckStory (null, OnDialogClose);
 			}
 		}

@@ -50,7 +50,11 @@ namespace FTUE
             }
         }
 
-        public bool HaveShowRankStory { get { return Record.GetBool(RankStoryKey); } }
+        public bool HaveShowRankStory
+        {
+            get { return Record.GetBool(RankStoryKey); }
+            set { Record.SetData(RankStoryKey, value); }
+        }
 
         /// <summary>
         /// True once, after the first run (flow step 1 on), when the rank story has not been told;

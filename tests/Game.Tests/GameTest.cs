@@ -43,6 +43,7 @@ namespace Game.Tests
         protected void Restart()
         {
             Player.Reset(DataDir);
+            GameTables.Register();
             StartGame();
         }
 

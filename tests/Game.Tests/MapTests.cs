@@ -194,6 +194,11 @@ namespace Game.Tests
             Assert.True(GameObject.Find("CloseRank").activeInHierarchy); // the rank popup is the map's story
 
             Press("CloseRank", 35);
+            Restart(); // a start again during the DressUp guide goes on with it, with no rank popup
+            record = Get<GameRecordStateModel>();
+            Player.Step(Slide);
+            Assert.Null(GameObject.Find("CloseRank"));
+            Assert.Contains(PSDKMgr.Instance.Analytics.Events, e => e.Name == "FirstTimeFlow_14_DU_Invitation");
             Press("GuideButton", 120); // DressUp, an empty scene, goes back to the map
             Assert.Equal(3, record.FlowStep);
             Press("GuideButton", 60);
@@ -207,6 +212,7 @@ namespace Game.Tests
                 Player.Step(30);
             }
             Press("Jump_NextPlay", 100);
+            System.IO.File.WriteAllLines("/tmp/logs.txt", Player.Logs);
             Assert.Equal("Map", SceneManager.GetActiveScene().name);
             Assert.Equal("1 / 3", Stars);
 
