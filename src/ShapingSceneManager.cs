@@ -6,7 +6,7 @@ using ZenmeNia;
 /// <summary>
 /// The face shaping scene: the tabs of ShapingData; a tab shows its options; an option that the
 /// player owns changes the face (GameMorphController) and the look being picked (selectRoleDB),
-/// which is saved. An eyebrow or eye colour (make-up items) puts its texture on through
+/// which is saved. An eyebrow or eye colour (make-up items) puts its own texture on through
 /// ShapingRoleData.
 /// </summary>
 public class ShapingSceneManager : GameGenericSceneBase
@@ -127,10 +127,11 @@ public class ShapingSceneManager : GameGenericSceneBase
 		GameRoleDB look = roleStateModel.selectRoleDB;
 		if (data.Category == TallenorMakeupCategory.Eyebrow) {
 			look.eyebrow = data.m_Index;
+			shapingRoleData.SetEyebrow (m_CurRole, look.eyebrow);
 		} else {
 			look.eyeball = data.m_Index + 1;
+			shapingRoleData.SetEyeColor (m_CurRole, look.eyeball);
 		}
-		shapingRoleData.SetRoleData (m_CurRole, look);
 		roleStateModel.PublicSave ();
 		foreach (MakeupItemButton item in m_MakeupItems) {
 			item.SetUnselected ();

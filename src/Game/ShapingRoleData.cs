@@ -55,9 +55,20 @@ namespace Game
             SetMorph(role, TallenorRoleRendererID.Head, 18, data.eyesize);
             SetMorph(role, TallenorRoleRendererID.EyeBall, 0, data.eyesize);
             SetMorph(role, TallenorRoleRendererID.Eyelash, 0, data.eyesize);
-            // Eye colours are numbered from 1 (eyecolor_001..010), brows from 0 (eyebrow_001 is 0).
-            SetTexture(role, TallenorRoleRendererID.EyeBall, string.Format("texture/eye/eyecolor_{0:D3}", data.eyeball));
-            SetTexture(role, TallenorRoleRendererID.EyeBrow, string.Format("texture/eyebrow/eyebrow_{0:D3}", data.eyebrow + 1));
+            SetEyeColor(role, data.eyeball);
+            SetEyebrow(role, data.eyebrow);
+        }
+
+        /// <summary>Eye colours are numbered from 1 (eyecolor_001..010).</summary>
+        public void SetEyeColor(TallenorRoleEntity role, int eyeball)
+        {
+            SetTexture(role, TallenorRoleRendererID.EyeBall, string.Format("texture/eye/eyecolor_{0:D3}", eyeball));
+        }
+
+        /// <summary>Brows are numbered from 0 (eyebrow_001 is 0).</summary>
+        public void SetEyebrow(TallenorRoleEntity role, int eyebrow)
+        {
+            SetTexture(role, TallenorRoleRendererID.EyeBrow, string.Format("texture/eyebrow/eyebrow_{0:D3}", eyebrow + 1));
         }
 
         private static void SetMorph(TallenorRoleEntity role, TallenorRoleRendererID rendererId, int startIndex, int index)

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using TabTale.Plugins.PSDK;
 using UnityEngine;
@@ -82,6 +83,8 @@ namespace Game.Tests
         {
             EnterShaping();
             var role = Get<TallenorRoleControl>().CurRole;
+            Click("Face");
+            Click("Face_004");
             Click("Eyebrow");
             Assert.Equal(12, Object.FindObjectsOfType<MakeupItemButton>().Length);
             Click("Eyebrow_005");
@@ -91,6 +94,8 @@ namespace Game.Tests
 
             Assert.StartsWith("eyebrow_006", role.Body.GetRenderer(TallenorRoleRendererID.EyeBrow).material.mainTexture.name);
             Assert.StartsWith("eyecolor_004", role.Body.GetRenderer(TallenorRoleRendererID.EyeBall).material.mainTexture.name);
+            var head = role.Body.GetRenderer(TallenorRoleRendererID.Head);
+            Assert.Equal(new[] { 4, 9, 14, 18 }, Enumerable.Range(0, 24).Where(i => head.GetBlendShapeWeight(i) == 100)); // the features not picked stay
             Restart();
             Assert.Equal(5, Get<GameRoleStateModel>().selectRoleDB.eyebrow);
             Assert.Equal(4, Get<GameRoleStateModel>().selectRoleDB.eyeball);
