@@ -37,7 +37,7 @@ public static class Program
                     PrintScreen();
                     break;
                 case "click":
-                    var go = parts.Length > 1 ? GameObject.Find(parts[1]) : null;
+                    var go = parts.Length > 1 ? Pressed(parts[1]) : null;
                     if (go == null) Console.WriteLine("no active object named " + (parts.Length > 1 ? parts[1] : ""));
                     else { Player.Click(go); Player.Step(1); PrintScreen(); }
                     break;
@@ -79,6 +79,20 @@ public static class Program
                     break;
             }
         }
+    }
+
+    /// <summary>
+    /// The active object of that name that a click presses: where several have it, the one that a touch
+    /// at its point reaches (the top one, as a popup's button over another's).
+    /// </summary>
+    public static GameObject Pressed(string name)
+    {
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>())
+        {
+            var hit = t.name == name ? Player.Hit(Player.ScreenPoint(t.gameObject)) : null;
+            if (hit != null && hit.transform.IsChildOf(t)) return t.gameObject;
+        }
+        return GameObject.Find(name);
     }
 
     /// <summary>A drag's end: the screen point X,Y, or where the named object is (null if neither).</summary>

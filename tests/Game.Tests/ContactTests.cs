@@ -217,6 +217,10 @@ namespace Game.Tests
                 Player.Click(Btn(watch, "m_LockBtn"));
                 Player.Step(5);
                 Assert.NotNull(Find("Store_NoInternet"));
+                Player.Click(Program.Pressed("Close")); // the player's `click Close` presses the top popup's
+                Player.Step(30);
+                Assert.Null(Find("Store_NoInternet"));
+                Assert.NotNull(Object.FindObjectOfType<GameContactPopupOLD>());
             }
         }
 

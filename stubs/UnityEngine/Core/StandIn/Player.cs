@@ -70,6 +70,9 @@ namespace UnityEngine.StandIn
         // Where the object is on the screen (a UI rect's centre, else its position through the main camera).
         public static Vector2 ScreenPoint(GameObject go) => PointerInput.ScreenPoint(go);
 
+        // The top UI object that a touch at the screen point reaches (null if none).
+        public static GameObject Hit(Vector2 screenPos) => PointerInput.Raycast(screenPos);
+
         // A drag that presses on the object itself (as Click does) and is let go over the target.
         public static void Drag(GameObject go, GameObject target, int steps) => Drag(go, ScreenPoint(target), steps);
 
