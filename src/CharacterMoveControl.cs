@@ -10,7 +10,8 @@ using UnityEngine;
 /// changes lane, up jumps and down slides; with ControlType.Drag a drag steers sideways. An obstacle
 /// (a ColliderTrigger) that the role does not get past throws it down and costs a life; with lives
 /// left it skis on after the fall. A power-up (Prop) gives 5 s of invincibility and a magnet that
-/// reaches every lane; the rocket also flies the role above the track. While the scene shows a guide
+/// reaches every lane; the rocket instead flies the role above the track, invincible and with the
+/// magnet, until it has passed the coin rows laid for the flight. While the scene shows a guide
 /// (SetGuideType), only the guided move counts, and it is reported through OnDoGuideControl.
 /// </summary>
 public class CharacterMoveControl : GameView
@@ -24,6 +25,9 @@ public class CharacterMoveControl : GameView
     private const float SlideTime = 0.8f;
     private const float FallTime = 1.5f;
     private const float ItemTime = 5f;
+    /// <summary>The rocket's flight, in metres: past the last of the five coin rows (each 34 m long) that the
+    /// scene lays at +50 to +450 m ahead when it starts.</summary>
+    private const float FlyDistance = 500f;
     private const float FlyHeight = 3f;
     private const float DragToMetre = 0.01f;
     private static readonly Vector3 BodySize = new Vector3(0.6f, 1.6f, 0.6f);
@@ -250,7 +254,8 @@ public class CharacterMoveControl : GameView
     private void Run(float pDelta)
     {
         Vector3 pos = transform.localPosition;
-        pos.z += Mathf.Min(MaxSpeed, BaseSpeed + skilData.MoveDistance / 100f) * pDelta;
+        float run = Mathf.Min(MaxSpeed, BaseSpeed + skilData.MoveDistance / 100f) * pDelta;
+        pos.z += run;
         float step = LaneWidth / LaneChangeTime * pDelta;
         pos.x += Mathf.Clamp(m_TargetX - pos.x, -step, step);
         m_InvincibleLeft = Mathf.Max(0, m_InvincibleLeft - pDelta);
@@ -273,11 +278,12 @@ public class CharacterMoveControl : GameView
         pos.y = m_GroundY + (m_ItemLeft > 0 && m_ItemType == 2 ? FlyHeight : JumpHeight * Mathf.Sin(Mathf.PI * m_JumpLeft / JumpTime));
         transform.localPosition = pos;
         m_Body.size = new Vector3(FreeSkiingGameData.IsmagnetState ? LaneWidth * 3 : BodySize.x, IsSliding ? BodySize.y / 2 : BodySize.y, BodySize.z);
-        m_Body.center = Vector3.up * (m_Body.size.y / 2);
+        // The magnet's body is centred on the middle lane, so that it reaches every lane from any of them.
+        m_Body.center = new Vector3(FreeSkiingGameData.IsmagnetState ? -pos.x : 0, m_Body.size.y / 2, 0);
         if (m_ItemLeft > 0)
         {
-            m_ItemLeft = Mathf.Max(0, m_ItemLeft - pDelta);
-            Raise(OnUpdateItem, false, m_ItemLeft / ItemTime, m_ItemType);
+            m_ItemLeft = Mathf.Max(0, m_ItemLeft - (m_ItemType == 2 ? run : pDelta));
+            Raise(OnUpdateItem, false, m_ItemLeft / (m_ItemType == 2 ? FlyDistance : ItemTime), m_ItemType);
             if (m_ItemLeft <= 0)
             {
                 EndItem();
@@ -318,7 +324,7 @@ public class CharacterMoveControl : GameView
             EndItem();
         }
         m_ItemType = pItemType;
-        m_ItemLeft = ItemTime;
+        m_ItemLeft = pItemType == 2 ? FlyDistance : ItemTime;
         FreeSkiingGameData.IsmagnetState = true;
         Raise(effectShow, true, true);
         if (pItemType == 2)

@@ -149,10 +149,10 @@ namespace Game.Tests
             Assert.Equal("RocketIcon", GameObject.Find("progressTypeIcon").GetComponent<Image>().sprite.name);
             Assert.Equal(60f, GameObject.Find("snowMobileProgress").transform.localPosition.y, 1);
             int coins = data.GetCoinNum;
-            Player.Step(60);
-            Assert.True(data.GetCoinNum > coins); // the coins laid ahead of the flight
+            for (int i = 0; i < 1500 && FreeSkiingGameData.IsmagnetState; i++) Player.Step(1);
+            Player.Step(2);
+            Assert.Equal(coins + 5 * 18, data.GetCoinNum); // every coin of the five rows laid ahead of the flight, in every lane
 
-            Player.Step(120); // the 5 s are over
             Assert.False(FreeSkiingGameData.IsmagnetState);
             Assert.True(Role.transform.position.y < 1);
             Assert.Equal(0, GameObject.Find("Coins").transform.childCount);
