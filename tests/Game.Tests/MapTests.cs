@@ -212,7 +212,6 @@ namespace Game.Tests
                 Player.Step(30);
             }
             Press("Jump_NextPlay", 100);
-            System.IO.File.WriteAllLines("/tmp/logs.txt", Player.Logs);
             Assert.Equal("Map", SceneManager.GetActiveScene().name);
             Assert.Equal("1 / 3", Stars);
 
