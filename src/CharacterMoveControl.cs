@@ -75,6 +75,9 @@ public class CharacterMoveControl : GameView
 
     private bool IsInvincible { get { return m_InvincibleLeft > 0 || m_ItemLeft > 0; } }
 
+    /// <summary>A power-up's whole length: the rocket's in metres, the magnet's in seconds.</summary>
+    private float ItemLength { get { return m_ItemType == 2 ? FlyDistance : ItemTime; } }
+
     public void InitCharacter(TallenorRoleEntity pRole)
     {
         m_Role = pRole;
@@ -283,7 +286,7 @@ public class CharacterMoveControl : GameView
         if (m_ItemLeft > 0)
         {
             m_ItemLeft = Mathf.Max(0, m_ItemLeft - (m_ItemType == 2 ? run : pDelta));
-            Raise(OnUpdateItem, false, m_ItemLeft / (m_ItemType == 2 ? FlyDistance : ItemTime), m_ItemType);
+            Raise(OnUpdateItem, false, m_ItemLeft / ItemLength, m_ItemType);
             if (m_ItemLeft <= 0)
             {
                 EndItem();
@@ -324,7 +327,7 @@ public class CharacterMoveControl : GameView
             EndItem();
         }
         m_ItemType = pItemType;
-        m_ItemLeft = pItemType == 2 ? FlyDistance : ItemTime;
+        m_ItemLeft = ItemLength;
         FreeSkiingGameData.IsmagnetState = true;
         Raise(effectShow, true, true);
         if (pItemType == 2)
