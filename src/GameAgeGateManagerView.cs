@@ -199,9 +199,8 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 		// Rows beyond half the list plus one row from center wrap around; with 10 rows of 60 that
 		// limit is 360.
 		this.limitPosY = (this.ageGateItemList.Count + 2) * this.itemSizeY * 0.5f;
-		// Wrap distance is the full loop length; the extra unit keeps a wrapped row from landing
-		// exactly on the opposite limit.
-		this.totalLengthY = this.ageGateItemList.Count * this.itemSizeY + 1;
+		// Wrap distance is the full loop length, so a wrapped row stays on the row grid.
+		this.totalLengthY = this.ageGateItemList.Count * this.itemSizeY;
 		this.dragRolerTrans.localPosition = Vector3.zero;
 		for (int i = 0; i < this.ageGateItemList.Count; i++) 
 		{
@@ -372,7 +371,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 		 Vector3 scale = bigScale - ((bigScale - smallScale)* scaleLerp );
 
 		pItem.transform.localScale = scale;
-		Color itemColor = this.toColor - (this.toColor - this.fromColor) * alphaLerp;
+		Color itemColor = this.fromColor - (this.fromColor - this.toColor) * alphaLerp;
 		pItem.GetComponentInChildren<Text> ().color = itemColor;
 		pItem.GetComponentInChildren<Text> ().fontStyle = FontStyle.Bold;
 		// Rows scaled below 1.1, that is more than 1.5 rows from center, use the fixed faded

@@ -470,8 +470,8 @@ public class GameMapSceneManager : GameGenericSceneBase
 	/// </summary>
 	private void UpdateTempRank()
 	{
-		if (recordStateModel.CharacterLastIndex <= 1) {
-			recordStateModel.CharacterLastIndex = 1;
+		if (recordStateModel.CharacterLastIndex <= 2) {
+			recordStateModel.CharacterLastIndex = 2;
 		}
 		recordStateModel.CharacterLastIndex--;
 		if (recordStateModel.CharacterLastIndex <= m_lastRank) {
@@ -726,10 +726,10 @@ public class GameMapSceneManager : GameGenericSceneBase
 				recordStateModel.currentStar = 3;
 				recordStateModel.maxStar = 3;
 			}
+		}
 
-			if (StoreControl.IsPurchased (TallenorStoreID.FullVersion)) {
-				storeFullPurchaseSignal.Dispatch ();
-			}
+		if (StoreControl.IsPurchased (TallenorStoreID.FullVersion)) {
+			storeFullPurchaseSignal.Dispatch ();
 		}
 		StartCoroutine (MapStarAnimation ());
 	}

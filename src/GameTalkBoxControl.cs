@@ -42,8 +42,9 @@ public class GameTalkBoxControl : TallenorUINormalButton
 
 	public void Hide()
 	{
-		// Only one hide runs at a time; mHide is cleared once the root is inactive.
-		if (mHide == null) 
+		// Only one hide runs at a time, and only while the root is shown; mHide is cleared once the
+		// root is inactive.
+		if (mHide == null && m_Root.activeSelf) 
 		{
 			mHide = StartCoroutine(HideRoleTalkBox());
 		}
@@ -70,7 +71,7 @@ public class GameTalkBoxControl : TallenorUINormalButton
 
 	IEnumerator  HideRoleTalkBox()
 	{
-		// Returns at once when already hidden, leaving mHide null.
+		// Returns at once when already hidden; Hide does not start it then, so mHide stays null.
 		if(m_Root.activeSelf == false)
 		{
 			yield break;

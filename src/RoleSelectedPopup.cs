@@ -60,7 +60,7 @@ public class RoleSelectedPopup : TallenorGenericPopupBase
     public ShapingNameChangeSignal shapingNameChangeSignal { get; set; }
 
     /// <summary>
-    /// Set on the first pick and never cleared, so only one selection is handled per popup
+    /// Set on the first pick of a girl and never cleared, so only one selection is handled per popup
     /// instance.
     /// </summary>
     private bool isSelect;
@@ -184,8 +184,7 @@ public class RoleSelectedPopup : TallenorGenericPopupBase
             selectSprites[selectIndex].SetActive(false);
             nameSelectSprites[selectIndex].SetActive(false);
         }
-        // An unmatched button name leaves selectIndex unchanged; if it is still -1 the array
-        // access below throws.
+        // A button that is not one of the four girls picks nothing and leaves the popup open to a pick.
         GameRoleID tGameRoleId = GameRoleID.Ava;
         switch (buttonName)
         {
@@ -221,6 +220,9 @@ public class RoleSelectedPopup : TallenorGenericPopupBase
 
                 characters[3].Animation.Play("du_jacket");
                 break;
+            default:
+                isSelect = false;
+                return;
         }
         SetRoleState(tGameRoleId);
         selectSprites[selectIndex].SetActive(true);

@@ -564,7 +564,7 @@ namespace Game
                     CurTimeGetFansNum = 970;
                     break;
                 case 4:
-                    CurTimeGetFansNum = 125;
+                    CurTimeGetFansNum = 1250;
                     break;
                 case 5:
                     CurTimeGetFansNum = 1500;

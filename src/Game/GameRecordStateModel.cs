@@ -90,12 +90,12 @@ namespace Game
 
 
         /// <summary>
-        /// True while the scene has not been recorded. The check is a substring search for the enum
-        /// name in the ';'-joined string held in firstEnterScenes.
+        /// True while the scene has not been recorded. The check looks for the whole ";Name;" entry
+        /// in the ';'-joined string held in firstEnterScenes.
         /// </summary>
         public bool firstEnterScene(Enum pSceneId)
         {
-            return !_data.firstEnterScenes.Contains(pSceneId.ToString());
+            return !(_data.firstEnterScenes + ";").Contains(";" + pSceneId.ToString() + ";");
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace Game
             if(pIsFirst && !firstEnterScene(pSceneId))
             {
                 // Removes the ";Name" entry; for example ";Home;Dance" with Home becomes ";Dance".
-                _data.firstEnterScenes = _data.firstEnterScenes.Replace(";" + pSceneId.ToString(), string.Empty);
+                _data.firstEnterScenes = (_data.firstEnterScenes + ";").Replace(";" + pSceneId.ToString() + ";", ";").TrimEnd(';');
                 Save();
             }else if(!pIsFirst && firstEnterScene(pSceneId))
             {

@@ -58,6 +58,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WheelKeepsItsRowsOnTheGridAndHighlightsTheCentreRow()
+        {
+            var popup = Open();
+            Pick(popup, 40);   // a long turn: rows wrap round the wheel
+
+            foreach (var row in popup.scrollRect.GetComponentsInChildren<GameAgeGateDragView>())
+            {
+                float y = row.transform.localPosition.y, alpha = row.GetComponentInChildren<Text>().color.a;
+                Assert.Equal(0, Math.IEEERemainder(y, popup.itemSizeY), 1);
+                if (Math.Abs(y) < 1) Assert.Equal(1f, alpha);
+                else if (Math.Abs(Math.Abs(y) - popup.itemSizeY) < 1) Assert.Equal(0.5f, alpha, 3);
+            }
+        }
+
+        [Fact]
         public void SkipSendsAgeEleven()
         {
             var popup = Open();

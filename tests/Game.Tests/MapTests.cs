@@ -242,6 +242,12 @@ namespace Game.Tests
 
             Assert.Equal(Color.white, House(TallenorSceneID.Clinic));
             Assert.Equal(Grey, House(TallenorSceneID.Party));
+
+            int fullPurchases = 0;   // the whole game bought: told once, not once a building
+            Get<StoreFullPurchaseSignal>().AddListener(() => fullPurchases++);
+            PSDKMgr.Instance.Billing.MarkPurchased("FullVersion");
+            Get<TallenorStoreUpdateStateSignal>().Dispatch();
+            Assert.Equal(1, fullPurchases);
         }
 
         [Fact]
@@ -318,6 +324,12 @@ namespace Game.Tests
             Get<IBackButtonService>().PressBackButton();
             Player.Step(15);
             Assert.Null(Object.FindObjectOfType<RoleSelectedPopup>());
+
+            popup = ShowRoleSelect();   // its close button, before a girl is picked
+            Player.Click(Button(popup, "Close"));
+            Player.Step(15);
+            Assert.Null(Object.FindObjectOfType<RoleSelectedPopup>());
+            Assert.DoesNotContain(Player.Logs, l => l.StartsWith("[Exception]"));
         }
     }
 }
