@@ -288,8 +288,13 @@ public class MiniGameUIControl : GameView, IBackButtonListener
             start = new Vector3(265, 186, 0);
             end = new Vector3(-72, -5, 0);
         }
-        // A running guide coroutine is not stopped before a new one starts, so two tip shows
-        // without a hide leave both running.
+        // A running guide is stopped before a new one starts, so two tip shows without a hide
+        // never leave two loops moving the hand.
+        LeanTween.cancel(tipHand);
+        if (guideCoroutine != null)
+        {
+            StopCoroutine(guideCoroutine);
+        }
         guideCoroutine = StartCoroutine(GuideAnim(start, end, time, isPingPong));
     }
 

@@ -285,6 +285,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASweepBeforeItsTipShowsLeavesNoHandMovingOnceTheCheeseIsGrated()
+        {
+            Enter();
+            var game = Open<RestMiniGameSalad>(FoodType.Salad);
+            Player.Step(30);
+            foreach (var d in new[] { Left, Down, DownLeft, Down, Right }) Swipe(d);
+            Swipe(Right, 36);
+            Swipe(Left, 80);   // before the sweep tip shows; then the cheese tip shows over it
+            var hand = F<GameObject>(Object.FindObjectOfType<MiniGameUIControl>(), "tipHand");
+            Assert.True(hand.activeSelf);
+
+            Player.Drag(new Vector2(500, 500), new Vector2(480, 500), 3);
+            for (int i = 0; i < 60; i++) { Player.Step(1); Assert.False(hand.activeSelf); }
+        }
+
+        [Fact]
         public void HotChocolateIsPouredCreamedAndToppedStepByStep()
         {
             Enter();
