@@ -364,6 +364,7 @@ public class RestMiniGamePizza : TabTale.GameView
                 break;
 
             case CookPizzaStep.Cut:
+                canControl = false;
                 pizza_Root.SetActive(false);
                 bakeOject.SetActive(false);
 
