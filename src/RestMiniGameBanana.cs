@@ -247,6 +247,9 @@ public class RestMiniGameBanana : TabTale.GameView
 
 		if (curSliceStepIndex == 6)
 		{
+			// Removed before the wait, as after peeling, so no further swipe slices past step six.
+			swipeGestureSignal.RemoveListener(ProcessSwipeGesture);
+
 			// Closes at 80% of the last clip, which at double speed is after the clip has finished
 			// playing.
 			yield return new WaitForSeconds(thirdPartModelAnim.clip.length*0.8f);
@@ -254,7 +257,6 @@ public class RestMiniGameBanana : TabTale.GameView
 			soundManager.PlaySound(new List<string>() { "sound_mesh_particle_effect" }, SoundLayer.Main, false);
 
 			closeGameSignal.Dispatch(true, FoodType.Banana, 1);
-			swipeGestureSignal.RemoveListener(ProcessSwipeGesture);
 		
 		}
 	}
