@@ -41,6 +41,7 @@ public class RestaurantSceneManager : GameGenericSceneBase
     /// </summary>
     private GameObject curMiniGameModel;
     private GameObject curMiniGameUI;
+    private Coroutine gestureDelay;
     /// <summary>
     /// Dress sets hidden on entry are kept here so that cleanCharacter re-shows exactly the same
     /// sets.
@@ -205,8 +206,8 @@ public class RestaurantSceneManager : GameGenericSceneBase
 			LeanTween.scale(scalePanelT.gameObject, Vector3.one * scaleRatio, animTime);
 		}
         controlUISignal.Dispatch(false);
-        // This delay matches the 0.5 s pop-in.
-        StartCoroutine(TallenorWait.WaitForTime(0.5f, () =>
+        // This delay matches the 0.5 s pop-in. A close before it ends stops it.
+        gestureDelay = StartCoroutine(TallenorWait.WaitForTime(0.5f, () =>
         {
             enableGestureController.Dispatch(true);
         }));
@@ -232,6 +233,9 @@ public class RestaurantSceneManager : GameGenericSceneBase
         GameObject.Destroy(curMiniGameUI);
 		curMiniGameModel = null;	
 		curMiniGameUI = null;
+		if (gestureDelay != null) {
+			StopCoroutine(gestureDelay);
+		}
 		enableGestureController.Dispatch(false);
 	}
 	/// <summary>
