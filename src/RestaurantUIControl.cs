@@ -103,10 +103,11 @@ public class RestaurantUIControl : TabTale.GameView
 	private void SetTipState(bool state, Transform targetPos){
 		if (state) {
 			if (handTrans != null) {
-				// The previous loop is stopped so that a restart never runs two hand loops.
+				// The previous loop and its tween are stopped so that a restart never runs two hand loops.
 				if (guideCoroutine != null) {
 					StopCoroutine (guideCoroutine);
 				}
+				LeanTween.cancel (handTrans.gameObject);
 				guideCoroutine = StartCoroutine (StartArrow ());
 				handTrans.position = targetPos.position;
 				handTrans.localPosition -= new Vector3 (0, 0, 0);
