@@ -44,8 +44,8 @@ public class DanceSceneDoubleButton : GameView {
 	private GameObject mBtnScoreObj;
 
 	/// <summary>
-	/// isButtonNClicked marks a tap in progress or already scored; buttonNClicked is set only after
-	/// that button's one-second effect ends.
+	/// isButtonNClicked marks a tap in progress; when that button's one-second effect ends it is
+	/// cleared and buttonNClicked is set.
 	/// </summary>
 	private bool isButton1Clicked = false;
 	private bool isButton2Clicked = false;
@@ -138,9 +138,12 @@ public class DanceSceneDoubleButton : GameView {
 			danceData.danceSendScoreSignal.Dispatch(mOnceScore);
 			Destroy(gameObject);
 		}else{
+			// A button whose effect has ended counts as tapped too.
+			bool tapped1 = isButton1Clicked || button1Clicked;
+			bool tapped2 = isButton2Clicked || button2Clicked;
 			// Neither button was tapped: both are marked as handled so later taps are ignored,
 			// then both show a miss.
-			if(!isButton1Clicked && !isButton2Clicked){
+			if(!tapped1 && !tapped2){
 				isButton1Clicked = true;isButton2Clicked = true;
 				mOnceScore = 0;
 				danceData.danceSendScoreSignal.Dispatch(mOnceScore);
@@ -163,7 +166,7 @@ public class DanceSceneDoubleButton : GameView {
 				
 				StartCoroutine(showMissEffect());
 				
-			}else if(isButton1Clicked && !isButton2Clicked){
+			}else if(tapped1 && !tapped2){
 				isButton2Clicked = true;
 				mOnceScore = 0;
 				danceData.danceSendScoreSignal.Dispatch(mOnceScore);
@@ -180,7 +183,7 @@ public class DanceSceneDoubleButton : GameView {
 
 				StartCoroutine(showMissEffect());
 				
-			}else if(!isButton1Clicked && isButton2Clicked){
+			}else if(!tapped1 && tapped2){
 				isButton1Clicked = true;
 				mOnceScore = 0;
 				danceData.danceSendScoreSignal.Dispatch(mOnceScore);

@@ -124,6 +124,23 @@ namespace Game.Tests
         }
 
         [Theory]
+        [InlineData(false)]   // the other target is missed: one zero and one miss, for it alone
+        [InlineData(true)]    // the other is tapped late and still shows its label when the show ends
+        public void ATargetScoredBeforeTheShowEndsIsNotMissedAgain(bool other)
+        {
+            StartDance();
+            var prompt = Assert.Single(Prompts());
+            signals.Clear();
+            Tap(prompt, 1, 0.5f);
+            Player.Step(40);   // its label's second is over
+            if (other) Tap(prompt, 2, 0.5f);
+            Player.Step(30);   // the show ends
+
+            var hit = new[] { "perfect", "click 50", "score 50" };
+            Assert.Equal(other ? hit.Concat(hit) : hit.Concat(new[] { "score 0", "miss" }), signals);
+        }
+
+        [Theory]
         [InlineData(true, 70 + 18 - 2)]    // a won dance, less Evan's drop after a dance
         [InlineData(false, 70 + 4 - 2)]    // every target missed
         public void TheEndOfTheDanceGivesTheStarAndTheChosenBoysFavour(bool tap, int hearts)
