@@ -303,9 +303,10 @@ public class GameContactData
                 return;
 
             // Only whole 12-hour periods count. For example, 30 hours gives 2 periods, so a rate
-            // of -5 applies -10. lastActivity is not moved forward here, so a later call counts
-            // the same hours again.
+            // of -5 applies -10. lastActivity moves forward by the periods charged, so a later
+            // call counts only the hours after them.
             int times = (int)span.TotalHours / 12;
+            pRoleData.lastActivity += TimeSpan.FromHours (times * 12).Ticks;
             // AddHeart already saves, so the Save below writes a second time.
             AddHeart (pRoleData, times * pRoleData.timeDownRelationship);
             Save ();
