@@ -198,6 +198,8 @@ public class GameContactMsgRecordCtrl : GameView
 
     public void Clear()
     {
+        // Replies still pending belong to the cleared messages and would miscount.
+        StopAllCoroutines();
         mGirlSendCount = 0;
         mRecordGrid.transform.RemoveAllChildren();
         ResetScroll();
