@@ -69,9 +69,8 @@ public class GameContactRoleItem : GameView
 		{
 			m_Profile.SetActive(false);
 			m_LockedGameObject.SetActive(true);
-			// Unlock text is formatted from the unlock rank with a rank suffix but is not assigned
-			// to any text here.
-			var text = string.Format(GameLocalization.Get("txt_contact_unlock"),CCTool.RankSuffix(roleData.unLockRank));
+			// Unlock text is formatted from the unlock rank with a rank suffix.
+			m_LockText.text = string.Format(GameLocalization.Get("txt_contact_unlock"),CCTool.RankSuffix(roleData.unLockRank));
 		}
 		else
 		{
