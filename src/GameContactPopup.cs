@@ -287,6 +287,7 @@ public class GameContactPopup : TallenorGenericPopupBase
 		m_RoleScrollSnap.onRelease.AddListener ((int index) => 
         {
 			HideHandTip();
+			if(ShowHandTipC != null) StopCoroutine(ShowHandTipC);
 			ShowHandTipC = StartCoroutine (DelayShowHandTip(handPosition.transform));
 			mCurRole = index;
 		});
@@ -412,8 +413,8 @@ public class GameContactPopup : TallenorGenericPopupBase
 			return true;
 		}
 		DialogGameObject.SetActive (false);
-		// In the second variant the avatar is animated out first, so CloseBtnClick runs here and
-		// again after the animation.
+		// In the second variant the avatar is animated out first and the pop-up closes after the
+		// animation.
 		if (isTwo) {
 			TallenorAudio.PlaySound (Game.TallenorAudioID.Button_Click_01);
 			LeanTween.scale (DialogGameObjectboy.transform.FindChild ("talk").gameObject, Vector3.zero, 0.3f).setOnComplete (() => {
@@ -422,8 +423,9 @@ public class GameContactPopup : TallenorGenericPopupBase
 					StartCoroutine (DestroyAvator ());
 				});
 			});
-			}
-		CloseBtnClick ();
+		} else {
+			CloseBtnClick ();
+		}
 		return true;
 	}
 
@@ -446,6 +448,7 @@ public class GameContactPopup : TallenorGenericPopupBase
 	private void bsi(int index)
 	{
 		HideHandTip();
+		if(ShowHandTipC != null) StopCoroutine(ShowHandTipC);
 		ShowHandTipC = StartCoroutine (DelayShowHandTip(handPosition.transform));
 		mCurRole = index;
 	}
