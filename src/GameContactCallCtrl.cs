@@ -238,6 +238,8 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
             if (!string.IsNullOrEmpty(pGirlTalks[tIndex]))
             {
                 yield return new WaitForSeconds(0.2f);
+                // A tap or back press in the gap before a bubble is for no bubble.
+                mCanMoveNextText = false;
                 m_GirlTalkCtrl.Show(pGirlTalks[tIndex]);
 
                 mCurCallTalkCtrl = m_GirlTalkCtrl;
@@ -260,6 +262,7 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
             if (!string.IsNullOrEmpty(pBoyTalks[tIndex]))
             {
                 yield return new WaitForSeconds(0.2f);
+                mCanMoveNextText = false;
                 m_BoyTalkCtrl.Show(pBoyTalks[tIndex], pBoyData.name.ToString());
 
                 mCurCallTalkCtrl = m_BoyTalkCtrl;
@@ -276,9 +279,7 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
 
             tIndex++;
         }
-        // The countdown is not stopped here; it is stopped and restarted only when the next bubble
-        // shows, so a timeout from the last bubble can still set mCanMoveNextText after the call
-        // ends.
+        // No countdown is left running here: a tap or back press stops it and a timeout ends it.
         backButtonService.RemoveListener(this);
 
         isCalling = false;
@@ -507,6 +508,7 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
         // passes the back press on.
         if (!mCanMoveNextText)
         {
+            StopCallCountDownCoroutine(false);
             mCanMoveNextText = true;
             return true;
         }
