@@ -39,6 +39,7 @@ public class GameContactRoleHeartItemCtrl : GameView
 		{
 			// A partial segment uses the remainder. E.g. 27 gives 7/10 = 0.7.
 			var tPro = pHeart % mItemSpacing / mItemSpacing;
+			m_Item.gameObject.SetActive(true);
 			m_Item.fillAmount = tPro;
 		}
 	}

@@ -20,8 +20,8 @@ public class GameContactRoleSkillItemCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only switches states on. A later call with a lower level leaves earlier full or half objects
-	/// active.
+	/// Only switches states on, except that a full star hides its half. A later call with a lower
+	/// level leaves earlier full or half objects active.
 	/// </summary>
 	public void Init(float tIndex)
 	{
@@ -31,6 +31,7 @@ public class GameContactRoleSkillItemCtrl : MonoBehaviour
 		if (tIndex >= tMax) 
 		{
 			m_Full.SetActive(true);
+			m_Half.SetActive(false);
 		}
 		else if (tIndex > tMin)
 		{

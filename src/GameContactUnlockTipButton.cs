@@ -51,10 +51,11 @@ public class GameContactUnlockTipButton : TallenorUINormalButton
 	protected override void OnButtonPress(bool press)
 	{
 		base.OnButtonPress(press);
-		// Pulse pauses while held and restarts on release.
+		// Pulse stops at rest size while held and restarts on release.
 		if (press) 
 		{
 			LeanTween.cancel(gameObject);
+			transform.localScale = Vector3.one;
 		}
 		else
 		{
