@@ -91,6 +91,16 @@ namespace Game.Tests
             Assert.Equal(-1300, popup.DialogGameObject.transform.localPosition.x, 1);
         }
 
+        [Fact]
+        public void ALockedBoysCardShowsHowHeIsUnlocked()
+        {
+            StartGame();
+            Role(ContactRoleName.Victor).isNewUnLock = ContactNewUnlockType.Locked;
+            OpenFromParty();
+            var victor = Object.FindObjectsOfType<GameContactRoleItem>()[9];
+            Assert.Equal("txt_contact_unlock", F<Text>(victor, "m_LockText").text);
+        }
+
         [Theory]
         [InlineData(0, true, "_boy_success")]   // Boy: 80 >= 65
         [InlineData(1, false, "_boy_fail")]     // Evan: 50 < 65; the lines time out after 7 s
@@ -258,6 +268,21 @@ namespace Game.Tests
             Assert.Equal(90, Role(ContactRoleName.Boy).relationship);   // not twice in a day
         }
 
+        [Fact]
+        public void TheBoyStillRepliesAfterTheChatWasClearedBeforeHisReply()
+        {
+            StartGame();
+            var popup = OpenFromParty();
+            Player.Click(Find("MsgButton"));
+            Player.Step(15);
+            Player.Click(Find("msg_text"));
+            F<GameContactMagCtrl>(popup, "m_MsgCtr").Clear();   // within the reply's second
+            Player.Step(40);
+            Player.Click(Find("msg_text"));
+            Player.Step(40);
+            Assert.Equal(2, Records().Length);
+        }
+
         [Theory]
         [InlineData("Img_010", 4, "dice_5", "dice_6", true)]
         [InlineData("Img_009", 4, "stone", "stone", false)]   // a tie: no reply
@@ -316,6 +341,17 @@ namespace Game.Tests
             GameContactData.Instance.HeartAutoReduce(victor);
 
             Assert.Equal(hearts, victor.relationship);
+        }
+
+        [Fact]
+        public void LaterChecksWithNoNewActivityDoNotChargeTheSameHoursAgain()
+        {
+            StartGame();
+            var scott = Role(ContactRoleName.Scott);
+            scott.lastActivity = DateTime.UtcNow.AddHours(-13).Ticks;
+            GameContactData.Instance.HeartAutoReduce(scott);
+            GameContactData.Instance.HeartAutoReduce(scott);   // e.g. the next launch
+            Assert.Equal(40 - 15, scott.relationship);
         }
 
         [Fact]
