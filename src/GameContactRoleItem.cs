@@ -58,8 +58,8 @@ public class GameContactRoleItem : GameView
 
 	void Init()
 	{
-		// Listener is added on every Init, and RefreshUI calls Init again, so each refresh adds
-		// another listener.
+		// RefreshUI calls Init again; the signal keeps one copy of a handler, so no second
+		// listener is added.
 		contactHeartSingal.AddListener(UpdateHeart);
 
 		mRoleLock = GameContactData.Instance.RoleLock(roleData);
