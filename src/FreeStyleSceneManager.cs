@@ -172,6 +172,7 @@ public class FreeStyleSceneManager : GameGenericSceneBase
         {
             skilData.CurBloodNum = 1;
             UpdateBlood();
+            isGameing = true;
             skiRole.BeginRun(0.5f);
             skiRole.SetInvincible(2);
             if (recordStateModel.FlowStep != 0)

@@ -241,6 +241,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GoingToTheBackgroundDuringTheRevivedRunPausesIt()
+        {
+            StartApp(flowStep: 1);
+            EnterRunner();
+            LoseTheLastLife();
+            Player.Step(GameOverDelay + 15);
+            Player.Click(GameObject.Find("freebutton"));
+            Player.Step(20);
+            Player.ApplicationPause(true);
+            Player.Step(10);
+            Assert.Single(Object.FindObjectsOfType<PausePopup>());
+        }
+
+        [Fact]
         public void RefusingTheReviveEndsTheRun()
         {
             StartApp(flowStep: 1);
