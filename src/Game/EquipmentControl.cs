@@ -124,8 +124,8 @@ namespace Game{
 
 		private void OnSkiItemClick(int _index){
 			// Clicking the equipped item removes it, but the saved index and the has-flag are left
-			// as they are.
-			if (gameStateModel.SkiDressIndex == _index) {
+			// as they are; a click on it once removed puts it on again.
+			if (m_curEquipment_skis != null && gameStateModel.SkiDressIndex == _index) {
 				RemoveSki ();
 			} else {
 				RemoveSki ();
@@ -134,7 +134,7 @@ namespace Game{
 		}
 
 		private void OnSkipolesItemClick(int _index){
-			if (gameStateModel.SkiPolesDressIndex == _index) {
+			if (m_curEquipment_skipoles != null && gameStateModel.SkiPolesDressIndex == _index) {
 				RemoveSkipoles ();
 			} else {
 				RemoveSkipoles ();

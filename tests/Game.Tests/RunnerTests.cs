@@ -359,5 +359,19 @@ namespace Game.Tests
             Assert.Equal("Bip001 R Foot", Role.transform.FindNode("bone_l_board", true).parent.name);
             Assert.Equal("Bip001 L Hand", Role.transform.FindNode("bone_r_poles", true).parent.name);
         }
+
+        [Fact]
+        public void ClickingTheSkisTakesThemOffAndClickingAgainPutsThemOn()
+        {
+            StartApp();
+            EnterRunner(10);
+            var equipment = Object.FindObjectOfType<EquipmentControl>();
+            equipment.OnItemClick("skis_000");
+            Player.Step(2);
+            Assert.Null(GameObject.FindWithTag("ski"));
+            equipment.OnItemClick("skis_000");
+            Player.Step(2);
+            Assert.Equal("skis_000", GameObject.FindWithTag("ski").name);
+        }
     }
 }
