@@ -79,10 +79,10 @@ public class EnvironmnetControl : GameView
 	protected override void Awake(){
 		base.Awake ();
 
-		// A second instance destroys only this component, but the next line still makes it the
-		// singleton.
+		// A second instance destroys only this component and leaves the live one the singleton.
 		if (_instance != null) {
 			Destroy (this);
+			return;
 		}
 
 		_instance = this;
@@ -132,7 +132,10 @@ public class EnvironmnetControl : GameView
 
 	protected override void OnUnRegister ()
 	{
-		_instance = null;
+		// A second instance destroyed on waking leaves the live one's singleton as it is.
+		if (_instance == this) {
+			_instance = null;
+		}
 		base.OnUnRegister ();
 	}
 

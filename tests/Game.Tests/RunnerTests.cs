@@ -127,6 +127,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASecondTrackControlLeavesTheLiveOneInCharge()
+        {
+            StartApp();
+            EnterRunner();
+            var live = EnvironmnetControl.Instance;
+            live.gameObject.AddComponent<EnvironmnetControl>();
+            Player.Step(2);
+            Assert.Same(live, EnvironmnetControl.Instance);
+        }
+
+        [Fact]
         public void ARocketFliesTheRoleAboveTheTrackThroughItsCoins()
         {
             StartApp(); // a new player, with the skis and poles she starts with
