@@ -95,17 +95,16 @@ public class FollowControl : MonoBehaviour {
 			targetHeight = tempPos.y + height;
 		}
 
-		// Once the camera is maxDistanceY or more above the target it is clamped to just over that
-		// limit, e.g. target y 10 gives 34.05.
+		// Once the camera is maxDistanceY or more above the target it is clamped to just under that
+		// limit, e.g. target y 10 gives 33.95.
 		if (transform.position.y - FollowTarget.position.y >= maxDistanceY) {
 
-			currentHeight = FollowTarget.position.y + maxDistanceY + 0.05f;
+			currentHeight = FollowTarget.position.y + maxDistanceY - 0.05f;
 
 		}else 
 		{
-			// Damping restarts from the target's own height every frame, so heightVelocity alone
-			// carries the smoothing.
-			currentHeight = FollowTarget.position.y;
+			// Damping goes on from the camera's own height.
+			currentHeight = transform.position.y;
 
 
 			currentHeight = Mathf.SmoothDamp (currentHeight, targetHeight, ref heightVelocity, heightSmoothLag);

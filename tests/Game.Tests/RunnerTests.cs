@@ -206,6 +206,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCameraKeepsItsHeightAboveTheRole()
+        {
+            StartApp();
+            EnterRunner();
+            RunTo(20);
+            Assert.Equal(3f, GameObject.Find("cameraFlollow").transform.position.y - Role.transform.position.y, 1);
+        }
+
+        [Fact]
+        public void TheCameraComesBackDownAfterRisingPastItsLimit()
+        {
+            StartApp();
+            EnterRunner();
+            var rig = GameObject.Find("cameraFlollow").transform;
+            rig.position = new Vector3(rig.position.x, Role.transform.position.y + 30, rig.position.z);
+            Player.Step(60);
+            Assert.True(rig.position.y - Role.transform.position.y < 4);
+        }
+
+        [Fact]
         public void LeavingDuringTheIntroKeepsTheStarsAndTheFlowStep()
         {
             StartApp();
