@@ -410,6 +410,11 @@ public class FreeStyleSceneManager : GameGenericSceneBase
             GameObject.Destroy(ski_poleItem.gameObject);
             ski_poleItem = null;
         }
+        if (ski_poleItem2)
+        {
+            GameObject.Destroy(ski_poleItem2.gameObject);
+            ski_poleItem2 = null;
+        }
         if (equipmentControl != null)
         {
             equipmentControl.RemoveSki();
