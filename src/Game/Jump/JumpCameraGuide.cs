@@ -284,6 +284,8 @@ namespace Game.Jump
 			base.InitFollow(look);
 
 			_initOffset = look.Offset;
+
+			_offset = _initOffset;
 		}
 
 		protected override void UpdateFollow(ObjectOffsetLook look)

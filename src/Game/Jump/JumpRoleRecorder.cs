@@ -51,6 +51,7 @@ namespace Game.Jump
 
         private void OnDestroy()
         {
+            CleanTarget();
             CleanCoverTexture(true);
         }
 

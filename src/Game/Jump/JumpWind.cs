@@ -41,9 +41,8 @@ namespace Game.Jump
             }
             else
             {
-                // The step is scaled by one frame's deltaTime, so each change is small: at 60 fps
-                // at most about 0.33 with _deltaMax 20.
-                _power += Random.Range(-_deltaMax, _deltaMax) * Time.deltaTime;
+                // One step after each pause, of at most _deltaMax either way.
+                _power += Random.Range(-_deltaMax, _deltaMax);
                 _power = Mathf.Clamp(_power, _powerRange.From, _powerRange.To);
                 _deltaTime = Random.Range(_deltaIntervalRange.From, _deltaIntervalRange.To);
 
