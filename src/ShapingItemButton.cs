@@ -174,9 +174,7 @@ public class ShapingItemButton : TallenorScrollDragButton {
         // one is handed to the control.
         lockData = GetButtonStateData();
         lockStateControl.InitState(GetButtonStateData(), dressStateModel);
-        lockStateControl.OnReleased += OnTempUnlocked;
-        // Plain assignment replaces the handler added on the line above, so only OnClick stays
-        // subscribed to OnReleased.
+        lockStateControl.onTempUnlocked += OnTempUnlocked;
         lockStateControl.OnReleased = OnClick;
     }
 

@@ -126,6 +126,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWatchedVideoUnlocksTheOptionWithItsEffect()
+        {
+            EnterShaping();
+            Click("Face");
+            Click("Face_002"); // rewarded video, watched
+            Assert.Equal(100, Face(6)[1]);
+            Assert.Contains(GameObject.Find("Face_002").GetComponentsInChildren<Transform>(), t => t.name.StartsWith("particle_getfree"));
+        }
+
+        [Fact]
         public void TiersFollowTheOptionAndTheCurrentSizeIsFree()
         {
             StartGame();
