@@ -127,7 +127,7 @@ public class HairSalonRotateControl : GameView
                 }
                 isUGUITouched = IsUITouched;
                 m_PaintWorked = false;
-                if (paintEnalbe)
+                if (paintEnalbe && !InRotateRole && !isUGUITouched)
                 {
                     Paint(pDragGesture);
                 }

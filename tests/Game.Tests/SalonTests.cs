@@ -187,6 +187,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADragBegunOnAButtonDyesNothing()
+        {
+            EnterSalon();
+            Press("HairColor");
+            Press("hair_button_color_006");
+            // Colour 18's button lies over the hair.
+            Vector2 button = TallenorMainController.UICamera.WorldToScreenPoint(GameObject.Find("hair_button_color_018").transform.position);
+            Gesture<DragGestureSignal>(button, new Vector2(3, 4));
+            Assert.DoesNotContain(Mask.GetPixels(), c => ((Color32)c).Equals(Dye(6)));
+            Assert.NotEqual(6, SavedColor);
+            Assert.Empty(stars);
+        }
+
+        [Fact]
         public void ThreeCurlsThenOilAndTheNextStep()
         {
             EnterSalon();
