@@ -450,7 +450,7 @@ public class HairSalonUIControl : GameView
 		HairSalonAnimationData data = m_RoleControl.Role.Animation.SceneAnimData as HairSalonAnimationData;
         data.SetPoseEnable(false);
         m_RotateControl.SetRotateEnable(true);
-        m_PaintColorControl.Init(m_RoleControl.HairRenderer,0);
+        m_PaintColorControl.Init(m_RoleControl.HairRenderer,m_HairIndex);
         
         HairPaintingData paintData = Game.HairColorData.Instance.GetPaintData(gameGlobalData.curRoleInfos.hairColorIndex);
         if (paintData != null) {
