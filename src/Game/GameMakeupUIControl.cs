@@ -418,6 +418,7 @@ namespace Game
         private void onBeginDragEvent(PointerEventData eventData)
         {
             this.dragToScrollitems = false;
+            this.clickToScrollItems = false;
             this.recrodPos = eventData.position;
             this.startDragPos = eventData.position;
             this.startTime = Time.time;

@@ -663,6 +663,7 @@ public class HairSalonUIControl : GameView
     {
         // Stops any easing still running so it does not fight the finger.
         dragToScrollitems = false;
+        clickToScrollItems = false;
         recrodPos = eventData.position;
         startDragPos = eventData.position;
 
