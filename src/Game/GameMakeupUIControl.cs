@@ -403,12 +403,12 @@ namespace Game
             }
             this.dragRolerTrans.position = transform.position;
             // Entries are ordered top to bottom, so clamping between index 1 and Count-2 keeps the
-            // first and last entries out of the centre. The indexing assumes at least two entries.
-            if (this.dragRolerTrans.position.y > this.ageGateItemList[1].transform.position.y)
+            // first and last entries out of the centre. A lone clear button is not clamped.
+            if (this.ageGateItemList.Count > 1 && this.dragRolerTrans.position.y > this.ageGateItemList[1].transform.position.y)
             {
                 this.dragRolerTrans.position = this.ageGateItemList[1].transform.position;
             }
-            if (this.dragRolerTrans.position.y < this.ageGateItemList[this.ageGateItemList.Count - 2].transform.position.y)
+            if (this.ageGateItemList.Count > 1 && this.dragRolerTrans.position.y < this.ageGateItemList[this.ageGateItemList.Count - 2].transform.position.y)
             {
                 this.dragRolerTrans.position = this.ageGateItemList[this.ageGateItemList.Count - 2].transform.position;
             }
