@@ -56,7 +56,7 @@ public class HairSalonCurlerView : HairSalonBaseItem
         if (IsOutFrame())
         {
             baseImg.enabled = true;
-            itemObj.SetActive(false);
+            if (itemObj != null) itemObj.SetActive(false);
         }
         else
         {
@@ -107,6 +107,8 @@ public class HairSalonCurlerView : HairSalonBaseItem
         float t = (-0.23f - mainRay.origin.z) / mainRay.direction.z;
         Vector3 newPos = mainRay.GetPoint(t);
         if (newPos.y < 0.15f) newPos.y = 0.15f;
+        // A curl destroys the 3D curler; a drag still held after it moves nothing.
+        if (itemObj == null) return;
         itemObj.transform.position = newPos;
 
         // The three zones share the y band 1.215–1.27 and split x at -0.075, -0.02, 0.035 and
