@@ -17,6 +17,7 @@ public class MakeupGestureMove : MonoBehaviour
     void Start()
     {
         m_Image = GetComponent<Image>();
+        oriPos = this.transform.position;
     }
 
 
@@ -63,18 +64,21 @@ public class MakeupGestureMove : MonoBehaviour
 
     public void StartGesture(bool _yield = false)
     {
-        // Stops the previous run so only one loop drives the hand.
+        // Stops the previous run and its move, and puts the hand back, so only one loop drives
+        // the hand and the new run starts from its origin.
         if(hand != null)
         {
             StopCoroutine(hand);
+            LeanTween.cancel(this.gameObject);
+            this.transform.position = oriPos;
         }
       hand =  StartCoroutine(PlayAnimation(_yield));
     } 
 
     public void stop()
     {
-        // oriPos is the start recorded by the latest run that got past its delay, or zero if none
-        // has.
+        // oriPos is the start recorded by the latest run that got past its delay, or the hand's
+        // place at Start if none has.
         this.transform.position = oriPos;
         m_Image.enabled = false;
         StopCoroutine(hand);
