@@ -296,7 +296,9 @@ public class SpaCategoryControl : GameView
 
     private bool TouchOnUI()
     {
-        // Reads touch 0, so this needs at least one active touch.
+        // Without a touch, IsPointerOverGameObject tests the mouse pointer.
+        if (UnityEngine.Input.touchCount == 0)
+            return UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject();
         return UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(UnityEngine.Input.GetTouch(0).fingerId);
     }
 }
