@@ -271,7 +271,7 @@ public class ClinicItemView : TallenorUIDragButton {
         }
         this.CanDraged = canDrag;
 
-        if (itemID == GameClinicItemId.Spray && itemID == GameClinicItemId.Cotton)
+        if (itemID == GameClinicItemId.Spray || itemID == GameClinicItemId.Cotton)
         {
             return;
         }
