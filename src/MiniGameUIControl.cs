@@ -189,16 +189,16 @@ public class MiniGameUIControl : GameView, IBackButtonListener
     /// </summary>
     private void CommonTipHandler(RestaurantTipType type, bool isShow)
     {
+        // Both the tween and the coroutine stop here, on a hide and before a new show, otherwise
+        // a looping hand would keep moving while hidden, or two loops would move it.
+        LeanTween.cancel(tipHand);
+        if (guideCoroutine != null)
+        {
+            StopCoroutine(guideCoroutine);
+        }
         if (!isShow)
         {
             tipHand.SetActive(false);
-            // Both the tween and the coroutine stop here, otherwise a looping hand would keep
-            // moving while hidden.
-            LeanTween.cancel(tipHand);
-            if (guideCoroutine != null)
-            {
-                StopCoroutine(guideCoroutine);
-            }
             return;
         }
 
@@ -287,13 +287,6 @@ public class MiniGameUIControl : GameView, IBackButtonListener
         {
             start = new Vector3(265, 186, 0);
             end = new Vector3(-72, -5, 0);
-        }
-        // A running guide is stopped before a new one starts, so two tip shows without a hide
-        // never leave two loops moving the hand.
-        LeanTween.cancel(tipHand);
-        if (guideCoroutine != null)
-        {
-            StopCoroutine(guideCoroutine);
         }
         guideCoroutine = StartCoroutine(GuideAnim(start, end, time, isPingPong));
     }
