@@ -18,7 +18,7 @@ namespace Game.Jump
 
         private bool _isRecording;
 
-        private float _recordtartTime;
+        private float _recordStartTime;
 
         [SerializeField]
         private RoleStatus _startStatus = RoleStatus.Preparing;
@@ -141,7 +141,7 @@ namespace Game.Jump
         private void StartRecord()
         {
             _isRecording = true;
-            _recordtartTime = Time.time;
+            _recordStartTime = Time.time;
             _recordInfo = new RoleRunRecordInfo();
             _recordInfo.HillType = TargetHillType;
 
@@ -170,7 +170,7 @@ namespace Game.Jump
                 return;
             }
 
-            _recordInfo.FrameInfos.Add(new RoleRunFrameInfo(Time.time - _recordtartTime, _targetRoleTrans));
+            _recordInfo.FrameInfos.Add(new RoleRunFrameInfo(Time.time - _recordStartTime, _targetRoleTrans));
         }
 
         private void RecordStatusInfo(RoleStatus status)
@@ -190,7 +190,7 @@ namespace Game.Jump
                     break;
             }
 
-            _recordInfo.StatusInfos.Add(new RoleRunStatusInfo(Time.time - _recordtartTime, status));
+            _recordInfo.StatusInfos.Add(new RoleRunStatusInfo(Time.time - _recordStartTime, status));
         }
 
         private void RecordSpeedUpInfo(bool active)
@@ -200,7 +200,7 @@ namespace Game.Jump
                 return;
             }
 
-            _recordInfo.SpeedUpInfos.Add(new RoleRunSpeedUpInfo(Time.time - _recordtartTime, active));
+            _recordInfo.SpeedUpInfos.Add(new RoleRunSpeedUpInfo(Time.time - _recordStartTime, active));
         }
 
         public Texture2D CoverTexture
@@ -238,7 +238,7 @@ namespace Game.Jump
         private void StartCoverCapture()
         {
             CleanCoverTexture(true);
-            InterrupteCoverCapture();
+            InterruptCoverCapture();
             var time = Random.Range(_coverCaptureTimeRange.From, _coverCaptureTimeRange.To);
             _coverCaptureEnumerator = WaitForCoverCapture(time);
             StartCoroutine(_coverCaptureEnumerator);
@@ -259,7 +259,7 @@ namespace Game.Jump
 
         private void EndCoverCapture()
         {
-            InterrupteCoverCapture();
+            InterruptCoverCapture();
 
             // If the run ended before the timed snapshot, one is taken right away so a finished
             // run always gets a cover.
@@ -269,7 +269,7 @@ namespace Game.Jump
             }
         }
 
-        private void InterrupteCoverCapture()
+        private void InterruptCoverCapture()
         {
             if (_coverCaptureEnumerator == null)
             {
@@ -285,14 +285,14 @@ namespace Game.Jump
             _coverTexture = TallenorShot.CaptureScreen(_coverCaptureRect, _coverCamera, _coverScaleFactor, TextureFormat.RGB24);
         }
 
-        public void CleanCoverTexture(bool destory)
+        public void CleanCoverTexture(bool destroy)
         {
             if (_coverTexture == null)
             {
                 return;
             }
 
-            if (destory)
+            if (destroy)
             {
                 GameObject.Destroy(_coverTexture);
             }
