@@ -154,7 +154,7 @@ namespace Game.Jump
 
         /// <summary>
         /// Resets both intro flags so each enable replays the takeoff and balance intros; the wind
-        /// is read from the scene here, so this must run before flight for WinPower to see it.
+        /// is read from the scene here, so this must run before flight for WindPower to see it.
         /// </summary>
         public void EnableIntroMode(bool enable)
         {
@@ -168,7 +168,7 @@ namespace Game.Jump
         /// In intro mode the wind is fixed by configuration and changes once the balance intro has
         /// shown; otherwise a missing wind counts as zero power.
         /// </summary>
-        private float WinPower
+        private float WindPower
         {
             get
             {
@@ -486,9 +486,9 @@ namespace Game.Jump
         /// The offset factor decides the outcome: a magnitude under 100 is a real takeoff, 100 or
         /// more leaves the skier in MissingTakeOff until they leave the surface and fall.
         /// </summary>
-        public void TakeOff(float acceler, float duration)
+        public void TakeOff(float acceleration, float duration)
         {
-            _takeOffAcceleration = acceler;
+            _takeOffAcceleration = acceleration;
             _takeOffRemainingTime = duration;
 
             int takeOffFactor = SceneModule.Control.CurrHill.GetTakingOffAreaOffsetFactor(transform.position);
@@ -781,7 +781,7 @@ namespace Game.Jump
                     }
                     else
                     {
-                        _windOffsetVelocity += WinPower * DeltaTime;
+                        _windOffsetVelocity += WindPower * DeltaTime;
                         delta = _windOffsetVelocity;
                     }
 
