@@ -88,12 +88,12 @@ namespace Game.Jump
 		{
 			base.AddListeners();
 
-			FinishedStarCompleteSignal.AddListener(OnStarCommplete);
+			FinishedStarCompleteSignal.AddListener(OnStarComplete);
 		}
 
 		protected override void RemoveListeners()
 		{
-			FinishedStarCompleteSignal.RemoveListener(OnStarCommplete);
+			FinishedStarCompleteSignal.RemoveListener(OnStarComplete);
 
 			base.RemoveListeners();
 		}
@@ -217,7 +217,7 @@ namespace Game.Jump
 			_starBar.StartProgress = _fullStarOnStart ? 1 : 0;
 		}
 
-		private void OnStarCommplete()
+		private void OnStarComplete()
 		{
 			_shouldShowStar = false;
 		}
