@@ -97,12 +97,12 @@ namespace Game.Jump
 				_currRole.RoleEntity = _sceneManager.CurRole;
 			}
 
-            var CommonHolder = _currRole.RoleEntity.Dress.DressHolder.GetSceneHolder("common");
-            var SkiDress = CommonHolder.GetItemHolders("skis");
+            var commonHolder = _currRole.RoleEntity.Dress.DressHolder.GetSceneHolder("common");
+            var skiHolders = commonHolder.GetItemHolders("skis");
             int skiIndex = RecordStateModel.SkiDressIndex;
             // An out-of-range saved ski index falls back to the first ski.
-            if (skiIndex < 0 || skiIndex >= SkiDress.Count) { skiIndex = 0; }
-            InitRoleEquipments(_currRole, SkiDress[skiIndex].id);
+            if (skiIndex < 0 || skiIndex >= skiHolders.Count) { skiIndex = 0; }
+            InitRoleEquipments(_currRole, skiHolders[skiIndex].id);
 		}
 
 		private void OnRoleStatusChange(RoleStatus roleStatus, bool dummy)
