@@ -65,7 +65,7 @@ namespace Game.Jump
         /// </summary>
         public JumpHillPart GetPart(Collider otherCollider)
         {
-            return _parts.FirstOrDefault(hillArea => hillArea.ContainCollider(otherCollider));
+            return _parts.FirstOrDefault(part => part.ContainCollider(otherCollider));
         }
         /// <summary>
         /// Starts from a zero-size box at the origin, so the result always includes the world
