@@ -25,7 +25,7 @@ using UnityEngine.EventSystems;
         public RestaurantGameData gameData{get;set;}
 
         [Inject]
-        public FoodTrigerSignal foodTrignerSignal { get; set; }
+        public FoodTrigerSignal foodTrigerSignal { get; set; }
 
         [Inject] public GameGlobalData globalData { set; get; }
 
@@ -95,7 +95,7 @@ using UnityEngine.EventSystems;
 
         private void trigerEvent()
         {
-            foodTrignerSignal.Dispatch(m_FoodData.foodType);
+            foodTrigerSignal.Dispatch(m_FoodData.foodType);
         }
 
         protected override void OnMoveBackFinish()
