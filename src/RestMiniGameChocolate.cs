@@ -220,10 +220,10 @@ public class RestMiniGameChocolate : TabTale.GameView {
 			gameData.foodAddDecoreate.transform.localEulerAngles = Vector3.zero;
 		}
 
-		Ray touchPos = this.modelCamera.ScreenPointToRay(pScreenPos);
+		Ray ray = this.modelCamera.ScreenPointToRay(pScreenPos);
 		RaycastHit info;
 
-		if (Physics.Raycast (touchPos, out info)) {
+		if (Physics.Raycast (ray, out info)) {
 			// Only a hit on the cup's collider places the item; drops elsewhere are ignored.
 			if (info.transform.name == this.chorolateCollider.name) {
 				GameObject item = TallenorLoad.InstantiateOrCreate (resourceName, gameData.foodAddDecoreate.transform);

@@ -143,9 +143,9 @@ public class RestMiniGameOatmeal : TabTale.GameView
 			gameData.foodAddDecoreate.transform.localEulerAngles = Vector3.zero;
 		}
 
-		Ray touchPos = this.modelCamera.ScreenPointToRay(pScreenPos);
+		Ray ray = this.modelCamera.ScreenPointToRay(pScreenPos);
 		RaycastHit info;
-		if (Physics.Raycast(touchPos, out info)) 
+		if (Physics.Raycast(ray, out info)) 
 		{
 			// Only a hit on the object with this exact name accepts a topping.
 			if (info.transform.name == "kitchen_oatmeal_002") 

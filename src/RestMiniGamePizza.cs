@@ -418,9 +418,9 @@ public class RestMiniGamePizza : TabTale.GameView
             // collider, matched by name.
             if (hit.transform.name == pizzaCollider.name)
             {
-                GameObject _curBluChip = TallenorLoad.InstantiateOrCreate(name, gameData.foodAddDecoreate.transform, TallenorLoad.TransStayOption.Non);
-                _curBluChip.transform.position = hit.point;
-                _curBluChip.transform.forward = hit.normal;
+                GameObject topping = TallenorLoad.InstantiateOrCreate(name, gameData.foodAddDecoreate.transform, TallenorLoad.TransStayOption.Non);
+                topping.transform.position = hit.point;
+                topping.transform.forward = hit.normal;
                 // The layer is set again on every add, so new toppings are drawn by the same
                 // camera as the base.
                 gameData.foodAddDecoreate.SetLayer(pizza_Pasta.layer);

@@ -344,10 +344,10 @@ public class RestMiniGameSalad : GameView
             }
         }
 
-        Animation ani_k = cuts[0].GetComponent<Animation>();
+        Animation knifeAnim = cuts[0].GetComponent<Animation>();
         // The two waits add up to the whole knife clip; isPlayAni stays true the entire time.
-        yield return new WaitForSeconds(ani_k[aniName].clip.length * 0.3f);
-        yield return new WaitForSeconds(ani_k[aniName].clip.length * 0.7f);
+        yield return new WaitForSeconds(knifeAnim[aniName].clip.length * 0.3f);
+        yield return new WaitForSeconds(knifeAnim[aniName].clip.length * 0.7f);
 
         if (cutIndex == 0)
             TipsControl.Dispatch(RestaurantTipType.SaladCutVertical, true);
@@ -372,10 +372,10 @@ public class RestMiniGameSalad : GameView
         Collider[] colliders = VegetablesModel.transform.GetComponentsInChildren<Collider>();
         // Each child with a collider becomes its own piece under the board, so the board tween
         // carries it and it is kept in veget_parts.
-        foreach (Collider m_collider in colliders)
+        foreach (Collider pieceCollider in colliders)
         {
-            m_collider.transform.SetParent(BoardModel.transform);
-            veget_parts.Add(m_collider.gameObject);
+            pieceCollider.transform.SetParent(BoardModel.transform);
+            veget_parts.Add(pieceCollider.gameObject);
         }
 
         VegetablesModel.SetActive(false);
@@ -392,10 +392,10 @@ public class RestMiniGameSalad : GameView
         // a knife sweep can push them off the board and they fall.
         foreach (GameObject part in veget_parts)
         {
-            Collider m_collider = part.GetComponent<Collider>();
-            m_collider.enabled = true;
-            m_collider.gameObject.transform.SetParent(BowlModel.transform);
-            m_collider.GetComponent<Rigidbody>().useGravity = true;
+            Collider pieceCollider = part.GetComponent<Collider>();
+            pieceCollider.enabled = true;
+            pieceCollider.gameObject.transform.SetParent(BowlModel.transform);
+            pieceCollider.GetComponent<Rigidbody>().useGravity = true;
         }
 
         KnifeModel.transform.localPosition = KnifeFromPos;
@@ -433,12 +433,12 @@ public class RestMiniGameSalad : GameView
             // out the salad.
             foreach (GameObject part in veget_parts)
             {
-                Collider m_collider = part.GetComponent<Collider>();
-                m_collider.enabled = false;
-                Destroy(m_collider.GetComponent<Rigidbody>());
-                GameObject go = (GameObject)Instantiate(m_collider.gameObject, m_collider.transform.position, m_collider.transform.rotation);
-                go.transform.SetParent(m_collider.transform.parent);
-                go.transform.localScale = m_collider.transform.localScale;
+                Collider pieceCollider = part.GetComponent<Collider>();
+                pieceCollider.enabled = false;
+                Destroy(pieceCollider.GetComponent<Rigidbody>());
+                GameObject go = (GameObject)Instantiate(pieceCollider.gameObject, pieceCollider.transform.position, pieceCollider.transform.rotation);
+                go.transform.SetParent(pieceCollider.transform.parent);
+                go.transform.localScale = pieceCollider.transform.localScale;
 
                 Vector3 pos = go.transform.localPosition;
                 pos.z += 0.3f;

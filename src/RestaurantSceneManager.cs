@@ -399,11 +399,11 @@ public class RestaurantSceneManager : GameGenericSceneBase
 	private void HideSomeDress(){
 		needHideDress = new List<List<TallenorDressItemModelSet>> ();
 		string[] allCategories = new string[]{ "accessories","gloves" };
-		foreach (string eachOne in allCategories) {
-			List<TallenorDressItemModelSet> temp = m_CurRole.Dress.GetDressItemsByCategory (eachOne);
+		foreach (string category in allCategories) {
+			List<TallenorDressItemModelSet> dressItems = m_CurRole.Dress.GetDressItemsByCategory (category);
 			// A category with no items returns null and is skipped.
-			if (temp != null) {
-				needHideDress.Add (temp);
+			if (dressItems != null) {
+				needHideDress.Add (dressItems);
 			}
 		}
 

@@ -44,12 +44,12 @@ public class RestaurantUIControl : TabTale.GameView
         List<FoodData> datas = gamedata.GetFoodDatas();
         foreach (FoodData each in datas)
         {
-            FoodItemButton temp =   FoodItemButton.CreateFoodButton(each, m_foodGrid.transform);
-            temp.onPress = OnFoodItemPress;
+            FoodItemButton button =   FoodItemButton.CreateFoodButton(each, m_foodGrid.transform);
+            button.onPress = OnFoodItemPress;
             if (each.foodType == FoodType.Oatmeal) {
 				// The Oatmeal button is the guide target. Without an Oatmeal entry, guideTarget
 				// stays null.
-				guideTarget = temp.transform;
+				guideTarget = button.transform;
 			}
         }
 		handTrans.gameObject.SetActive(false);
