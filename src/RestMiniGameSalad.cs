@@ -436,7 +436,7 @@ public class RestMiniGameSalad : GameView
                 Collider pieceCollider = part.GetComponent<Collider>();
                 pieceCollider.enabled = false;
                 Destroy(pieceCollider.GetComponent<Rigidbody>());
-                GameObject go = (GameObject)Instantiate(pieceCollider.gameObject, pieceCollider.transform.position, pieceCollider.transform.rotation);
+                GameObject go = Instantiate(pieceCollider.gameObject, pieceCollider.transform.position, pieceCollider.transform.rotation);
                 go.transform.SetParent(pieceCollider.transform.parent);
                 go.transform.localScale = pieceCollider.transform.localScale;
 
@@ -451,7 +451,7 @@ public class RestMiniGameSalad : GameView
 
     bool check(Vector2 pScreenPos, string hitName)
     {
-        Ray ray = modelCamera.ScreenPointToRay((Vector3)pScreenPos);
+        Ray ray = modelCamera.ScreenPointToRay(pScreenPos);
         //判断点中的点
         Debug.DrawRay(ray.origin, ray.direction * 30f, Color.red);
         RaycastHit hit;
