@@ -46,7 +46,7 @@ public class GuideArrowAnim : MonoBehaviour
                 arrowAnim = null;
                 // Cancels the move tween too, so a re-enabled arrow does not inherit a
                 // half-finished tween.
-                LeanTween.cancel(base.gameObject);
+                LeanTween.cancel(gameObject);
             }
         }
         else
@@ -70,9 +70,9 @@ public class GuideArrowAnim : MonoBehaviour
     {
         while (true)
         {
-            base.transform.localPosition = positionRange.From;
+            transform.localPosition = positionRange.From;
             _renderer.enabled = true;
-            LeanTween.moveLocal(base.gameObject, positionRange.To, _time).setEase(LeanTweenType.linear).setIgnoreTimeScale(ignoreTimeScale);
+            LeanTween.moveLocal(gameObject, positionRange.To, _time).setEase(LeanTweenType.linear).setIgnoreTimeScale(ignoreTimeScale);
             float current = Time.realtimeSinceStartup;
             while (Time.realtimeSinceStartup < current + _time)
             {

@@ -11,13 +11,13 @@ public class RandomRotate : MonoBehaviour
         {
             return;
         }
-        Vector3 localEulerAngles = base.transform.localEulerAngles;
+        Vector3 localEulerAngles = transform.localEulerAngles;
         // When m_Rotate_Z is set, the yaw is randomised to a whole number of degrees from 0 to
         // 179.
         if (rotate.m_Rotate_Z)
         {
             localEulerAngles.y = Random.Range(0, 180);
         }
-        base.transform.localEulerAngles = localEulerAngles;
+        transform.localEulerAngles = localEulerAngles;
     }
 }
