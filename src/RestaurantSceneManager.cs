@@ -207,7 +207,7 @@ public class RestaurantSceneManager : GameGenericSceneBase
 		}
         controlUISignal.Dispatch(false);
         // This delay matches the 0.5 s pop-in. A close before it ends stops it.
-        gestureDelay = StartCoroutine(TallenorWait.WaitForTime(0.5f, () =>
+        gestureDelay = StartCoroutine(TallenorWait.WaitForTime(animTime, () =>
         {
             enableGestureController.Dispatch(true);
         }));
