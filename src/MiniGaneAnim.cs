@@ -21,15 +21,15 @@ public class MiniGaneAnim : MonoBehaviour
     public void PopupShow(float scaleRatio,float time)
     {
         scalePanel.transform.localScale = Vector3.zero;
-        float sourceRatio = foodCamera.fieldOfView;
+        float sourceFieldOfView = foodCamera.fieldOfView;
         // With a field of view of 30 and the default ratio of 3, it starts at 90 and tweens back
         // to 30.
-        float maxRatio = sourceRatio*cameraScaleRatio;
-        foodCamera.fieldOfView = maxRatio;
+        float maxFieldOfView = sourceFieldOfView*cameraScaleRatio;
+        foodCamera.fieldOfView = maxFieldOfView;
         LeanTween.value(gameObject, v =>
         {
             foodCamera.fieldOfView = v;
-        }, maxRatio, sourceRatio, time);
+        }, maxFieldOfView, sourceFieldOfView, time);
       // OnAnimOver fires when the scale tween ends; both tweens share the same duration.
       LeanTween.scale(scalePanel, Vector3.one * scaleRatio, time).setOnComplete(() =>
       {
