@@ -15,22 +15,22 @@ public class GameMorphController:TabTale.GameView{
     /// Each category owns six Head blend shapes from its start index: Mouth 0, Face 6, Nose 12, Eye
     /// 18. Eye also sets EyeBall and Eyelash from 0.
     /// </summary>
-    public void SetMorphValue(ShapingCategory pStep, int pIndex) {
-        switch(pStep)
+    public void SetMorphValue(ShapingCategory pCategory, int pIndex) {
+        switch(pCategory)
         {
             case ShapingCategory.Face:
-                SetSignalMorphValue(pIndex, 6, Game.TallenorRoleRendererID.Head);
+                SetSingleMorphValue(pIndex, 6, Game.TallenorRoleRendererID.Head);
                 break;
             case ShapingCategory.Eye:
-                SetSignalMorphValue(pIndex, 18, Game.TallenorRoleRendererID.Head);
-				SetSignalMorphValue(pIndex,0,Game.TallenorRoleRendererID.EyeBall);
-				SetSignalMorphValue(pIndex, 0, Game.TallenorRoleRendererID.Eyelash);
+                SetSingleMorphValue(pIndex, 18, Game.TallenorRoleRendererID.Head);
+				SetSingleMorphValue(pIndex,0,Game.TallenorRoleRendererID.EyeBall);
+				SetSingleMorphValue(pIndex, 0, Game.TallenorRoleRendererID.Eyelash);
                 break;
             case ShapingCategory.Nose:
-                SetSignalMorphValue(pIndex, 12, Game.TallenorRoleRendererID.Head);
+                SetSingleMorphValue(pIndex, 12, Game.TallenorRoleRendererID.Head);
                 break;
             case ShapingCategory.Mouth:
-                SetSignalMorphValue(pIndex, 0, Game.TallenorRoleRendererID.Head);
+                SetSingleMorphValue(pIndex, 0, Game.TallenorRoleRendererID.Head);
                 break;
             case ShapingCategory.Skin:
                 SetSkinColorValue(pIndex, Game.TallenorRoleRendererID.Head);
@@ -45,7 +45,7 @@ public class GameMorphController:TabTale.GameView{
     /// sets 14 to 100 and 12, 13, 15, 16, 17 to 0. An index outside 0 to 5 clears all six. A
     /// missing renderer changes nothing.
     /// </summary>
-    private void SetSignalMorphValue(int pIndex, int pStartIndex, Game.TallenorRoleRendererID pType)
+    private void SetSingleMorphValue(int pIndex, int pStartIndex, Game.TallenorRoleRendererID pType)
     {
         SkinnedMeshRenderer pRolemodeRender = roleControl.CurRole.Body.GetRenderer(pType) ;
         if (pRolemodeRender != null)
