@@ -223,7 +223,7 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
 
         yield return new WaitForSeconds(0.5f);
 
-        m_CallTitleText.text = m_CallTitleText.text = ZenmeNia.GameLocalization.Get("txt_party_calling");
+        m_CallTitleText.text = ZenmeNia.GameLocalization.Get("txt_party_calling");
 
         // Clicks and back presses are ignored until this is set.
         isCalling = true;

@@ -48,9 +48,8 @@ public class GameContactMsgRecordItemCtrl : GameView
             }
             else
             {
-                int img_index = (int) pEmoji;
                 // Static emojis load by zero-padded enum value; value 3 loads "face/003".
-                var resName = string.Format("face/{0:D3}", img_index);
+                var resName = string.Format("face/{0:D3}", (int) pEmoji);
                 TallenorSprite.SetSprite(m_RecordImage, resName, false);
             }
         }

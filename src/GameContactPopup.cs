@@ -341,10 +341,8 @@ public class GameContactPopup : TallenorGenericPopupBase
 		isCalling = true;
 		string[] roleDialogs;
 		string[] playerDialogs;
-		string text1 = GameLocalization.Get("txt_party_dailogue_player_02");
-		playerDialogs = new string[]{text1};
-		string text2 = GameLocalization.Get("txt_party_dailogue_boy_01");
-		roleDialogs = new string[]{text2};
+		playerDialogs = new string[]{GameLocalization.Get("txt_party_dailogue_player_02")};
+		roleDialogs = new string[]{GameLocalization.Get("txt_party_dailogue_boy_01")};
 		// The completion delegate saves the called friend as the current role, clears the flag,
 		// hides the call view and sends 5 and 10 to FlyHeart for that friend.
 		StartCoroutine (m_CallCtrl.Call(curRoleItem.roleData, playerDialogs,roleDialogs, true, 

@@ -107,10 +107,10 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 
 	protected void PopClose() {
 		GetComponent<AppModalView>().Close();
-		this.popupClosedSignal.Dispatch(this.m_PopupKey);
+		popupClosedSignal.Dispatch(m_PopupKey);
 		if(onClose != null)
 		{
-			this.onClose();
+			onClose();
 		}
 	}
 
@@ -340,7 +340,7 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 		
 		// onClose is set before the base close runs, because PopClose calls it after the popup
 		// closes.
-		this.onClose = () => 
+		onClose = () => 
 		{
 			if (showCall) {
 			GameContactData.Instance.SetDefaultRole ();

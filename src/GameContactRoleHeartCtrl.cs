@@ -81,9 +81,8 @@ public class GameContactRoleHeartCtrl : GameView
 			yield break;	
 		}
 		var tOriginHeart = mCurHeart;
-		var tEndHeart = pHeart;
 		mCurHeart = pHeart;
-		LeanTween.value(m_HeartIconGameObject, tOriginHeart, tEndHeart, 0.3f).setOnUpdate((float val)=>
+		LeanTween.value(m_HeartIconGameObject, tOriginHeart, pHeart, 0.3f).setOnUpdate((float val)=>
 			{
 				m_HeartProcressImage.fillAmount = val / 100;
 				// Rounded so the label shows whole hearts while the fill moves smoothly.

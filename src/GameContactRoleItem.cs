@@ -171,7 +171,7 @@ public class GameContactRoleItem : GameView
 			return;	
 		}
 
-		LeanTween.scale(m_ProcressParent , (Vector2)new Vector2(1.05f , 1.1f) , 0.3f).setRepeat(8).setLoopPingPong();
+		LeanTween.scale(m_ProcressParent , new Vector2(1.05f , 1.1f) , 0.3f).setRepeat(8).setLoopPingPong();
 		LeanTween.alpha(m_ProcressFG , 0.5f , 0.3f).setRepeat(8).setLoopPingPong();
 	}
 
@@ -202,13 +202,11 @@ public class GameContactRoleItem : GameView
 	/// </summary>
 	public IEnumerator OnReceiveMessages()
 	{
-		var tShowAddPoint = false;
-		tShowAddPoint =  DateTime.UtcNow.Ticks - roleData.lastSendMessageTime > 0;
+		var tShowAddPoint = DateTime.UtcNow.Ticks - roleData.lastSendMessageTime > 0;
 		if(!tShowAddPoint)
 		{
 			yield break;
 		}
-		var tDataTime = DateTime.UtcNow;
 		roleData.lastSendMessageTime = DateTime.UtcNow.AddDays(1.0f).Ticks;
 		GameContactData.Instance.AddHeart(roleData , 10);
 

@@ -57,7 +57,6 @@ public class GameContactSpriteAnimCtrl : GameView
 		m_GreenImage.enabled = true;
 
 
-		var tTime = 0.4f;
 		m_VImage.enabled = true;
 		// The 0.5 s fill ends inside the 0.85 s wait, so it is complete before the root is hidden.
 		LeanTween.value(m_VImage.gameObject, (tPro)=>m_VImage.fillAmount = tPro , 0 ,1 , 0.5f);

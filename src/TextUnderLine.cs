@@ -26,8 +26,7 @@ public class TextUnderLine : MonoBehaviour {
 			return;
 		}
 		originText.text = GameLocalization.Get ("txt_age_skip").ToUpper ();
-		var _includeText = underlineText;
-		var rectTransform = _includeText.rectTransform;
+		var rectTransform = underlineText.rectTransform;
 		rectTransform.anchoredPosition3D = Vector3.zero;
 		rectTransform.offsetMax = Vector2.zero;
 		rectTransform.offsetMin = Vector2.zero;
@@ -35,13 +34,13 @@ public class TextUnderLine : MonoBehaviour {
 		rectTransform.anchorMin = Vector2.zero;
 		// Set after the stretch anchors, this drops the underscores 8 units below the label.
 		rectTransform.localPosition = new Vector3 (0.0f, -8.0f, 0.0f);
-		_includeText.text = "_";
-		float _underlineTextWidth = _includeText.preferredWidth;
+		underlineText.text = "_";
+		float _underlineTextWidth = underlineText.preferredWidth;
 		float _originTextWidth = originText.preferredWidth;
 		// Example: a 120-wide label and a 10-wide "_" give 12, so the loop appends 11 more.
 		int _fillLineCount = Mathf.RoundToInt (_originTextWidth / _underlineTextWidth);
 		for (int i = 1; i < _fillLineCount; i++) {
-			_includeText.text += "_";
+			underlineText.text += "_";
 		}
 	}
 }
