@@ -471,13 +471,13 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 
 		// A relationship equal to or above the role's minimum picks the success reply. Anything
 		// lower picks the fail reply.
-		bool isSpclCall = curRoleItem.roleData.relationship >= curRoleItem.roleData.minNecessaryRelationship;
-		string [] boyCallWord ;
+		bool isInviteSuccess = curRoleItem.roleData.relationship >= curRoleItem.roleData.minNecessaryRelationship;
 		string [] girlCallWord ;
+		string [] boyCallWord ;
 
 		if (gameGlobalData.CurSceneID == TallenorSceneID.CoverShoot) {
-			boyCallWord = new[] {GameLocalization.Get("txt_covershoot_invite_girl")};
-			girlCallWord = new[]{ isSpclCall? GameLocalization.Get("txt_covershoot_invite_boy_success"):  GameLocalization.Get("txt_covershoot_invite_boy_fail") };
+			girlCallWord = new[] {GameLocalization.Get("txt_covershoot_invite_girl")};
+			boyCallWord = new[]{ isInviteSuccess? GameLocalization.Get("txt_covershoot_invite_boy_success"):  GameLocalization.Get("txt_covershoot_invite_boy_fail") };
 		} else {
 			var max = 4;
 			// The integer overload of Random.Range excludes its upper bound, so index is 1, 2 or
@@ -485,16 +485,16 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 			var index = Random.Range(1, max); 
 			// With D3 the index is zero-padded to three digits, so index 2 gives the key
 			// "txt_invite_002_girl".
-			var boyCallWordKey = string.Format("txt_invite_{0:D3}_girl", index); 
-			var boyCallWordTallenor = string.Format(GameLocalization.Get(boyCallWordKey),"tallenor");
-			boyCallWord = new[] {boyCallWordTallenor};
+			var girlCallWordKey = string.Format("txt_invite_{0:D3}_girl", index); 
+			var girlCallWordTallenor = string.Format(GameLocalization.Get(girlCallWordKey),"tallenor");
+			girlCallWord = new[] {girlCallWordTallenor};
 			
-			var girlresKey1 = string.Format("txt_invite_{0:D3}_boy_success", index);
-			var girlresKey2 = string.Format("txt_invite_{0:D3}_boy_fail", index);
-			girlCallWord = new[]{ isSpclCall? GameLocalization.Get(girlresKey1):  GameLocalization.Get(girlresKey2) };
+			var boySuccessKey = string.Format("txt_invite_{0:D3}_boy_success", index);
+			var boyFailKey = string.Format("txt_invite_{0:D3}_boy_fail", index);
+			boyCallWord = new[]{ isInviteSuccess? GameLocalization.Get(boySuccessKey):  GameLocalization.Get(boyFailKey) };
 		}
 			
-		StartCoroutine(m_CallCtrl.Call(curRoleItem.roleData, boyCallWord, girlCallWord, true, ()=>
+		StartCoroutine(m_CallCtrl.Call(curRoleItem.roleData, girlCallWord, boyCallWord, true, ()=>
 		{
 			GameContactData.Instance.recordModel.curRole = curRoleItem.roleData.name;
 			GameContactData.Instance.Save();
@@ -521,12 +521,12 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 		// For example, a role whose name value is 3 maps to mCurRole 2.
 		mCurRole = (int)unlockRole.name - 1;
 
-		string[] boyCallWord = new[]{
+		string[] girlCallWord = new[]{
 			string.Empty,
 			GameLocalization.Get("txt_ftue_002"),
 			GameLocalization.Get("txt_ftue_004")
 		};
-		string[] girlCallWord = new[]{
+		string[] boyCallWord = new[]{
 			GameLocalization.Get("txt_ftue_001"),
 			GameLocalization.Get("txt_ftue_003"),
 			string.Empty
@@ -535,16 +535,16 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 		// Roles other than Boy use their own unlock lines, keyed by the name value padded to three
 		// digits.
 		if (unlockRole.name != ContactRoleName.Boy) {
-			boyCallWord = new[]{
+			girlCallWord = new[]{
 				string.Empty,
 				GameLocalization.Get( string.Format("txt_boyunlock_girl_{0:D3}", (int)unlockRole.name))
 			};
 
-			var karma = string.Format("txt_boyunlock_boy_{0:D3}", (int)unlockRole.name);
+			var boyLineKey = string.Format("txt_boyunlock_boy_{0:D3}", (int)unlockRole.name);
 
-			var str = string.Format(GameLocalization.Get(karma), unlockRole.name.ToString());
-			girlCallWord = new[]{
-				str,
+			var boyLine = string.Format(GameLocalization.Get(boyLineKey), unlockRole.name.ToString());
+			boyCallWord = new[]{
+				boyLine,
 				string.Empty
 			};
 		}
@@ -580,18 +580,18 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 		isCalling = true;
 		m_CallCtrl.gameObject.SetActive(true);
 
-		string[] boyCallWord = new[]{
+		string[] girlCallWord = new[]{
 			GameLocalization.Get("txt_ftue_005")
 		};
 
-		string[] girlCallWord = new[]{
+		string[] boyCallWord = new[]{
 			string.Empty
 		};
 
 		// This call does not pass through OnCallBtnClick. The flag blocks close and back until the
 		// call's callback clears it.
 		isCalling = true;
-		StartCoroutine(m_CallCtrl.Call(GameContactData.Instance.curRoleData, boyCallWord, girlCallWord, false,()=>
+		StartCoroutine(m_CallCtrl.Call(GameContactData.Instance.curRoleData, girlCallWord, boyCallWord, false,()=>
 		{
 			isCalling = false;
 			m_CallCtrl.gameObject.SetActive(false);
