@@ -34,7 +34,7 @@ public class GameContactPopup : TallenorGenericPopupBase
 
 	private 	ContactPopupState 			mPopupState; 
 	
-	private Coroutine 						tempCoroutine;
+	private Coroutine 						mDelayInitUICoroutine;
 	
     public Image							Ava;
 	
@@ -165,7 +165,7 @@ public class GameContactPopup : TallenorGenericPopupBase
 		if (!isTwo) {
 			LeanTween.moveLocal (this.gameObject, Vector3.zero, 0.55f).setOnComplete (InitUI);
 		} else {
-			tempCoroutine = StartCoroutine (DelayInitUI ());
+			mDelayInitUICoroutine = StartCoroutine (DelayInitUI ());
 			m_CloseBtnObject.gameObject.SetActive (false);
 		}
 		generateRoundMark ();
@@ -174,7 +174,7 @@ public class GameContactPopup : TallenorGenericPopupBase
 	private void 	 InitUI()
 	{
 		UpdateRoleItemList();
-		tempCoroutine = StartCoroutine (DelayInitUI ()); 
+		mDelayInitUICoroutine = StartCoroutine (DelayInitUI ()); 
 	}
 
 	private IEnumerator DelayInitUI()
@@ -210,8 +210,8 @@ public class GameContactPopup : TallenorGenericPopupBase
 	{		
 		// Stop the pending DelayInitUI so ShowPop does not run twice when it is called before the
 		// 4 second wait ends.
-		if (tempCoroutine != null) {
-			StopCoroutine (tempCoroutine);
+		if (mDelayInitUICoroutine != null) {
+			StopCoroutine (mDelayInitUICoroutine);
 		}
 		if (!isTwo) {
 			TallenorAudio.PlaySound (Game.TallenorAudioID.Button_Click_01);
@@ -443,7 +443,7 @@ public class GameContactPopup : TallenorGenericPopupBase
 
 	}
 	
-	private void bsi(int index)
+	private void OnRoleSnapRelease(int index)
 	{
 		HideHandTip();
 		if(ShowHandTipC != null) StopCoroutine(ShowHandTipC);

@@ -45,14 +45,14 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 	public bool useDownUpAnim {get;set;}
 	public bool showFirstPairFinish {get;set;}
 	private ContactPopupState mPopupState; 
-	private Coroutine tempCoroutine;
+	private Coroutine mDelayInitUICoroutine;
 
 	public Image Ava;
 	public GameObject DialogGameObject;
 	public GameObject DialogGameObjectboy;
 
 	public bool isTwo = false;
-	private bool pShowFirstCallTip;
+	private bool mShowFirstCallTip;
 
 	public Transform MarkPar;
 
@@ -147,7 +147,7 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 			LeanTween.moveLocal (gameObject, Vector3.zero, 0.55f).setOnComplete (InitUI);
 		}else
 		{
-			tempCoroutine = StartCoroutine (DelayInitUI ());
+			mDelayInitUICoroutine = StartCoroutine (DelayInitUI ());
 			m_CloseBtnObject.gameObject.SetActive(false);
 		}
 		generateRoundMark();
@@ -157,7 +157,7 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 	void InitUI (){
 		if (!showFirstPairFinish) {
 			UpdateRoleItemList ();
-			tempCoroutine = StartCoroutine (DelayInitUI ());
+			mDelayInitUICoroutine = StartCoroutine (DelayInitUI ());
 		} else {
 			FinishFirstPairShow ();
 		}
@@ -191,8 +191,8 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 	public void ShowPop(){
 		// ShowPop can be called before the 4 second delay ends. Stopping the coroutine keeps
 		// DelayInitUI from calling ShowPop a second time.
-		if (tempCoroutine!=null){
-			StopCoroutine(tempCoroutine);
+		if (mDelayInitUICoroutine!=null){
+			StopCoroutine(mDelayInitUICoroutine);
 		}
 
 		if (!isTwo){
@@ -259,7 +259,7 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 
 	public void ShowFirstCallTip()
 	{
-		pShowFirstCallTip=true;
+		mShowFirstCallTip=true;
 		if(m_CallBtn!=null)
 		{
 			ShowHandTip (m_CallBtn.transform);
@@ -290,7 +290,7 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 			HideHandTip();
 			mCurRole=index;
 			RefreshFunctionUI();
-			if(index==0 &&pShowFirstCallTip)
+			if(index==0 &&mShowFirstCallTip)
 			{
 				ShowHandTip(m_CallBtn.transform);
 			}
@@ -720,11 +720,11 @@ public class GameContactPopupOLD : TallenorGenericPopupBase
 	/// Mirrors the role snap release handler: it hides the hint, selects the role and shows the
 	/// call hint again on the first role.
 	/// </summary>
-	void bsv(int index){
+	void OnRoleSnapRelease(int index){
 		HideHandTip();
 		mCurRole=index;
 		RefreshFunctionUI();
-		if(index==0 &&pShowFirstCallTip)
+		if(index==0 &&mShowFirstCallTip)
 		{
 			ShowHandTip(m_CallBtn.transform);
 		}
