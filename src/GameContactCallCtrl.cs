@@ -138,8 +138,8 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
     {
         if (m_GirlAvatarImage.sprite == null)
         {
-            string pImageName = DownloadImage.instance.GetTexturePersistentDataPath("characterAvatarImage");
-            StartCoroutine(DownloadImage.instance.ProcessDownloadImage(pImageName, ProcessAvatarImageDownload, null, new Vector2(148f, 148f)));
+            string tImagePath = DownloadImage.instance.GetTexturePersistentDataPath("characterAvatarImage");
+            StartCoroutine(DownloadImage.instance.ProcessDownloadImage(tImagePath, ProcessAvatarImageDownload, null, new Vector2(148f, 148f)));
         }
         if (pBoyData.isNewUnLock == ContactNewUnlockType.Unlocked)
         {
@@ -411,19 +411,19 @@ public class GameContactCallCtrl : GameView, IBackButtonListener
     {
         // Bone path strings must match the rig hierarchy exactly; if Find returns null no phone is
         // attached and the call still proceeds.
-        Transform tGirlLightHand = mGirlEntity.transform.Find("player_0/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand");
-        if (tGirlLightHand != null)
+        Transform tGirlRightHand = mGirlEntity.transform.Find("player_0/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand");
+        if (tGirlRightHand != null)
         {
-            mGirlPhone = ZenmeNia.TallenorLoad.Instantiate("callphone", tGirlLightHand, ZenmeNia.TallenorLoad.TransStayOption.Non);
+            mGirlPhone = ZenmeNia.TallenorLoad.Instantiate("callphone", tGirlRightHand, ZenmeNia.TallenorLoad.TransStayOption.Non);
             mGirlPhone.transform.localPosition = new Vector3(-0.0751f, 0.0176f, 0.0205f);
             mGirlPhone.transform.localEulerAngles = new Vector3(2.527f, 126.515f, 5.293f);
         }
 
-        Transform tBoyLightHand = mBoyEntity.transform.Find("boy_bone_0/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand");
-        if (tBoyLightHand != null)
+        Transform tBoyRightHand = mBoyEntity.transform.Find("boy_bone_0/Bip001/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand");
+        if (tBoyRightHand != null)
         {
             // The boy's phone is not tracked; it goes with the boy under the camera.
-            GameObject tBoyPhone = ZenmeNia.TallenorLoad.Instantiate("callphone", tBoyLightHand, ZenmeNia.TallenorLoad.TransStayOption.Non);
+            GameObject tBoyPhone = ZenmeNia.TallenorLoad.Instantiate("callphone", tBoyRightHand, ZenmeNia.TallenorLoad.TransStayOption.Non);
             tBoyPhone.transform.localPosition = new Vector3(-0.047f, 0.027f, 0.0211f);
             tBoyPhone.transform.localEulerAngles = new Vector3(11, 125.38f, -8.8f);
         }

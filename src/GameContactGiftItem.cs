@@ -199,17 +199,17 @@ public class GameContactGiftItem : TallenorUIDragButton
         GameContactData.Instance.recordModel.giftSendTimes++;
         // Stored as UTC ticks; with lockTime 3600 the gift unlocks one hour after this send.
         mGiftData.nextUnLockTime = DateTime.UtcNow.AddSeconds(mGiftData.lockTime).Ticks;
-        int pGiftGirlHeart = mGiftData.relationships;
+        int giftHeart = mGiftData.relationships;
         // mRoleData is only set by OnRoleItemGiftBtnClick, so a role button must have been clicked
         // before any send.
         if (mGiftData.giftName.GiftMappingBobby(mRoleData.Hobby))
         {
             // The hobby bonus adds to the base value; relationships 5 plus matchBoyHobbyAddScore 3
             // gives 8 hearts.
-            pGiftGirlHeart = pGiftGirlHeart + mGiftData.matchBoyHobbyAddScore;
+            giftHeart = giftHeart + mGiftData.matchBoyHobbyAddScore;
         }
 
-        GameContactData.Instance.AddHeart(mRoleData, pGiftGirlHeart);
+        GameContactData.Instance.AddHeart(mRoleData, giftHeart);
         mRoleData.getGiftNumber++;
         UpdateLockState();
         // Makes the record view post a thank-you line the next time this role's messages open.
@@ -232,12 +232,12 @@ public class GameContactGiftItem : TallenorUIDragButton
     {
         while (mGiftData.nextUnLockTime > DateTime.UtcNow.Ticks)
         {
-            long elapsedTicks = mGiftData.nextUnLockTime - DateTime.UtcNow.Ticks;
-            TimeSpan elapsedSpan = new TimeSpan(elapsedTicks);
+            long remainingTicks = mGiftData.nextUnLockTime - DateTime.UtcNow.Ticks;
+            TimeSpan remainingSpan = new TimeSpan(remainingTicks);
             // Only Hours, Minutes and Seconds are shown, so for 1 day 2:03:04 left the text reads
             // 2:03:04 and whole days are dropped.
-            m_SendTimeText.text = string.Format("{0}:{1:D2}:{2:D2}", elapsedSpan.Hours, elapsedSpan.Minutes,
-                elapsedSpan.Seconds);
+            m_SendTimeText.text = string.Format("{0}:{1:D2}:{2:D2}", remainingSpan.Hours, remainingSpan.Minutes,
+                remainingSpan.Seconds);
             yield return new WaitForSeconds(1);
         }
 

@@ -106,8 +106,8 @@ public class GameContactMsgRecordCtrl : GameView
 
         // With cell height 100 and spacing 10, each row takes 110, so ten rows need a content
         // height of 1100.
-        float v = mRecordGrid.cellSize.y + mRecordGrid.spacing.y;
-        float height = v * count;
+        float rowHeight = mRecordGrid.cellSize.y + mRecordGrid.spacing.y;
+        float height = rowHeight * count;
 
 
         mRecordGrid.gameObject.transform.SetLocal_Y(height + 5);
@@ -115,10 +115,10 @@ public class GameContactMsgRecordCtrl : GameView
 
         // Cancels any running scroll tween so rapid messages don't stack animations.
         LeanTween.cancel(mRecordScrollRect.content.gameObject);
-        LeanTween.moveLocalY(mRecordScrollRect.content.gameObject, -v, 0.3f);
+        LeanTween.moveLocalY(mRecordScrollRect.content.gameObject, -rowHeight, 0.3f);
     }
 
-    IEnumerator BotTakl(System.Type pType, int tIndex)
+    IEnumerator BotTakl(System.Type pType, int pValue)
     {
         yield return new WaitForSeconds(1f);
         mGirlSendCount--;
@@ -131,25 +131,25 @@ public class GameContactMsgRecordCtrl : GameView
 
         if (pType.Equals(typeof(ContactMsgEmojiType)))
         {
-            ContactMsgEmojiType tContactTalkType = ((ContactMsgEmojiType) tIndex).ImgReply();
+            ContactMsgEmojiType tContactTalkType = ((ContactMsgEmojiType) pValue).ImgReply();
             AddEmoji(tContactTalkType, true);
         }
         else if (pType.Equals(typeof(ContactMsgTextType)))
         {
-            Pair<System.Type, int> tVal = ((ContactMsgTextType) tIndex).TextReply();
+            Pair<System.Type, int> tReply = ((ContactMsgTextType) pValue).TextReply();
             // A null reply means this phrase gets no answer.
-            if (tVal == null)
+            if (tReply == null)
             {
                 yield break;
             }
 
-            if (tVal.First.Equals(typeof(ContactMsgEmojiType)))
+            if (tReply.First.Equals(typeof(ContactMsgEmojiType)))
             {
-                AddEmoji((ContactMsgEmojiType) tVal.Second, true);
+                AddEmoji((ContactMsgEmojiType) tReply.Second, true);
             }
-            else if (tVal.First.Equals(typeof(ContactMsgTextType)))
+            else if (tReply.First.Equals(typeof(ContactMsgTextType)))
             {
-                AddText((ContactMsgTextType) tVal.Second, true);
+                AddText((ContactMsgTextType) tReply.Second, true);
             }
         }
     }

@@ -14,7 +14,7 @@ public class GameContactMsgTalkCtrl : GameView
 
     private bool mInited;
 
-    List<ContactMsgTextType> mMgses = new List<ContactMsgTextType>
+    List<ContactMsgTextType> mMsgs = new List<ContactMsgTextType>
     {
         ContactMsgTextType.Text_001,
         ContactMsgTextType.Text_002,
@@ -39,11 +39,11 @@ public class GameContactMsgTalkCtrl : GameView
         mInited = true;
         TallenorLoad.Instantiate("ContactRecord/msg_emoji_grid_001", m_ChatPrefabGrid.transform);
         TallenorLoad.Instantiate("ContactRecord/msg_emoji_grid_002", m_ChatPrefabGrid.transform);
-        mMgses.ForEach(msg => { GameContactMsgTalkTextButton.Create(msg, m_ChatPrefabGrid.transform); });
+        mMsgs.ForEach(msg => { GameContactMsgTalkTextButton.Create(msg, m_ChatPrefabGrid.transform); });
 
-        float v = m_ChatPrefabGrid.cellSize.y + m_ChatPrefabGrid.spacing.y;
+        float rowHeight = m_ChatPrefabGrid.cellSize.y + m_ChatPrefabGrid.spacing.y;
         // The height counts every child, including both emoji grids, one row each.
-        float height = m_ChatPrefabGrid.transform.childCount * v;
+        float height = m_ChatPrefabGrid.transform.childCount * rowHeight;
         m_ChatPrefabScroll.content.SetHeight(height);
     }
 

@@ -156,8 +156,8 @@ public class GameContactRoleItem : GameView
 
 		// Marker position for the required relationship on a 290-wide bar centered on zero. E.g.
 		// 50 gives 290 * 0.5 - 145 = 0; values at or above 100 are clamped to the right edge, 145.
-		var toolRate = System.Math.Min(roleData.minNecessaryRelationship / 100.0f , 1);
-		m_HeartTip.transform.SetLocal_X(290 * toolRate - 145);
+		var tipRate = System.Math.Min(roleData.minNecessaryRelationship / 100.0f , 1);
+		m_HeartTip.transform.SetLocal_X(290 * tipRate - 145);
 		
 	}
 
@@ -179,9 +179,9 @@ public class GameContactRoleItem : GameView
 	/// <summary>
 	/// Signal handler shared by every card; only the card whose role name matches animates.
 	/// </summary>
-	public void UpdateHeart(ContactRoleData _roleData)
+	public void UpdateHeart(ContactRoleData pRoleData)
 	{
-		if(_roleData.name == roleData.name   && m_RoleHeartCtrl != null)
+		if(pRoleData.name == roleData.name   && m_RoleHeartCtrl != null)
 		{
 			StartCoroutine(m_RoleHeartCtrl.UpdateHeartNew(GameContactData.Instance.GetHeart(roleData)));
 		}

@@ -23,17 +23,17 @@ public class GameContactRoleSkillItemCtrl : MonoBehaviour
 	/// Only switches states on, except that a full star hides its half. A later call with a lower
 	/// level leaves earlier full or half objects active.
 	/// </summary>
-	public void Init(float tIndex)
+	public void Init(float pSkillLevel)
 	{
 		var tMin = transform.GetSiblingIndex() * mSkillIndexSpacing;
 		var tMax = (transform.GetSiblingIndex() +  1) * mSkillIndexSpacing;
 
-		if (tIndex >= tMax) 
+		if (pSkillLevel >= tMax) 
 		{
 			m_Full.SetActive(true);
 			m_Half.SetActive(false);
 		}
-		else if (tIndex > tMin)
+		else if (pSkillLevel > tMin)
 		{
 			m_Half.SetActive(true);
 		}

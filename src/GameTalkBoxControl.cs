@@ -30,14 +30,14 @@ public class GameTalkBoxControl : TallenorUINormalButton
 	/// <summary>
 	/// A new Show cancels the pending one; the old text is hidden first.
 	/// </summary>
-	public void Show(GameContactRoleItem pRoleButton , string tText)
+	public void Show(GameContactRoleItem pRoleButton , string pText)
 	{
 		if (mShow != null) 
 		{
 			StopCoroutine(mShow);
 			mShow = null;
 		}
-		mShow = StartCoroutine(ShowRoleTalkBox(pRoleButton, tText));
+		mShow = StartCoroutine(ShowRoleTalkBox(pRoleButton, pText));
 	}
 
 	public void Hide()
@@ -53,12 +53,12 @@ public class GameTalkBoxControl : TallenorUINormalButton
 
 	public bool isHiding{ get; set; }
 
-	IEnumerator ShowRoleTalkBox(GameContactRoleItem pRoleButton , string tText)
+	IEnumerator ShowRoleTalkBox(GameContactRoleItem pRoleButton , string pText)
 	{
 		Hide();
 		// Waits until the previous bubble has fully hidden before reusing m_Root.
 		yield return new WaitUntil(()=>mHide == null);
-		m_TalkText.text = tText;
+		m_TalkText.text = pText;
 		LeanTween.moveLocal(m_Root , Vector3.one , 0.3f);
 		yield return new WaitForEndOfFrame();
 		m_Root.SetActive(true);
