@@ -26,9 +26,9 @@ public class StoryTextView : MonoBehaviour
             // The rounded line count sets the size at 41 per line, plus 82 for the parent. A
             // preferred height of 3.1 lines gives 3, so the text is 123 high and the parent 205.
             // Empty text keeps the last size.
-            int number = (int)Math.Round(text.preferredHeight / height);
-            rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, number * 41);
-            parentRectTransform.sizeDelta = new Vector2(parentRectTransform.sizeDelta.x, number * 41 + 82);
+            int lineCount = (int)Math.Round(text.preferredHeight / height);
+            rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, lineCount * 41);
+            parentRectTransform.sizeDelta = new Vector2(parentRectTransform.sizeDelta.x, lineCount * 41 + 82);
         }
     }
 }

@@ -269,19 +269,19 @@ public class TallenorStoryDialogItemControl : GameView, IBackButtonListener
     }
 
     /// <summary>
-    /// Shows only line pCount. An index past the end, or a line that localizes to empty, returns at
+    /// Shows only line pIndex. An index past the end, or a line that localizes to empty, returns at
     /// once without subscribing or creating the role, so the speaker with fewer lines skips those
     /// turns.
     /// </summary>
-    public IEnumerator ControlShow(TallenorStoryDialogDataModel pData, int pCount)
+    public IEnumerator ControlShow(TallenorStoryDialogDataModel pData, int pIndex)
     {
         // Stops a timer or tip left over from this bubble's previous turn.
         CleanCoroutine();
-        if (pData.contentTexts.Length <= pCount)
+        if (pData.contentTexts.Length <= pIndex)
         {
             yield break;
         }
-        string tText = pData.contentTexts[pCount];
+        string tText = pData.contentTexts[pIndex];
         tText = ZenmeNia.GameLocalization.Get(tText);
 
         if (string.IsNullOrEmpty(tText))
@@ -380,11 +380,11 @@ public class TallenorStoryDialogItemControl : GameView, IBackButtonListener
     /// 出场动画
     /// </summary>
     /// <returns>The animation.</returns>
-    IEnumerator InAnimation(TallenorStoryDialogDataModel tData)
+    IEnumerator InAnimation(TallenorStoryDialogDataModel pData)
     {
         // Starts 1000 units beyond the bubble's own side: x = 300 starts at 1300 and x = -300 at
         // -1300. x = 0 counts as the right side.
-        Vector3 tOriginPosition = tData.itemRootPosition;
+        Vector3 tOriginPosition = pData.itemRootPosition;
 
         if (tOriginPosition.x >= 0)
         {
@@ -397,14 +397,14 @@ public class TallenorStoryDialogItemControl : GameView, IBackButtonListener
 
         transform.localPosition = tOriginPosition;
 
-        LeanTween.moveLocalX(this.gameObject, tData.itemRootPosition.x, 0.3f);
+        LeanTween.moveLocalX(this.gameObject, pData.itemRootPosition.x, 0.3f);
 
-        if (!tData.isUIRole)
+        if (!pData.isUIRole)
         {
             Camera tCamera = CameraParent.GetComponentInChildren<Camera>();
             if (tCamera != null)
             {
-                if (tData.ItemPerfabType == TipItemPerfabType.Left)
+                if (pData.ItemPerfabType == TipItemPerfabType.Left)
                 {
                     LeanTween.moveLocalX(tCamera.gameObject, 0, 0.3f);
                 }
@@ -421,9 +421,9 @@ public class TallenorStoryDialogItemControl : GameView, IBackButtonListener
     /// Slides out to the same off-screen spot InAnimation starts from. The camera rig is destroyed
     /// afterwards, so the bubble cannot be shown again.
     /// </summary>
-    public IEnumerator OutAnimation(TallenorStoryDialogDataModel tData)
+    public IEnumerator OutAnimation(TallenorStoryDialogDataModel pData)
     {
-        Vector3 tOriginPosition = tData.itemRootPosition;
+        Vector3 tOriginPosition = pData.itemRootPosition;
 
         if (tOriginPosition.x >= 0)
         {
@@ -436,13 +436,13 @@ public class TallenorStoryDialogItemControl : GameView, IBackButtonListener
 
         LeanTween.moveLocalX(this.gameObject, tOriginPosition.x, 0.3f);
 
-        if (!tData.isUIRole)
+        if (!pData.isUIRole)
         {
             Camera tCamera = CameraParent.GetComponentInChildren<Camera>();
 
             if (tCamera != null)
             {
-                if (tData.ItemPerfabType == TipItemPerfabType.Left)
+                if (pData.ItemPerfabType == TipItemPerfabType.Left)
                 {
                     LeanTween.moveLocalX(tCamera.gameObject, 3f, 0.8f);
                 }
