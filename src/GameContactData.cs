@@ -361,8 +361,7 @@ public class GameContactData
     /// <param name="pRoleName">P role name.</param>
     public ContactRoleData GetRoleData(ContactRoleName pRoleName)
     {
-        var role = _ContactRecordStateModel.RoleList.Find (item => item.name == pRoleName);
-        return role;
+        return _ContactRecordStateModel.RoleList.Find (item => item.name == pRoleName);
     }
 
     /// <summary>
@@ -413,8 +412,7 @@ public class GameContactData
     public ContactRoleData NewUnLockRole()
     {
         // Returns only the first CanUnlock role in list order, or null when there is none.
-        var new_role = _ContactRecordStateModel.RoleList.Find (item => item.isNewUnLock == ContactNewUnlockType.CanUnlock);
-        return new_role;
+        return _ContactRecordStateModel.RoleList.Find (item => item.isNewUnLock == ContactNewUnlockType.CanUnlock);
     }
 
     /// <summary>

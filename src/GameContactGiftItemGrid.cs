@@ -13,8 +13,7 @@ public class GameContactGiftItemGrid : GameView
 
 	public static GameContactGiftItemGrid Create(Transform pParent)
 	{
-		var ctrl = TallenorLoad.Instantiate<GameContactGiftItemGrid>("GameContactGiftItemGrid", pParent);
-		return ctrl;
+		return TallenorLoad.Instantiate<GameContactGiftItemGrid>("GameContactGiftItemGrid", pParent);
 	}
 
 	public void AddGiftItem(ContactGiftData pGiftData)
