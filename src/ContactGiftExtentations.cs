@@ -6,7 +6,7 @@ public static class ContactGiftExtentations {
 	/// <summary>
 	/// 礼物爱好映射爱好列表
 	/// </summary>
-	public static bool GiftMappingBobby(this ContactGiftName _this, List<BoyHobby> pBobbys)
+	public static bool GiftMappingBobby(this ContactGiftName _this, List<BoyHobby> pHobbies)
 	{
 		bool isMatch = false;
 		switch (_this)
@@ -14,14 +14,14 @@ public static class ContactGiftExtentations {
 		case ContactGiftName.Pen:       
 		case ContactGiftName.Books:
 			{
-				if(pBobbys.Contains(BoyHobby.Reading) || pBobbys.Contains(BoyHobby.Writing))
+				if(pHobbies.Contains(BoyHobby.Reading) || pHobbies.Contains(BoyHobby.Writing))
 					isMatch= true;
 			}
 			break;
 		case ContactGiftName.SportsBracelet:      
 		case ContactGiftName.Shoes:     
 			{
-				if(pBobbys.Contains(BoyHobby.Sports) || pBobbys.Contains(BoyHobby.Fitness))
+				if(pHobbies.Contains(BoyHobby.Sports) || pHobbies.Contains(BoyHobby.Fitness))
 					isMatch= true;
 			}
 			break;
@@ -30,7 +30,7 @@ public static class ContactGiftExtentations {
 			{
 				// This case returns straight away instead of setting isMatch; the result is the
 				// same.
-				if(pBobbys.Contains(BoyHobby.Technology))
+				if(pHobbies.Contains(BoyHobby.Technology))
 					return true;
 
 			}
@@ -38,21 +38,21 @@ public static class ContactGiftExtentations {
 		case ContactGiftName.Perfume:       
 		case ContactGiftName.Watch:
 			{
-				if(pBobbys.Contains(BoyHobby.Fashion))
+				if(pHobbies.Contains(BoyHobby.Fashion))
 					isMatch= true;
 			}
 			break;
 		case ContactGiftName.Chocklate:      
 		case ContactGiftName.Cake:    
 			{
-				if(pBobbys.Contains(BoyHobby.Cooking) || pBobbys.Contains(BoyHobby.Bakery) || pBobbys.Contains(BoyHobby.Food))
+				if(pHobbies.Contains(BoyHobby.Cooking) || pHobbies.Contains(BoyHobby.Bakery) || pHobbies.Contains(BoyHobby.Food))
 					isMatch= true;
 			}
 			break;
 		case ContactGiftName.Backpack:     
 		case ContactGiftName.Camera:    
 			{
-				if(pBobbys.Contains(BoyHobby.Travel) || pBobbys.Contains(BoyHobby.Hiking) || pBobbys.Contains(BoyHobby.Camping))
+				if(pHobbies.Contains(BoyHobby.Travel) || pHobbies.Contains(BoyHobby.Hiking) || pHobbies.Contains(BoyHobby.Camping))
 					isMatch= true;
 			}
 			break;
@@ -60,21 +60,21 @@ public static class ContactGiftExtentations {
 		case ContactGiftName.Earphone:   
 		case ContactGiftName.Speaker:  
 			{
-				if(pBobbys.Contains(BoyHobby.Music) || pBobbys.Contains(BoyHobby.Dance) || pBobbys.Contains(BoyHobby.Singing))
+				if(pHobbies.Contains(BoyHobby.Music) || pHobbies.Contains(BoyHobby.Dance) || pHobbies.Contains(BoyHobby.Singing))
 					isMatch= true;
 			}
 			break;
 		case ContactGiftName.Drawingbook:    
 		case ContactGiftName.Watercolor:       
 			{
-				if(pBobbys.Contains(BoyHobby.Arts) || pBobbys.Contains(BoyHobby.Drawing) || pBobbys.Contains(BoyHobby.Painting))
+				if(pHobbies.Contains(BoyHobby.Arts) || pHobbies.Contains(BoyHobby.Drawing) || pHobbies.Contains(BoyHobby.Painting))
 					isMatch= true;
 			}
 			break;
 		case ContactGiftName.Pottedcactus:        
 		case ContactGiftName.FishTank:  
 			{
-				if(pBobbys.Contains(BoyHobby.Gardening))
+				if(pHobbies.Contains(BoyHobby.Gardening))
 					isMatch= true;
 			}
 			break;

@@ -329,28 +329,28 @@ public class GameContactData
     public void UpdateFavorPoints(FavorPointsActivityType pType)
     {
         // Activity types without a case keep 0 and change nothing.
-        int favorPointsWins = 0;
+        int favorPoints = 0;
         switch (pType)
         {
         case FavorPointsActivityType.DanceWin:
-            favorPointsWins = 18;
+            favorPoints = 18;
             break;
         case FavorPointsActivityType.DanceLose:
-            favorPointsWins = 4;
+            favorPoints = 4;
             break;
         case FavorPointsActivityType.Photo:
             // Random.Range with int arguments excludes the maximum: Photo gives 3 to 6 and Gym
             // gives 5 to 10.
-            favorPointsWins = UnityEngine.Random.Range (3, 7);
+            favorPoints = UnityEngine.Random.Range (3, 7);
             break;
         case FavorPointsActivityType.Gym:
-            favorPointsWins = UnityEngine.Random.Range (5, 11);
+            favorPoints = UnityEngine.Random.Range (5, 11);
             break;
         }
 
-        if (favorPointsWins != 0)
+        if (favorPoints != 0)
         {
-            AddHeart (curRoleData, favorPointsWins);
+            AddHeart (curRoleData, favorPoints);
         }
     }
 
