@@ -33,15 +33,15 @@ public class StoryAnimationData : ISceneAnimationData
     {
         if (!m_PoseEnable)
         {
-            int pIndex = UnityEngine.Random.Range(0, m_basicData.Count);
-            return m_basicData[pIndex];
+            int tBasicIndex = UnityEngine.Random.Range(0, m_basicData.Count);
+            return m_basicData[tBasicIndex];
         }
 
         if (random_count <= 0)
         {
             random_count = 2;
-            int pIndex = UnityEngine.Random.Range(0, m_PoseData.Count);
-            return m_PoseData[pIndex];
+            int tPoseIndex = UnityEngine.Random.Range(0, m_PoseData.Count);
+            return m_PoseData[tPoseIndex];
         }
         random_count--;
         int tIndex = UnityEngine.Random.Range(0, m_basicData.Count);
