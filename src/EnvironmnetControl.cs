@@ -177,22 +177,22 @@ public class EnvironmnetControl : GameView
 		// here.
 		if (haveCrateObstaleNum <= frontTrackNum+1)
         {
-			int num = 0;
+			int configIndex = 0;
 			switch (type)
 			{
 				case TrackType.Village:
-					num = Random.Range(0, 5);
+					configIndex = Random.Range(0, 5);
 					break;
 				case TrackType.Forest:
-					num = Random.Range(5, 10);
+					configIndex = Random.Range(5, 10);
 					break;
 				case TrackType.Rocky:
-					num = Random.Range(10, 15);
+					configIndex = Random.Range(10, 15);
 					break;
 
 			}
 			needAllshow = true;
-			return _frontTrackConfigs[num];
+			return _frontTrackConfigs[configIndex];
         }
 		List<ObstacleConfigData> _curDatas = null;
 

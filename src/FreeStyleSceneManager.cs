@@ -740,8 +740,8 @@ public class FreeStyleSceneManager : GameGenericSceneBase
 
         // Heart i shows as full when i < CurBloodNum. Example: CurBloodNum 2 with three hearts
         // fills hearts 0 and 1 and empties heart 2.
-        int num = bloodParent.childCount;
-        for (int i = 0; i < num; i++)
+        int heartCount = bloodParent.childCount;
+        for (int i = 0; i < heartCount; i++)
         {
             Transform tran = bloodParent.GetChild(i);
             if (i <= skilData.CurBloodNum - 1)

@@ -83,8 +83,8 @@ public class RacePartControl : GameView
             {
                 // Random.Range(0, 10) yields 0 to 9, so a ratio of 3 keeps about 30 percent; 0
                 // keeps none and 10 or more keeps all.
-                bool flag = Random.Range(0, 10) < skilData.CurObstaleRatio;
-                if (!flag)
+                bool keep = Random.Range(0, 10) < skilData.CurObstaleRatio;
+                if (!keep)
                 {
                     continue;
                 }
@@ -95,11 +95,11 @@ public class RacePartControl : GameView
             {
                 continue;
             }
-            GameObject gameObject = TallenorLoad.InstantiateOrCreate(obstacleInfo.obstacleName, obstacleParents, TallenorLoad.TransStayOption.Non);
-            gameObject.transform.localPosition = obstacleInfo.pos;
-            gameObject.transform.localEulerAngles = obstacleInfo.rotate;
-            gameObject.AddComponent<AutoDestoryObstacle>();
-            skilData.InitAllCurvedMatrial(gameObject.transform, ref AllRender);
+            GameObject obstacle = TallenorLoad.InstantiateOrCreate(obstacleInfo.obstacleName, obstacleParents, TallenorLoad.TransStayOption.Non);
+            obstacle.transform.localPosition = obstacleInfo.pos;
+            obstacle.transform.localEulerAngles = obstacleInfo.rotate;
+            obstacle.AddComponent<AutoDestoryObstacle>();
+            skilData.InitAllCurvedMatrial(obstacle.transform, ref AllRender);
         }
     }
 
