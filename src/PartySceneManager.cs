@@ -103,8 +103,8 @@ public class PartySceneManager : Game.GameGenericSceneBase {
 	IEnumerator StartGame(){
 		characterController.Init ();
 		countDown.SetActive (true);
-		DanceCountDownView tempTime = countDown.GetComponent<DanceCountDownView> ();
-		yield return new WaitForSeconds (tempTime.totalTime);
+		DanceCountDownView countDownView = countDown.GetComponent<DanceCountDownView> ();
+		yield return new WaitForSeconds (countDownView.totalTime);
 		danceData.danceStartGameSignal.Dispatch ();
 		danceData.isCanCreateGymBtn = true;
 		characterController.StartPlayCharaterAnimation ();

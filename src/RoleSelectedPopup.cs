@@ -324,12 +324,12 @@ public class RoleSelectedPopup : TallenorGenericPopupBase
             Texture2D newTexture = new Texture2D(_DefaultTexture.width, _DefaultTexture.height, TextureFormat.ARGB32, false);
             newTexture.SetPixels32(_DefaultTexture.GetPixels32());
             newTexture.Apply();
-            SkinnedMeshRenderer w = _targetGO.GetComponentInChildren<SkinnedMeshRenderer>(true);
+            SkinnedMeshRenderer skinnedRenderer = _targetGO.GetComponentInChildren<SkinnedMeshRenderer>(true);
             // With no layer name the main texture slot is replaced.
             if (string.IsNullOrEmpty(layer))
-                w.material.mainTexture = newTexture;
+                skinnedRenderer.material.mainTexture = newTexture;
             else
-                w.material.SetTexture(layer, newTexture);
+                skinnedRenderer.material.SetTexture(layer, newTexture);
         }
     }
 
