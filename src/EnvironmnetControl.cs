@@ -159,7 +159,7 @@ public class EnvironmnetControl : GameView
 	/// </summary>
 	public ObstacleConfigData GetObstacleConfig(TrackType type, bool specify = false, int index = 0){
 		haveCrateObstaleNum++;
-		needAllshow = false; ;
+		needAllshow = false;
 		// From the 40th count on, a special layout is returned whenever (count - 40) % 20 is below
 		// the number of special configs, e.g. count 60 with 2 specials returns a special at 60 and
 		// 61.

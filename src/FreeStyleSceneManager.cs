@@ -459,7 +459,7 @@ public class FreeStyleSceneManager : GameGenericSceneBase
          {
              LeanTween.scale(snowNum.gameObject, Vector3.one, 0.1f);
          });
-        snowNum.text = skilData.GetCoinNum.ToString(); ;
+        snowNum.text = skilData.GetCoinNum.ToString();
     }
 
     #region guide

@@ -99,19 +99,19 @@ public class FreeskiScorePopup : TallenorGenericPopupBase
             distanceNum.text = ((int)value).ToString() + "M";
         }, 0f, (int)skilData.MoveDistance, time);
         yield return new WaitForSeconds(time);
-        time = Mathf.Sqrt((float)skilData.GetCoinNum / 500f);
+        time = Mathf.Sqrt(skilData.GetCoinNum / 500f);
         LeanTween.value(coinNum.gameObject, delegate (float value)
         {
             coinNum.text = ((int)value).ToString();
         }, 0f, skilData.GetCoinNum * 20, time);
         yield return new WaitForSeconds(time);
-        time = Mathf.Sqrt((float)styleNum / 500f);
+        time = Mathf.Sqrt(styleNum / 500f);
         LeanTween.value(styleNumText.gameObject, delegate (float value)
         {
             styleNumText.text = "+" + ((int)value).ToString();
         }, 0f, styleNum, time);
         yield return new WaitForSeconds(time);
-        time = Mathf.Sqrt((float)total / 3000f);
+        time = Mathf.Sqrt(total / 3000f);
         LeanTween.value(totalNum.gameObject, delegate (float value)
         {
             totalNum.text = ((int)value).ToString();

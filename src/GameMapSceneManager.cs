@@ -1027,7 +1027,6 @@ public class GameMapSceneManager : GameGenericSceneBase
 	/// </summary>
 	private Texture2D CaptureAlphaScreenBySize(Camera pCamera,Rect pRect)
 	{
-		Texture2D pTargetAlphaTexture;
 		Texture2D pTargetZeroTexture = CaptureScreenBySize (pCamera, pRect, Color.black);
 		Texture2D pTargetOneTexture = CaptureScreenBySize (pCamera, pRect, Color.white);
 
@@ -1043,9 +1042,8 @@ public class GameMapSceneManager : GameGenericSceneBase
 			}
 		}
 		pTargetOneTexture.Apply ();
-		pTargetAlphaTexture = pTargetOneTexture;
 		DestroyImmediate (pTargetZeroTexture);
-		return pTargetAlphaTexture;
+		return pTargetOneTexture;
 	}
 
 	/// <summary>

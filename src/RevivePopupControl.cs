@@ -90,8 +90,7 @@ public class RevivePopupControl : TallenorGenericPopupBase, ITallenorLockableSta
     {
         // With the default 4 seconds, 1 second left gives a fill of 0.25; the last step may go
         // slightly below zero.
-        float fillAmount = _waitTime / _totalTime;
-        _progressBar.fillAmount = fillAmount;
+        _progressBar.fillAmount = _waitTime / _totalTime;
     }
 
     protected override void ClosePopup()
