@@ -238,7 +238,7 @@ public class EnvironmnetControl : GameView
 			GameObject[] tempList = null;
 			// The first frontTrackNum sections cycle Forest, Rocky, Village by haveCrateNum % 3.
 			if (haveCrateNum < frontTrackNum) {
-				int tempNum = haveCrateNum % 3; 
+				int tempNum = haveCrateNum % partTypeNum; 
 				if (tempNum == 0) {
 					tempList = ForestPartList;
 				} else if (tempNum == 1) {

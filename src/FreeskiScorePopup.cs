@@ -103,7 +103,7 @@ public class FreeskiScorePopup : TallenorGenericPopupBase
         LeanTween.value(coinNum.gameObject, delegate (float value)
         {
             coinNum.text = ((int)value).ToString();
-        }, 0f, skilData.GetCoinNum * 20, time);
+        }, 0f, skilData.GetCoinNum * FreeSkiingGameData.CoinScore, time);
         yield return new WaitForSeconds(time);
         time = Mathf.Sqrt(styleNum / 500f);
         LeanTween.value(styleNumText.gameObject, delegate (float value)
