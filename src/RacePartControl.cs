@@ -75,8 +75,7 @@ public class RacePartControl : GameView
         {
             return;
         }
-        ObstacleInfo[] obstacles = obstacleConfig.obstacles;
-        foreach (ObstacleInfo obstacleInfo in obstacles)
+        foreach (ObstacleInfo obstacleInfo in obstacleConfig.obstacles)
         {
             // Snowflakes, and every obstacle when needAllshow is set, bypass the random filter.
             if (!obstacleInfo.obstacleName.Equals("snowflake") && !EnvironmnetControl.Instance.needAllshow)
