@@ -38,7 +38,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 	public float dragScrollSpeed = 15;
 
 	private Camera uiCamera;
-	private Vector3 recrodPos = Vector2.zero;
+	private Vector3 lastDragPos = Vector2.zero;
 	private Vector2 startDragPos = Vector3.zero;
 	public float dragFactor = 10;
 
@@ -123,10 +123,10 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 			CloseBtnClick ();
 			break;
 		case "AgeGateUp":
-			this.onClickArrawButton (false);
+			this.onClickArrowButton (false);
 			break;
 		case "AgeGateDown":
-			this.onClickArrawButton (true);
+			this.onClickArrowButton (true);
 			break;
 		case "age_skip":
 			{
@@ -261,7 +261,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 		}
 	}
 
-	void onClickArrawButton(bool pIsUp)
+	void onClickArrowButton(bool pIsUp)
 	{
 		LeanTween.cancel (_centerItemGameObject);
 		// Pulse the center highlight; the earlier cancel keeps repeated taps from stacking scale
@@ -272,8 +272,8 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 
 		// Offsets the roller by one row; Update then scrolls rows until the roller returns to
 		// zero.
-		Vector3 moveNum = pIsUp ? Vector3.down * this.itemSizeY : Vector3.up * this.itemSizeY;
-		this.dragRolerTrans.localPosition += moveNum;
+		Vector3 rollerOffset = pIsUp ? Vector3.down * this.itemSizeY : Vector3.up * this.itemSizeY;
+		this.dragRolerTrans.localPosition += rollerOffset;
 		this.dragToScrollitems = false;	
 		this.clickToScrollItems = true;
 	}
@@ -292,7 +292,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 	{
 		this.dragToScrollitems = false;
 		this.isDragItems = true;
-		this.recrodPos = eventData.position;	
+		this.lastDragPos = eventData.position;	
 		this.startDragPos = eventData.position;
 		this.startTime = Time.time;
 		this.clickToScrollItems = false;
@@ -302,7 +302,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 	{
 		// Both points are converted from screen to world so the row movement matches the finger in
 		// world units.
-		Vector3 recordPos = this.uiCamera.ScreenToWorldPoint(this.recrodPos);
+		Vector3 recordPos = this.uiCamera.ScreenToWorldPoint(this.lastDragPos);
 		Vector3 dragPos = this.uiCamera.ScreenToWorldPoint(eventData.position);
 		Vector3 moveDir = Vector3.up * (dragPos.y - recordPos.y);
 		for (int i = 0; i < this.ageGateItemList.Count; i++) 
@@ -311,7 +311,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 			this.CheckoutItemPos (this.ageGateItemList [i]);
 			this.SetItemScaleAndColor (this.ageGateItemList [i]);
 		}
-		this.recrodPos = eventData.position;	
+		this.lastDragPos = eventData.position;	
 	}
 
 	void onEndDragEvent(UnityEngine.EventSystems.PointerEventData eventData)
@@ -322,18 +322,18 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 		this.dragEndSpeed = eventData.delta.y * this.dragFactor;
 			Vector3 backSpeed = Vector3.down * this.dragEndSpeed;
 			this.dragRolerTrans.localPosition = backSpeed;
-			float realDistance = Single.MaxValue;
-			Transform closetItemTransform = null;
+			float closestDistance = Single.MaxValue;
+			Transform closestItemTransform = null;
 			for (int i = 0; i < this.ageGateItemList.Count; i++) 
 			{
 				float itemDistance = Mathf.Abs (this.ageGateItemList [i].transform.position.y - this.dragRolerTrans.position.y);
-				if (itemDistance < realDistance) 
+				if (itemDistance < closestDistance) 
 				{
-					realDistance = itemDistance;
-					closetItemTransform = this.ageGateItemList [i].transform;
+					closestDistance = itemDistance;
+					closestItemTransform = this.ageGateItemList [i].transform;
 				}
 			}
-			this.dragRolerTrans.position = closetItemTransform.position;
+			this.dragRolerTrans.position = closestItemTransform.position;
 			this.dragToScrollitems = true;
 	}
 
@@ -414,22 +414,22 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 
 	void SetCurAge()
 	{
-		float realDistance = Single.MaxValue;
-		GameObject realObj = null;
+		float closestDistance = Single.MaxValue;
+		GameObject closestItem = null;
 		for (int i = 0; i < this.ageGateItemList.Count; i++) 
 		{
 			float itemDistance = Mathf.Abs (this.ageGateItemList [i].transform.localPosition.y);
-			if (itemDistance < realDistance) 
+			if (itemDistance < closestDistance) 
 			{
-				realDistance = itemDistance;
-				realObj = this.ageGateItemList [i];
+				closestDistance = itemDistance;
+				closestItem = this.ageGateItemList [i];
 			}
 		}
-		if (realObj == null) 
+		if (closestItem == null) 
 		{
 			return;
 		}
-		this.curAge = realObj.GetComponent<GameAgeGateDragView> ().targetAge;
+		this.curAge = closestItem.GetComponent<GameAgeGateDragView> ().targetAge;
 		// OK stays blocked while the placeholder row, with age -1, is centered.
 		this.disableOkButton.SetActive (curAge < 0);
 	}
