@@ -38,8 +38,8 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 	public float dragScrollSpeed = 15;
 
 	private Camera uiCamera;
-	private Vector3 lastDragPos = Vector2.zero;
-	private Vector2 startDragPos = Vector3.zero;
+	private Vector3 lastDragPos = Vector3.zero;
+	private Vector2 startDragPos = Vector2.zero;
 	public float dragFactor = 10;
 
 	float limitPosY;
@@ -144,7 +144,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 	private void AppearView()
 	{
 		scaleParent.transform.localScale = Vector3.zero;
-		var seq = LeanTween.scale (scaleParent, Vector3.one, 0.4f).setIgnoreTimeScale (true).setEase (LeanTweenType.easeOutBack);
+		LeanTween.scale (scaleParent, Vector3.one, 0.4f).setIgnoreTimeScale (true).setEase (LeanTweenType.easeOutBack);
 	}
 
 	public void DisappearView()
@@ -164,7 +164,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 		this.curAge = -1;
 		for (int age = this.minAge; age <= this.maxAge; age++) 
 		{
-			GameObject item = GameObject.Instantiate(itemPrefab) as GameObject;
+			GameObject item = GameObject.Instantiate(itemPrefab);
 			item.name = itemPrefab.name + "_" + age.ToString ();
 			item.transform.SetParent (this.itemUIParent);
 			item.transform.localScale = Vector3.one;
@@ -367,7 +367,7 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 		// Color fades fully within one row of center while scale shrinks over two rows; e.g. at 60
 		// units with itemSizeY 60, alpha factor 1 and scale 1.2.
 		float alphaLerp = Mathf.Clamp (Mathf.Abs(pItem.transform.localPosition.y) / this.itemSizeY , 0f, 1f);
-		float scaleLerp = Mathf.Clamp (Mathf.Abs(pItem.transform.localPosition.y) / ((2)*this.itemSizeY ), 0f, 1f);
+		float scaleLerp = Mathf.Clamp (Mathf.Abs(pItem.transform.localPosition.y) / (2*this.itemSizeY ), 0f, 1f);
 		 Vector3 scale = bigScale - ((bigScale - smallScale)* scaleLerp );
 
 		pItem.transform.localScale = scale;
