@@ -303,17 +303,17 @@ namespace Game
         /// </summary>
         public static string GetCoinsBallance(int coins)
         {
-            int num1 = 50;
-            int num2 = 500;
-            if (coins <= num1)
-                return string.Format("0_{0}", num1);
-            int sNumber = num1 * num2;
-            if (coins > sNumber)
-                return string.Format("{0}+", sNumber);
+            int bandSize = 50;
+            int bandCount = 500;
+            if (coins <= bandSize)
+                return string.Format("0_{0}", bandSize);
+            int bandLimit = bandSize * bandCount;
+            if (coins > bandLimit)
+                return string.Format("{0}+", bandLimit);
             // Decrementing first keeps band edges inclusive, so 100 falls in "51_100".
             --coins;
-            int t = coins / num1 * num1;
-            return string.Format("{0}_{1}", t + 1, t + num1);
+            int bandStart = coins / bandSize * bandSize;
+            return string.Format("{0}_{1}", bandStart + 1, bandStart + bandSize);
         }
 
         public string GetCurCoinBallance()
@@ -351,16 +351,16 @@ namespace Game
         /// </summary>
         public GameRoleDB roleInfos(GameRoleID pGameRoleID)
         {
-            GameRoleDB info = roleStateModel.roleDB.Find(delegate (GameRoleDB info2)
+            GameRoleDB info = roleStateModel.roleDB.Find(delegate (GameRoleDB role)
             {
-                return info2.roleID == pGameRoleID;
+                return role.roleID == pGameRoleID;
             });
             if (info == null)
             {
                 info = new GameRoleDB();
-                GameRoleDB basicInfo = roleStateModel.roleBaiscDB.Find(delegate (GameRoleDB _info)
+                GameRoleDB basicInfo = roleStateModel.roleBaiscDB.Find(delegate (GameRoleDB role)
                 {
-                    return _info.roleID == pGameRoleID;
+                    return role.roleID == pGameRoleID;
                 });
                 // If no basic preset exists for the ID, SetRoleDB reads from null and throws.
                 roleStateModel.roleDB.Add(SetRoleDB(info, basicInfo));
@@ -374,16 +374,16 @@ namespace Game
         /// </summary>
         public GameRoleDB roleBasicInfos(GameRoleID pGameRoleID, bool isCreate = false)
         {
-            GameRoleDB info = roleStateModel.roleBaiscDB.Find(delegate (GameRoleDB info2)
+            GameRoleDB info = roleStateModel.roleBaiscDB.Find(delegate (GameRoleDB role)
             {
-                return info2.roleID == pGameRoleID;
+                return role.roleID == pGameRoleID;
             });
             //修改玩家信息时用，每次修改后就重新载入人物头像
             if (isCreate)
             {
-                GameRoleDB oldInfo = roleStateModel.roleDB.Find(delegate (GameRoleDB info3)
+                GameRoleDB oldInfo = roleStateModel.roleDB.Find(delegate (GameRoleDB role)
                 {
-                    return info3.roleID == pGameRoleID;
+                    return role.roleID == pGameRoleID;
                 });
                 if (oldInfo != null)
                 {
