@@ -222,8 +222,7 @@ public static class TallenorStoryDialogDB
 	public static TallenorStoryDialogDataModel CharacterData(StoryPerfabType pType,string[] pTexts)
 	{
 		// No name is set, so it stays empty.
-		TallenorStoryDialogDataModel tTempModel = TallenorStoryDialogDB.RoleData ("StoryCharacter",pType,pTexts);
-		return tTempModel;
+		return TallenorStoryDialogDB.RoleData ("StoryCharacter",pType,pTexts);
 	}
 
 	public static TallenorStoryDialogDataModel KissData(string[] pTexts)

@@ -63,8 +63,7 @@ public class PausePopup : TallenorGenericPopupBase
         // Greys out and disables the home button when leaving the scene is not allowed.
         if (!CanSwitchScene)
         {
-            Image[] componentsInChildren = homeButton.gameObject.GetComponentsInChildren<Image>();
-            foreach (Image image in componentsInChildren)
+            foreach (Image image in homeButton.gameObject.GetComponentsInChildren<Image>())
             {
                 image.color = new Color(0.5f, 0.5f, 0.5f, 1f);
             }

@@ -54,7 +54,7 @@ public class TallenorScrollDragButtonOverride : TallenorScrollDragButton {
 			{
 				m_DragTrans.SetSiblingIndex (1000);
 				m_DragTrans.SetParent (m_ScrollView.DragRootObj.transform);
-				m_DragTrans.position =  CCTool.GetScreenToUIWorldPos(eventData.position);;
+				m_DragTrans.position =  CCTool.GetScreenToUIWorldPos(eventData.position);
 				OnStartDarg();
 			}
 		}

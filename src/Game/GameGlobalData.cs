@@ -271,10 +271,7 @@ namespace Game
 
         public string GetFromOtherValue()
         {
-            string buttonName = string.Empty;
-            buttonName = GetSceneNameLock(BackToSceneID, CurSceneID, IsFlurrySceneLocked(CurSceneID));
-
-            return buttonName;
+            return GetSceneNameLock(BackToSceneID, CurSceneID, IsFlurrySceneLocked(CurSceneID));
         }
 
 

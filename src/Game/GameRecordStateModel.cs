@@ -22,9 +22,7 @@ namespace Game
         {
             get
             {
-                bool result = false;
-
-                return result;
+                return false;
             }
             
         }
