@@ -87,16 +87,16 @@ public class ProgressBarControl : GameView
 
         // 让UI跟随3D物体移动(将3D物体坐标转为屏幕坐标，再将屏幕坐标转换为UI下坐标)  
         // 但此方法存在问题：当3D物体被移动出屏幕显示范围时。UI反而会移动到设置开始位置附近  
-        Vector3 mprogressPos = mModelCamera.WorldToScreenPoint(flowTransform.position);
+        Vector3 screenPos = mModelCamera.WorldToScreenPoint(flowTransform.position);
 
-		Vector3 mUIpos = mUICamera.ScreenToWorldPoint (mprogressPos);
+		Vector3 uiPos = mUICamera.ScreenToWorldPoint (screenPos);
 
 		float curDistance = Mathf.Abs (mModelCamera.transform.position.z - _flowTransform.position.z);
 		// Grows when the target moves closer than at assignment, e.g. 10 then 5 gives 2, doubling
 		// the vertical offset.
-		float offset = distance / curDistance;
-		Vector3 offsetPos = new Vector3 (offerset.x, offerset.y * offset, offerset.z);
-		transform.position = mUIpos + offsetPos;
+		float offsetScale = distance / curDistance;
+		Vector3 offsetPos = new Vector3 (offerset.x, offerset.y * offsetScale, offerset.z);
+		transform.position = uiPos + offsetPos;
 	}
 
 	public void setProgressPrecent(int precent)

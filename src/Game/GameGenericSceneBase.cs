@@ -152,8 +152,8 @@ namespace Game {
 		 
 		private void PlaySceneBgMusic()
 		{
-			GameAudioData aData = audioData as GameAudioData;
-			TallenorAudio.PlayBgMusic(aData.GetSceneBgMusicID(m_SceneID));
+			GameAudioData gameAudioData = audioData as GameAudioData;
+			TallenorAudio.PlayBgMusic(gameAudioData.GetSceneBgMusicID(m_SceneID));
 		}
 		 
 		
