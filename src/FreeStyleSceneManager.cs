@@ -586,7 +586,7 @@ public class FreeStyleSceneManager : GameGenericSceneBase
     {
         if (pButtonName.Equals("PauseButton"))
         {
-            PausePopup.CreatePapupPopup();
+            PausePopup.CreatePausePopup();
         }
         else if (pButtonName.Equals("Console"))
         {
@@ -612,13 +612,13 @@ public class FreeStyleSceneManager : GameGenericSceneBase
 
     protected override void OnBackButtonClick()
     {
-        PausePopup.CreatePapupPopup();
+        PausePopup.CreatePausePopup();
     }
     void ShowPausePopup()
     {
         if (isGameing)
         {
-            PausePopup.CreatePapupPopup();
+            PausePopup.CreatePausePopup();
         }
     }
     #endregion

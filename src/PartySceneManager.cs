@@ -113,7 +113,7 @@ public class PartySceneManager : Game.GameGenericSceneBase {
 	protected override void OnButtonClickWithButtonName (TallenorUINormalButton button, string pButtonName)
 	{
 		if (pButtonName.Equals ("PauseButton")) {
-			PausePopup.CreatePapupPopup();
+			PausePopup.CreatePausePopup();
 		}else{
 			base.OnButtonClickWithButtonName (button, pButtonName);
 		}
@@ -134,14 +134,14 @@ public class PartySceneManager : Game.GameGenericSceneBase {
 	protected override void OnBackButtonClick ()
 	{
 		if (!TallenorMainController.isPopupShowing) {
-			PausePopup.CreatePapupPopup();
+			PausePopup.CreatePausePopup();
 		}
 	}
 
 	void OnApplicationPause (bool pause)
 	{
 		if (pause && IsShowPause) {
-			PausePopup.CreatePapupPopup();
+			PausePopup.CreatePausePopup();
 		}
 	}
 

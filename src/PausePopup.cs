@@ -25,7 +25,7 @@ public class PausePopup : TallenorGenericPopupBase
 
     private static Dictionary<string, int> bur;
 
-    public static void CreatePapupPopup()
+    public static void CreatePausePopup()
     {
         // Nothing opens while another popup is already showing.
         if (!TallenorMainController.isPopupShowing)

@@ -132,7 +132,7 @@ namespace Game.Tests
         public void BackPressClosesTheTopPopupOnly()
         {
             StartGame();
-            PausePopup.CreatePapupPopup();
+            PausePopup.CreatePausePopup();
             TallenorMainController.ShowPopup("Panel_RateUSPop", IModalMaskType.Masked);
             Player.Step(15);
 
