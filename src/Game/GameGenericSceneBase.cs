@@ -54,8 +54,7 @@ namespace Game {
 		
 		protected override void RemoveListeners()
 		{
-			// Listeners are removed in the reverse order they were added, before the base removes
-			// its own.
+			// Listeners are removed before the base removes its own.
 			finishedStarCompleteSignal.RemoveListener (SceneComplete);
 			locationClosedSignal.RemoveListener (OnLocationClosed);
 			popupCloseSignal.RemoveListener (OnPopupClose);
