@@ -57,7 +57,7 @@ namespace Game
 				case "Later":
 					// Later takes the same path as close, so the service gets a Close result.
 					closeClickName = "Later";
-					this.CloseBtnClick();
+					CloseBtnClick();
 					break;
 
 				case "RateNow":
