@@ -390,16 +390,16 @@ public class GameAgeGateManagerView : TallenorGenericPopupBase
 	{
 		if (this.m_TempCurItem == null) 
 		{
-			float lastLocalPosY = int.MaxValue;
+			float closestLocalPosY = int.MaxValue;
 
 			foreach (GameObject item in this.ageGateItemList) 
 			{
 				float itemLocalPosY = Mathf.Abs(item.transform.localPosition.y);
-				if (itemLocalPosY >= lastLocalPosY) 
+				if (itemLocalPosY >= closestLocalPosY) 
 				{
 					continue;
 				}
-				lastLocalPosY = itemLocalPosY;
+				closestLocalPosY = itemLocalPosY;
 				this.m_TempCurItem = item;
 			}
 		}
