@@ -128,22 +128,22 @@ namespace Game
         /// </summary>
         private void CheckoutMusic(GameObject pItem)
         {
-            float num;
+            float distance;
             if (this.m_TempCurItem == null)
             {
-                num = int.MaxValue;
-                foreach (GameObject obj2 in this.ageGateItemList)
+                distance = int.MaxValue;
+                foreach (GameObject item in this.ageGateItemList)
                 {
-                    float num2 = Mathf.Abs(obj2.transform.localPosition.y);
-                    if (num2 < num)
+                    float itemDistance = Mathf.Abs(item.transform.localPosition.y);
+                    if (itemDistance < distance)
                     {
-                        num = num2;
-                        this.m_TempCurItem = obj2;
+                        distance = itemDistance;
+                        this.m_TempCurItem = item;
                     }
                 }
             }
-            num = Mathf.Abs(pItem.transform.localPosition.y);
-            if ((num < (this.itemSizeY * 0.2f)) && (pItem != this.m_TempCurItem))
+            distance = Mathf.Abs(pItem.transform.localPosition.y);
+            if ((distance < (this.itemSizeY * 0.2f)) && (pItem != this.m_TempCurItem))
             {
                 this.m_TempCurItem = pItem;
                 TallenorAudio.PlayOnTarget(this.m_TempCurItem, "sound_effect/spa_11_cucumber_", false);
@@ -245,9 +245,9 @@ namespace Game
             string itemPrefabsPath = this.MakeupData.GetCategoryData(category).m_ItemPrefabsPath;
             int textureIndex = MakeupRoleData.Instance.GetTextureIndex(category);
             this.m_ButtonList.Clear();
-            foreach (GameObject obj2 in this.ageGateItemList)
+            foreach (GameObject item in this.ageGateItemList)
             {
-                UnityEngine.Object.Destroy(obj2);
+                UnityEngine.Object.Destroy(item);
             }
             this.ageGateItemList.Clear();
             if (itemList != null)
@@ -267,9 +267,9 @@ namespace Game
                     button.SetUnselected();
                 }
             }
-            MakeupClearButton button2 = MakeupClearButton.CreateClearButton(this.m_ItemScrollTransRoot.transform);
-            button2.SetData(category);
-            this.InitAgeItems(button2.transform);
+            MakeupClearButton clearButton = MakeupClearButton.CreateClearButton(this.m_ItemScrollTransRoot.transform);
+            clearButton.SetData(category);
+            this.InitAgeItems(clearButton.transform);
             this.m_ItemScrollTransRoot.InitSize();
             this.m_ItemScrollTransRoot.SetGridEnable(true);
         }
@@ -281,36 +281,36 @@ namespace Game
             // gave the helper.
             if (this.clickToScrollItems)
             {
-                Vector3 position = this.dragRolerTrans.position;
+                Vector3 preRolerPos = this.dragRolerTrans.position;
                 this.dragRolerTrans.localPosition = Vector3.Lerp(this.dragRolerTrans.localPosition, Vector3.zero, Time.deltaTime * this.clickScrollSpeed);
                 if (Mathf.Abs(this.dragRolerTrans.localPosition.y) < 0.05f)
                 {
                     this.dragRolerTrans.localPosition = Vector3.zero;
                     this.clickToScrollItems = false;
                 }
-                float num = this.dragRolerTrans.position.y - position.y;
+                float distance = this.dragRolerTrans.position.y - preRolerPos.y;
                 for (int j = 0; j < this.ageGateItemList.Count; j++)
                 {
-                    GameObject obj2;
-                    (obj2 = this.ageGateItemList[j]).transform.position = obj2.transform.position + (Vector3.up * num);
+                    GameObject item;
+                    (item = this.ageGateItemList[j]).transform.position = item.transform.position + (Vector3.up * distance);
                     this.CheckoutItemPos(this.ageGateItemList[j]);
                 }
             }
             // Same easing after a drag, towards offsetPos, with a looser 0.5 snap.
             if (this.dragToScrollitems)
             {
-                Vector3 vector2 = this.dragRolerTrans.position;
+                Vector3 preRolerPos = this.dragRolerTrans.position;
                 this.dragRolerTrans.localPosition = Vector3.Lerp(this.dragRolerTrans.localPosition, Vector3.zero + this.offsetPos, Time.deltaTime * this.dragScrollSpeed);
                 if (Mathf.Abs(this.dragRolerTrans.localPosition.y) < 0.5f)
                 {
                     this.dragRolerTrans.localPosition = Vector3.zero + this.offsetPos;
                     this.dragToScrollitems = false;
                 }
-                float num2 = this.dragRolerTrans.position.y - vector2.y;
+                float distance = this.dragRolerTrans.position.y - preRolerPos.y;
                 for (int i = 0; i < this.ageGateItemList.Count; i++)
                 {
-                    GameObject obj3;
-                    (obj3 = this.ageGateItemList[i]).transform.position = obj3.transform.position + (Vector3.up * num2);
+                    GameObject item;
+                    (item = this.ageGateItemList[i]).transform.position = item.transform.position + (Vector3.up * distance);
                     this.CheckoutItemPos(this.ageGateItemList[i]);
                 }
             }
@@ -363,8 +363,8 @@ namespace Game
             }
             // Up moves the helper down one item. The ease in Update then carries every entry up
             // one item.
-            Vector3 vector = pIsUp ? (Vector3.down * this.itemSizeY) : (Vector3.up * this.itemSizeY);
-            this.dragRolerTrans.localPosition += vector;
+            Vector3 distance = pIsUp ? (Vector3.down * this.itemSizeY) : (Vector3.up * this.itemSizeY);
+            this.dragRolerTrans.localPosition += distance;
             // Cleared so the drag ease and the click ease never run in the same frame.
             this.dragToScrollitems = false;
             this.clickToScrollItems = true;
@@ -386,22 +386,22 @@ namespace Game
             // The last pointer delta sets the fling: a delta.y of 3 puts the helper at local y
             // -30.
             this.dragEndSpeed = eventData.delta.y * this.dragFactor;
-            Vector3 vector = Vector3.down * this.dragEndSpeed;
-            this.dragRolerTrans.localPosition = vector;
-            float maxValue = float.MaxValue;
-            Transform transform = null;
+            Vector3 distance = Vector3.down * this.dragEndSpeed;
+            this.dragRolerTrans.localPosition = distance;
+            float minDistance = float.MaxValue;
+            Transform next = null;
             // The helper jumps to the entry nearest the fling point, so the following ease brings
             // that entry to the helper's rest position.
             for (int i = 0; i < this.ageGateItemList.Count; i++)
             {
-                float num3 = Mathf.Abs(this.ageGateItemList[i].transform.position.y - this.dragRolerTrans.position.y);
-                if (num3 < maxValue)
+                float disV = Mathf.Abs(this.ageGateItemList[i].transform.position.y - this.dragRolerTrans.position.y);
+                if (disV < minDistance)
                 {
-                    maxValue = num3;
-                    transform = this.ageGateItemList[i].transform;
+                    minDistance = disV;
+                    next = this.ageGateItemList[i].transform;
                 }
             }
-            this.dragRolerTrans.position = transform.position;
+            this.dragRolerTrans.position = next.position;
             // Entries are ordered top to bottom, so clamping between index 1 and Count-2 keeps the
             // first and last entries out of the centre. A lone clear button is not clamped.
             if (this.ageGateItemList.Count > 1 && this.dragRolerTrans.position.y > this.ageGateItemList[1].transform.position.y)
@@ -430,13 +430,13 @@ namespace Game
             // position. Advancing recrodPos keeps each step incremental.
             if (!this.isDragItems)
             {
-                GameObject obj2;
-                Vector3 vector = this.uiCamera.ScreenToWorldPoint(this.recrodPos);
-                Vector3 vector2 = this.uiCamera.ScreenToWorldPoint(eventData.position);
-                Vector3 vector3 = Vector3.up * (vector2.y - vector.y);
+                GameObject item;
+                Vector3 preScreenPoint = this.uiCamera.ScreenToWorldPoint(this.recrodPos);
+                Vector3 currentScreenPoint = this.uiCamera.ScreenToWorldPoint(eventData.position);
+                Vector3 distance = Vector3.up * (currentScreenPoint.y - preScreenPoint.y);
                 for (int i = 0; i < this.ageGateItemList.Count; i++)
                 {
-                    (obj2 = this.ageGateItemList[i]).transform.position = obj2.transform.position + vector3;
+                    (item = this.ageGateItemList[i]).transform.position = item.transform.position + distance;
                     this.CheckoutItemPos(this.ageGateItemList[i]);
                     this.SetItemScaleAndColor(this.ageGateItemList[i]);
                 }
@@ -470,12 +470,12 @@ namespace Game
         /// </summary>
         private void SetItemScaleAndColor(GameObject pItem)
         {
-            Vector3 vector = Vector3.one * 1f;
-            Vector3 vector2 = Vector3.one * 0.8f;
-            float t = Mathf.Clamp(Mathf.Abs(pItem.transform.localPosition.y) / this.itemSizeY, 0f, 1f);
-            Vector3 vector3 = vector - ((vector - vector2) * t);
-            pItem.transform.localScale = vector3;
-            if (vector3.x >= 0.95f)
+            Vector3 originScale = Vector3.one * 1f;
+            Vector3 targetScale = Vector3.one * 0.8f;
+            float lerp = Mathf.Clamp(Mathf.Abs(pItem.transform.localPosition.y) / this.itemSizeY, 0f, 1f);
+            Vector3 itemScale = originScale - ((originScale - targetScale) * lerp);
+            pItem.transform.localScale = itemScale;
+            if (itemScale.x >= 0.95f)
             {
                 pItem.transform.SetAsLastSibling();
             }
