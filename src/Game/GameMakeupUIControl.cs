@@ -190,7 +190,7 @@ namespace Game
         private void InitAgeItems(Transform button)
         {
             this.ageGateItemList.Add(button.gameObject);
-            button.transform.localPosition = (Vector3.up * this.itemSizeY) * ((float) (2 - this.ageGateItemList.Count));
+            button.transform.localPosition = (Vector3.up * this.itemSizeY) * (2 - this.ageGateItemList.Count);
             this.CheckoutItemPos(button.gameObject);
             button.GetComponent<DragItem>().onBeginDragSignal.AddListener(new Action<PointerEventData>(this.onBeginDragEvent));
             button.GetComponent<DragItem>().onDragSignal.AddListener(new Action<PointerEventData>(this.onDragEvent));
@@ -291,8 +291,7 @@ namespace Game
                 float distance = this.dragRolerTrans.position.y - preRolerPos.y;
                 for (int j = 0; j < this.ageGateItemList.Count; j++)
                 {
-                    GameObject item;
-                    (item = this.ageGateItemList[j]).transform.position = item.transform.position + (Vector3.up * distance);
+                    this.ageGateItemList[j].transform.position += Vector3.up * distance;
                     this.CheckoutItemPos(this.ageGateItemList[j]);
                 }
             }
@@ -309,8 +308,7 @@ namespace Game
                 float distance = this.dragRolerTrans.position.y - preRolerPos.y;
                 for (int i = 0; i < this.ageGateItemList.Count; i++)
                 {
-                    GameObject item;
-                    (item = this.ageGateItemList[i]).transform.position = item.transform.position + (Vector3.up * distance);
+                    this.ageGateItemList[i].transform.position += Vector3.up * distance;
                     this.CheckoutItemPos(this.ageGateItemList[i]);
                 }
             }
@@ -430,13 +428,12 @@ namespace Game
             // position. Advancing recrodPos keeps each step incremental.
             if (!this.isDragItems)
             {
-                GameObject item;
                 Vector3 preScreenPoint = this.uiCamera.ScreenToWorldPoint(this.recrodPos);
                 Vector3 currentScreenPoint = this.uiCamera.ScreenToWorldPoint(eventData.position);
                 Vector3 distance = Vector3.up * (currentScreenPoint.y - preScreenPoint.y);
                 for (int i = 0; i < this.ageGateItemList.Count; i++)
                 {
-                    (item = this.ageGateItemList[i]).transform.position = item.transform.position + distance;
+                    this.ageGateItemList[i].transform.position += distance;
                     this.CheckoutItemPos(this.ageGateItemList[i]);
                     this.SetItemScaleAndColor(this.ageGateItemList[i]);
                 }
