@@ -71,19 +71,19 @@ namespace Game
         {
             get
             {
-                return this.m_ButtonList;
+                return m_ButtonList;
             }
         }
 
         protected override void AddListeners()
         {
             base.AddListeners();
-            this.categoryClickSignal.AddListener(new Action<MakeupCategoryButton>(this.OnCategoryClick));
+            categoryClickSignal.AddListener(OnCategoryClick);
         }
 
         protected override void RemoveListeners()
         {
-            this.categoryClickSignal.RemoveListener(new Action<MakeupCategoryButton>(this.OnCategoryClick));
+            categoryClickSignal.RemoveListener(OnCategoryClick);
             base.RemoveListeners();
         }
 
@@ -97,28 +97,28 @@ namespace Game
         {
             if (pItem.transform.name.Contains("_001"))
             {
-                if (pItem.transform.localPosition.y < (this.itemSizeY + 10f))
+                if (pItem.transform.localPosition.y < (itemSizeY + 10f))
                 {
-                    this.isUpPresent = true;
-                    this.UpArrow.color = Color.gray;
+                    isUpPresent = true;
+                    UpArrow.color = Color.gray;
                 }
                 else
                 {
-                    this.isUpPresent = false;
-                    this.UpArrow.color = Color.white;
+                    isUpPresent = false;
+                    UpArrow.color = Color.white;
                 }
-                if (pItem.transform.localPosition.y > (this.totalLengthY - ((this.itemSizeY * 2f) + 10f)))
+                if (pItem.transform.localPosition.y > (totalLengthY - ((itemSizeY * 2f) + 10f)))
                 {
-                    this.isDownPresent = true;
-                    this.DownArrow.color = Color.gray;
+                    isDownPresent = true;
+                    DownArrow.color = Color.gray;
                 }
                 else
                 {
-                    this.isDownPresent = false;
-                    this.DownArrow.color = Color.white;
+                    isDownPresent = false;
+                    DownArrow.color = Color.white;
                 }
             }
-            this.SetItemScaleAndColor(pItem);
+            SetItemScaleAndColor(pItem);
         }
 
         /// <summary>
@@ -129,24 +129,24 @@ namespace Game
         private void CheckoutMusic(GameObject pItem)
         {
             float distance;
-            if (this.m_TempCurItem == null)
+            if (m_TempCurItem == null)
             {
                 distance = int.MaxValue;
-                foreach (GameObject item in this.ageGateItemList)
+                foreach (GameObject item in ageGateItemList)
                 {
                     float itemDistance = Mathf.Abs(item.transform.localPosition.y);
                     if (itemDistance < distance)
                     {
                         distance = itemDistance;
-                        this.m_TempCurItem = item;
+                        m_TempCurItem = item;
                     }
                 }
             }
             distance = Mathf.Abs(pItem.transform.localPosition.y);
-            if ((distance < (this.itemSizeY * 0.2f)) && (pItem != this.m_TempCurItem))
+            if ((distance < (itemSizeY * 0.2f)) && (pItem != m_TempCurItem))
             {
-                this.m_TempCurItem = pItem;
-                TallenorAudio.PlayOnTarget(this.m_TempCurItem, "sound_effect/spa_11_cucumber_", false);
+                m_TempCurItem = pItem;
+                TallenorAudio.PlayOnTarget(m_TempCurItem, "sound_effect/spa_11_cucumber_", false);
             }
         }
 
@@ -157,7 +157,7 @@ namespace Game
         protected override void OnRegister()
         {
             base.OnRegister();
-            this.itemUIParent = this.scrollRect.transform;
+            itemUIParent = scrollRect.transform;
         }
 
         /// <summary>
@@ -166,19 +166,19 @@ namespace Game
         /// </summary>
         protected override void OnUnRegister()
         {
-            this.scrollRect = null;
-            for (int i = 0; i < this.ageGateItemList.Count; i++)
+            scrollRect = null;
+            for (int i = 0; i < ageGateItemList.Count; i++)
             {
-                this.ageGateItemList[i].GetComponent<DragItem>().onBeginDragSignal.RemoveListener(new Action<PointerEventData>(this.onBeginDragEvent));
-                this.ageGateItemList[i].GetComponent<DragItem>().onDragSignal.RemoveListener(new Action<PointerEventData>(this.onDragEvent));
-                this.ageGateItemList[i].GetComponent<DragItem>().onEndDragSignal.RemoveListener(new Action<PointerEventData>(this.onEndDragEvent));
+                ageGateItemList[i].GetComponent<DragItem>().onBeginDragSignal.RemoveListener(onBeginDragEvent);
+                ageGateItemList[i].GetComponent<DragItem>().onDragSignal.RemoveListener(onDragEvent);
+                ageGateItemList[i].GetComponent<DragItem>().onEndDragSignal.RemoveListener(onEndDragEvent);
             }
             base.OnUnRegister();
         }
 
         public void Init()
         {
-            this.InitCategory();
+            InitCategory();
         }
 
         /// <summary>
@@ -189,18 +189,18 @@ namespace Game
         /// </summary>
         private void InitAgeItems(Transform button)
         {
-            this.ageGateItemList.Add(button.gameObject);
-            button.transform.localPosition = (Vector3.up * this.itemSizeY) * (2 - this.ageGateItemList.Count);
-            this.CheckoutItemPos(button.gameObject);
-            button.GetComponent<DragItem>().onBeginDragSignal.AddListener(new Action<PointerEventData>(this.onBeginDragEvent));
-            button.GetComponent<DragItem>().onDragSignal.AddListener(new Action<PointerEventData>(this.onDragEvent));
-            button.GetComponent<DragItem>().onEndDragSignal.AddListener(new Action<PointerEventData>(this.onEndDragEvent));
-            this.limitPosY = ((this.ageGateItemList.Count + 2) * this.itemSizeY) * 0.5f;
-            this.totalLengthY = (this.ageGateItemList.Count * this.itemSizeY) + 1f;
-            this.dragRolerTrans.localPosition = Vector3.zero;
-            for (int i = 0; i < this.ageGateItemList.Count; i++)
+            ageGateItemList.Add(button.gameObject);
+            button.transform.localPosition = (Vector3.up * itemSizeY) * (2 - ageGateItemList.Count);
+            CheckoutItemPos(button.gameObject);
+            button.GetComponent<DragItem>().onBeginDragSignal.AddListener(onBeginDragEvent);
+            button.GetComponent<DragItem>().onDragSignal.AddListener(onDragEvent);
+            button.GetComponent<DragItem>().onEndDragSignal.AddListener(onEndDragEvent);
+            limitPosY = ((ageGateItemList.Count + 2) * itemSizeY) * 0.5f;
+            totalLengthY = (ageGateItemList.Count * itemSizeY) + 1f;
+            dragRolerTrans.localPosition = Vector3.zero;
+            for (int i = 0; i < ageGateItemList.Count; i++)
             {
-                this.CheckoutItemPos(this.ageGateItemList[i]);
+                CheckoutItemPos(ageGateItemList[i]);
             }
         }
 
@@ -211,13 +211,13 @@ namespace Game
         private void InitCategory()
         {
             MakeupCategoryButton pButton = null;
-            List<TallenorMakeupCategoryData> categoryList = this.MakeupData.GetCategoryList();
+            List<TallenorMakeupCategoryData> categoryList = MakeupData.GetCategoryList();
             for (int i = 0; i < categoryList.Count; i++)
             {
                 TallenorMakeupCategoryData data2 = categoryList[i];
                 if ((data2.Category != TallenorMakeupCategory.Eyebrow) && (data2.Category != TallenorMakeupCategory.Eyecolor))
                 {
-                    MakeupCategoryButton button2 = MakeupCategoryButton.Create(categoryList[i], this.m_CatagoryScrollTransRoot.GridGroup.transform);
+                    MakeupCategoryButton button2 = MakeupCategoryButton.Create(categoryList[i], m_CatagoryScrollTransRoot.GridGroup.transform);
                     if (pButton == null)
                     {
                         pButton = button2;
@@ -226,10 +226,10 @@ namespace Game
                     button2.InitLockState(isLock);
                 }
             }
-            this.m_CatagoryScrollTransRoot.InitSize();
+            m_CatagoryScrollTransRoot.InitSize();
             if (pButton != null)
             {
-                this.categoryClickSignal.Dispatch(pButton);
+                categoryClickSignal.Dispatch(pButton);
             }
         }
 
@@ -240,38 +240,38 @@ namespace Game
         /// </summary>
         private void InitCategoryItems(TallenorMakeupCategory category)
         {
-            this.m_ItemScrollTransRoot.GridGroup.SetInfo(GameMakeupData.GetGridInfo(category));
-            List<TallenorMakeupItemData> itemList = this.MakeupData.GetItemList(category);
-            string itemPrefabsPath = this.MakeupData.GetCategoryData(category).m_ItemPrefabsPath;
+            m_ItemScrollTransRoot.GridGroup.SetInfo(GameMakeupData.GetGridInfo(category));
+            List<TallenorMakeupItemData> itemList = MakeupData.GetItemList(category);
+            string itemPrefabsPath = MakeupData.GetCategoryData(category).m_ItemPrefabsPath;
             int textureIndex = MakeupRoleData.Instance.GetTextureIndex(category);
-            this.m_ButtonList.Clear();
-            foreach (GameObject item in this.ageGateItemList)
+            m_ButtonList.Clear();
+            foreach (GameObject item in ageGateItemList)
             {
                 UnityEngine.Object.Destroy(item);
             }
-            this.ageGateItemList.Clear();
+            ageGateItemList.Clear();
             if (itemList != null)
             {
                 for (int i = 0; i < itemList.Count; i++)
                 {
                     TallenorMakeupItemData data = itemList[i];
-                    MakeupItemButton button = MakeupItemButton.Create(itemPrefabsPath, this.m_ItemScrollTransRoot.transform);
+                    MakeupItemButton button = MakeupItemButton.Create(itemPrefabsPath, m_ItemScrollTransRoot.transform);
                     button.InitInfo(data);
-                    this.m_ButtonList.Add(button);
-                    this.InitAgeItems(button.transform);
+                    m_ButtonList.Add(button);
+                    InitAgeItems(button.transform);
                     if (data.m_Index == textureIndex)
                     {
-                        this.m_MakeupControl.SetSelectButton(button);
+                        m_MakeupControl.SetSelectButton(button);
                         continue;
                     }
                     button.SetUnselected();
                 }
             }
-            MakeupClearButton clearButton = MakeupClearButton.CreateClearButton(this.m_ItemScrollTransRoot.transform);
+            MakeupClearButton clearButton = MakeupClearButton.CreateClearButton(m_ItemScrollTransRoot.transform);
             clearButton.SetData(category);
-            this.InitAgeItems(clearButton.transform);
-            this.m_ItemScrollTransRoot.InitSize();
-            this.m_ItemScrollTransRoot.SetGridEnable(true);
+            InitAgeItems(clearButton.transform);
+            m_ItemScrollTransRoot.InitSize();
+            m_ItemScrollTransRoot.SetGridEnable(true);
         }
 
         private void Update()
@@ -279,58 +279,58 @@ namespace Game
             // The helper eases back to zero and each entry moves by the same world-space step.
             // Over the whole ease the entries therefore travel exactly the offset an arrow press
             // gave the helper.
-            if (this.clickToScrollItems)
+            if (clickToScrollItems)
             {
-                Vector3 preRolerPos = this.dragRolerTrans.position;
-                this.dragRolerTrans.localPosition = Vector3.Lerp(this.dragRolerTrans.localPosition, Vector3.zero, Time.deltaTime * this.clickScrollSpeed);
-                if (Mathf.Abs(this.dragRolerTrans.localPosition.y) < 0.05f)
+                Vector3 preRolerPos = dragRolerTrans.position;
+                dragRolerTrans.localPosition = Vector3.Lerp(dragRolerTrans.localPosition, Vector3.zero, Time.deltaTime * clickScrollSpeed);
+                if (Mathf.Abs(dragRolerTrans.localPosition.y) < 0.05f)
                 {
-                    this.dragRolerTrans.localPosition = Vector3.zero;
-                    this.clickToScrollItems = false;
+                    dragRolerTrans.localPosition = Vector3.zero;
+                    clickToScrollItems = false;
                 }
-                float distance = this.dragRolerTrans.position.y - preRolerPos.y;
-                for (int j = 0; j < this.ageGateItemList.Count; j++)
+                float distance = dragRolerTrans.position.y - preRolerPos.y;
+                for (int j = 0; j < ageGateItemList.Count; j++)
                 {
-                    this.ageGateItemList[j].transform.position += Vector3.up * distance;
-                    this.CheckoutItemPos(this.ageGateItemList[j]);
+                    ageGateItemList[j].transform.position += Vector3.up * distance;
+                    CheckoutItemPos(ageGateItemList[j]);
                 }
             }
             // Same easing after a drag, towards offsetPos, with a looser 0.5 snap.
-            if (this.dragToScrollitems)
+            if (dragToScrollitems)
             {
-                Vector3 preRolerPos = this.dragRolerTrans.position;
-                this.dragRolerTrans.localPosition = Vector3.Lerp(this.dragRolerTrans.localPosition, Vector3.zero + this.offsetPos, Time.deltaTime * this.dragScrollSpeed);
-                if (Mathf.Abs(this.dragRolerTrans.localPosition.y) < 0.5f)
+                Vector3 preRolerPos = dragRolerTrans.position;
+                dragRolerTrans.localPosition = Vector3.Lerp(dragRolerTrans.localPosition, Vector3.zero + offsetPos, Time.deltaTime * dragScrollSpeed);
+                if (Mathf.Abs(dragRolerTrans.localPosition.y) < 0.5f)
                 {
-                    this.dragRolerTrans.localPosition = Vector3.zero + this.offsetPos;
-                    this.dragToScrollitems = false;
+                    dragRolerTrans.localPosition = Vector3.zero + offsetPos;
+                    dragToScrollitems = false;
                 }
-                float distance = this.dragRolerTrans.position.y - preRolerPos.y;
-                for (int i = 0; i < this.ageGateItemList.Count; i++)
+                float distance = dragRolerTrans.position.y - preRolerPos.y;
+                for (int i = 0; i < ageGateItemList.Count; i++)
                 {
-                    this.ageGateItemList[i].transform.position += Vector3.up * distance;
-                    this.CheckoutItemPos(this.ageGateItemList[i]);
+                    ageGateItemList[i].transform.position += Vector3.up * distance;
+                    CheckoutItemPos(ageGateItemList[i]);
                 }
             }
             // B and N set and clear isMouseOut, which zeroes the next drag's fling.
             if (Input.GetKeyDown(KeyCode.B))
             {
-                this.isMouseOut = true;
+                isMouseOut = true;
             }
             if (Input.GetKeyDown(KeyCode.N))
             {
-                this.isMouseOut = false;
+                isMouseOut = false;
             }
-            this.CkeckPoles();
+            CkeckPoles();
         }
 
         private void AppearView()
         {
             // Slides scaleParent down to -768 in 0.3 s, then back to 0 in another 0.3 s.
-            LeanTween.moveLocalY(this.scaleParent, -768f, 0.3f).setOnComplete(new Action(() =>
+            LeanTween.moveLocalY(scaleParent, -768f, 0.3f).setOnComplete(() =>
             {
-                LeanTween.moveLocalY(this.scaleParent, 0f, 0.3f);
-            }));
+                LeanTween.moveLocalY(scaleParent, 0f, 0.3f);
+            });
         }
 
         protected override void Start()
@@ -338,125 +338,125 @@ namespace Game
             base.Start();
             // Drag positions are converted with this camera, so drags must not arrive before Start
             // has run.
-            this.uiCamera = this.imageBgUI.GetComponent<Image>().canvas.worldCamera;
+            uiCamera = imageBgUI.GetComponent<Image>().canvas.worldCamera;
         }
 
         public void onClickArrawButton(bool pIsUp)
         {
-            if (this.isDelayBack)
+            if (isDelayBack)
             {
                 return;
             }
             // The 0.2 s cooldown starts before the limit checks, so even a blocked press locks out
             // presses for 0.2 s.
-            base.StartCoroutine(this.DelayBack());
+            StartCoroutine(DelayBack());
             Debug.LogError("新按钮");
-            if (!pIsUp && this.isUpPresent)
+            if (!pIsUp && isUpPresent)
             {
                 return;
             }
-            if (pIsUp && this.isDownPresent)
+            if (pIsUp && isDownPresent)
             {
                 return;
             }
             // Up moves the helper down one item. The ease in Update then carries every entry up
             // one item.
-            Vector3 distance = pIsUp ? (Vector3.down * this.itemSizeY) : (Vector3.up * this.itemSizeY);
-            this.dragRolerTrans.localPosition += distance;
+            Vector3 distance = pIsUp ? (Vector3.down * itemSizeY) : (Vector3.up * itemSizeY);
+            dragRolerTrans.localPosition += distance;
             // Cleared so the drag ease and the click ease never run in the same frame.
-            this.dragToScrollitems = false;
-            this.clickToScrollItems = true;
+            dragToScrollitems = false;
+            clickToScrollItems = true;
         }
 
         private void onEndDragEvent(PointerEventData eventData)
         {
             // isMouseOut affects only one drag end. Otherwise dragFactor is reset to 10,
             // overwriting any inspector value.
-            if (this.isMouseOut)
+            if (isMouseOut)
             {
-                this.dragFactor = 0f;
-                this.isMouseOut = false;
+                dragFactor = 0f;
+                isMouseOut = false;
             }
             else
             {
-                this.dragFactor = 10f;
+                dragFactor = 10f;
             }
             // The last pointer delta sets the fling: a delta.y of 3 puts the helper at local y
             // -30.
-            this.dragEndSpeed = eventData.delta.y * this.dragFactor;
-            Vector3 distance = Vector3.down * this.dragEndSpeed;
-            this.dragRolerTrans.localPosition = distance;
+            dragEndSpeed = eventData.delta.y * dragFactor;
+            Vector3 distance = Vector3.down * dragEndSpeed;
+            dragRolerTrans.localPosition = distance;
             float minDistance = float.MaxValue;
             Transform next = null;
             // The helper jumps to the entry nearest the fling point, so the following ease brings
             // that entry to the helper's rest position.
-            for (int i = 0; i < this.ageGateItemList.Count; i++)
+            for (int i = 0; i < ageGateItemList.Count; i++)
             {
-                float disV = Mathf.Abs(this.ageGateItemList[i].transform.position.y - this.dragRolerTrans.position.y);
+                float disV = Mathf.Abs(ageGateItemList[i].transform.position.y - dragRolerTrans.position.y);
                 if (disV < minDistance)
                 {
                     minDistance = disV;
-                    next = this.ageGateItemList[i].transform;
+                    next = ageGateItemList[i].transform;
                 }
             }
-            this.dragRolerTrans.position = next.position;
+            dragRolerTrans.position = next.position;
             // Entries are ordered top to bottom, so clamping between index 1 and Count-2 keeps the
             // first and last entries out of the centre. A lone clear button is not clamped.
-            if (this.ageGateItemList.Count > 1 && this.dragRolerTrans.position.y > this.ageGateItemList[1].transform.position.y)
+            if (ageGateItemList.Count > 1 && dragRolerTrans.position.y > ageGateItemList[1].transform.position.y)
             {
-                this.dragRolerTrans.position = this.ageGateItemList[1].transform.position;
+                dragRolerTrans.position = ageGateItemList[1].transform.position;
             }
-            if (this.ageGateItemList.Count > 1 && this.dragRolerTrans.position.y < this.ageGateItemList[this.ageGateItemList.Count - 2].transform.position.y)
+            if (ageGateItemList.Count > 1 && dragRolerTrans.position.y < ageGateItemList[ageGateItemList.Count - 2].transform.position.y)
             {
-                this.dragRolerTrans.position = this.ageGateItemList[this.ageGateItemList.Count - 2].transform.position;
+                dragRolerTrans.position = ageGateItemList[ageGateItemList.Count - 2].transform.position;
             }
-            this.dragToScrollitems = true;
+            dragToScrollitems = true;
         }
 
         private void onBeginDragEvent(PointerEventData eventData)
         {
-            this.dragToScrollitems = false;
-            this.clickToScrollItems = false;
-            this.recrodPos = eventData.position;
-            this.startDragPos = eventData.position;
-            this.startTime = Time.time;
+            dragToScrollitems = false;
+            clickToScrollItems = false;
+            recrodPos = eventData.position;
+            startDragPos = eventData.position;
+            startTime = Time.time;
         }
 
         private void onDragEvent(PointerEventData eventData)
         {
             // Moves all entries by the vertical world distance since the previous pointer
             // position. Advancing recrodPos keeps each step incremental.
-            if (!this.isDragItems)
+            if (!isDragItems)
             {
-                Vector3 preScreenPoint = this.uiCamera.ScreenToWorldPoint(this.recrodPos);
-                Vector3 currentScreenPoint = this.uiCamera.ScreenToWorldPoint(eventData.position);
+                Vector3 preScreenPoint = uiCamera.ScreenToWorldPoint(recrodPos);
+                Vector3 currentScreenPoint = uiCamera.ScreenToWorldPoint(eventData.position);
                 Vector3 distance = Vector3.up * (currentScreenPoint.y - preScreenPoint.y);
-                for (int i = 0; i < this.ageGateItemList.Count; i++)
+                for (int i = 0; i < ageGateItemList.Count; i++)
                 {
-                    this.ageGateItemList[i].transform.position += distance;
-                    this.CheckoutItemPos(this.ageGateItemList[i]);
-                    this.SetItemScaleAndColor(this.ageGateItemList[i]);
+                    ageGateItemList[i].transform.position += distance;
+                    CheckoutItemPos(ageGateItemList[i]);
+                    SetItemScaleAndColor(ageGateItemList[i]);
                 }
-                this.recrodPos = eventData.position;
+                recrodPos = eventData.position;
             }
         }
 
         private IEnumerator DelayBack()
         {
-            this.isDelayBack = true;
+            isDelayBack = true;
             yield return new WaitForSeconds(0.2f);
-            this.isDelayBack = false;
+            isDelayBack = false;
         }
 
         private void OnCategoryClick(MakeupCategoryButton pButton)
         {
             Debug.LogError("------>Category按钮触发");
             // Clicking the category already shown does nothing.
-            if (this.m_CurCategoryButton != pButton)
+            if (m_CurCategoryButton != pButton)
             {
-                this.m_CurCategoryButton = pButton;
-                base.StartCoroutine(this.UpdateItemList(pButton.CategoryData));
-                this.m_MakeupControl.SetCategoryData(pButton.CategoryData);
+                m_CurCategoryButton = pButton;
+                StartCoroutine(UpdateItemList(pButton.CategoryData));
+                m_MakeupControl.SetCategoryData(pButton.CategoryData);
             }
         }
 
@@ -469,7 +469,7 @@ namespace Game
         {
             Vector3 originScale = Vector3.one * 1f;
             Vector3 targetScale = Vector3.one * 0.8f;
-            float lerp = Mathf.Clamp(Mathf.Abs(pItem.transform.localPosition.y) / this.itemSizeY, 0f, 1f);
+            float lerp = Mathf.Clamp(Mathf.Abs(pItem.transform.localPosition.y) / itemSizeY, 0f, 1f);
             Vector3 itemScale = originScale - ((originScale - targetScale) * lerp);
             pItem.transform.localScale = itemScale;
             if (itemScale.x >= 0.95f)
@@ -484,21 +484,21 @@ namespace Game
         /// </summary>
         private IEnumerator UpdateItemList(TallenorMakeupCategoryData data)
         {
-            this.AppearView();
+            AppearView();
             TallenorMainController.Instance.TouchEnable = false;
-            this.m_ItemScrollTransRoot.ScrollRect.enabled = false;
+            m_ItemScrollTransRoot.ScrollRect.enabled = false;
             // The 0.3 s wait matches the slide, so the grid is cleared only after it has moved
             // out.
-            CCAction.MoveLocalY(this.m_ItemScrollTransRoot.GridGroup.gameObject, -768f, 0.3f, LeanTweenType.linear);
+            CCAction.MoveLocalY(m_ItemScrollTransRoot.GridGroup.gameObject, -768f, 0.3f, LeanTweenType.linear);
             yield return new WaitForSeconds(0.3f);
-            this.m_ItemScrollTransRoot.Clear();
+            m_ItemScrollTransRoot.Clear();
             yield return new WaitForEndOfFrame();
-            this.InitCategoryItems(data.Category);
+            InitCategoryItems(data.Category);
             yield return new WaitForEndOfFrame();
-            this.m_ItemScrollTransRoot.ScrollRect.enabled = true;
+            m_ItemScrollTransRoot.ScrollRect.enabled = true;
             yield return new WaitForSeconds(0.1f);
             // Disabling the GridLayoutGroup stops it from repositioning its children afterwards.
-            this.m_ItemGrid.GetComponent<GridLayoutGroup>().enabled = false;
+            m_ItemGrid.GetComponent<GridLayoutGroup>().enabled = false;
             TallenorMainController.Instance.TouchEnable = true;
         }
     }
