@@ -20,15 +20,15 @@ public class MakeupNewControl : TallenorMakeupControl
     protected override void AddListeners()
     {
         base.AddListeners();
-        this.makeupItemClickSignal.AddListener(new Action<MakeupItemButton>(this.OnMakeupItemClick));
-        this.itemDragStartSignal.AddListener(new Action<MakeupItemButton>(this.OnItemDragStart));
+        this.makeupItemClickSignal.AddListener(this.OnMakeupItemClick);
+        this.itemDragStartSignal.AddListener(this.OnItemDragStart);
     }
 
     protected override void RemoveListeners()
     {
         base.RemoveListeners();
-        this.makeupItemClickSignal.RemoveListener(new Action<MakeupItemButton>(this.OnMakeupItemClick));
-        this.itemDragStartSignal.RemoveListener(new Action<MakeupItemButton>(this.OnItemDragStart));
+        this.makeupItemClickSignal.RemoveListener(this.OnMakeupItemClick);
+        this.itemDragStartSignal.RemoveListener(this.OnItemDragStart);
     }
 
     /// <summary>
@@ -38,18 +38,18 @@ public class MakeupNewControl : TallenorMakeupControl
     public static void ChangeMakeupTexture(TallenorRoleEntity pRole, TallenorMakeupCategory category, int pIndx)
     {
         UnityEngine.Material material;
-        Texture textured;
+        Texture texture;
         if (category == TallenorMakeupCategory.Eyebrow)
         {
             material = pRole.Body.GetRenderer(TallenorRoleRendererID.EyeBrow).material;
-            textured = Resources.Load<Texture>($"texture/eyebrow/eyebrow_{pIndx + 1:d3}");
+            texture = Resources.Load<Texture>($"texture/eyebrow/eyebrow_{pIndx + 1:d3}");
         }
         else
         {
             material = pRole.Body.GetRenderer(TallenorRoleRendererID.EyeBall).material;
-            textured = Resources.Load<Texture>($"texture/eye/eye_{pIndx + 1:d3}");
+            texture = Resources.Load<Texture>($"texture/eye/eye_{pIndx + 1:d3}");
         }
-        material.mainTexture = UnityEngine.Object.Instantiate(textured);
+        material.mainTexture = UnityEngine.Object.Instantiate(texture);
     }
 
     public bool IsRoleMakeuped()
@@ -99,7 +99,7 @@ public class MakeupNewControl : TallenorMakeupControl
     /// </summary>
     protected override void OnClear(TallenorMakeupCategory _category)
     {
-        if (!(this.m_UIControl == null))
+        if (this.m_UIControl != null)
         {
             base.OnClear(_category);
             MakeupRoleData.Instance.SetData(_category, 0);
