@@ -285,14 +285,14 @@ public class HairSalonRoleControl : TabTale.GameView {
     {
         // Auto-switch is applied even when the clip below is not played.
         roleControl.CurRole.Animation.SetAutoSwithEnable(autoSwitch);
-        // The object casts force reference comparison against the shared HairSalonData entries.
+        // Clips are compared by reference against the shared HairSalonData entries.
         // Standby always plays. Any other clip is dropped while Look or Mirror01 is playing.
-        if ((object)animationD == (object)HairSalonData.Instance.CA_Salon_Standby01)
+        if (animationD == HairSalonData.Instance.CA_Salon_Standby01)
         {
             roleControl.CurRole.Animation.Play(animationD);
         }
-        else if ((object)roleControl.CurRole.Animation.CurrAnimData != (object)HairSalonData.Instance.CA_Salon_Look &&
-            (object)roleControl.CurRole.Animation.CurrAnimData != (object)HairSalonData.Instance.CA_Salon_Mirror01)
+        else if (roleControl.CurRole.Animation.CurrAnimData != HairSalonData.Instance.CA_Salon_Look &&
+            roleControl.CurRole.Animation.CurrAnimData != HairSalonData.Instance.CA_Salon_Mirror01)
         {
             roleControl.CurRole.Animation.Play(animationD);
         }
