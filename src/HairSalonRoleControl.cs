@@ -217,10 +217,10 @@ public class HairSalonRoleControl : TabTale.GameView {
                 // m_HairRenderer is set only here. SetHairColor depends on this callback having
                 // run.
                 m_HairRenderer = modelSet.ItemRenderers[0];
-                var c1 = m_HairRenderer.material.GetColor("_Hue");
+                var hue = m_HairRenderer.material.GetColor("_Hue");
                 // Only the alpha of _Hue is cleared. Its RGB is kept.
-                c1.a = 0f;
-                m_HairRenderer.material.SetColor("_Hue", c1);
+                hue.a = 0f;
+                m_HairRenderer.material.SetColor("_Hue", hue);
             }
         );
 
@@ -281,20 +281,20 @@ public class HairSalonRoleControl : TabTale.GameView {
         base.OnUnRegister();
     }
 
-    void ControlPlayHairAnimation(CCAnimationData animationD, bool autoSwitch)
+    void ControlPlayHairAnimation(CCAnimationData animationData, bool autoSwitch)
     {
         // Auto-switch is applied even when the clip below is not played.
         roleControl.CurRole.Animation.SetAutoSwithEnable(autoSwitch);
         // Clips are compared by reference against the shared HairSalonData entries.
         // Standby always plays. Any other clip is dropped while Look or Mirror01 is playing.
-        if (animationD == HairSalonData.Instance.CA_Salon_Standby01)
+        if (animationData == HairSalonData.Instance.CA_Salon_Standby01)
         {
-            roleControl.CurRole.Animation.Play(animationD);
+            roleControl.CurRole.Animation.Play(animationData);
         }
         else if (roleControl.CurRole.Animation.CurrAnimData != HairSalonData.Instance.CA_Salon_Look &&
             roleControl.CurRole.Animation.CurrAnimData != HairSalonData.Instance.CA_Salon_Mirror01)
         {
-            roleControl.CurRole.Animation.Play(animationD);
+            roleControl.CurRole.Animation.Play(animationData);
         }
     }
 

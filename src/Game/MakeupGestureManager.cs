@@ -53,7 +53,7 @@ public class MakeupGestureManager : GameView
         makeupGestureMove.stop();
     }
 
-    private void OnSceneUP(FingerUpEvent downEvent)
+    private void OnSceneUP(FingerUpEvent upEvent)
     {
 
         StartCoroutine(StartKeepTime());
@@ -105,18 +105,18 @@ public class MakeupGestureManager : GameView
     /// </summary>
     private Transform InitStartPosition()
     {
-        float dis = 1000000f;
-        Transform trans = null;
+        float minDistance = 1000000f;
+        Transform nearest = null;
         foreach (MakeupItemButton itemButton in itemDataList)
         {
-            float dis2 = Mathf.Abs(this.gameObject.transform.position.y - itemButton.transform.position.y);
-            if(dis2 < dis)
+            float distance = Mathf.Abs(this.gameObject.transform.position.y - itemButton.transform.position.y);
+            if(distance < minDistance)
             {
-                dis = dis2;
-                trans = itemButton.transform;
+                minDistance = distance;
+                nearest = itemButton.transform;
             }
         }
-        return trans;
+        return nearest;
     }
 }
 }
