@@ -94,9 +94,9 @@ public class SpaCategoryControl : GameView
 		// stopped only when leaving that step.
 		if(m_SelectedButton != null && m_SelectedButton.Category == SpaCategory.Nosestrip)
 		{
-			SpaNosestripControl nosesctrip = GameObject.FindObjectOfType<SpaNosestripControl>();
-			if(nosesctrip!= null)
-				nosesctrip.StopsGuide();
+			SpaNosestripControl nosestrip = GameObject.FindObjectOfType<SpaNosestripControl>();
+			if(nosestrip!= null)
+				nosestrip.StopsGuide();
 		}
 		m_SelectedButton = button;
 		
@@ -261,8 +261,8 @@ public class SpaCategoryControl : GameView
 
 			if(m_Category == SpaCategory.Nosestrip)
 			{
-				SpaNosestripControl nosesctrip = GameObject.FindObjectOfType<SpaNosestripControl>();
-				nosesctrip.StopsGuide();
+				SpaNosestripControl nosestrip = GameObject.FindObjectOfType<SpaNosestripControl>();
+				nosestrip.StopsGuide();
 			}
 			if (m_Category == SpaCategory.Pouch)
 				SpaData.CharacterControl.HidePouchGuide ();

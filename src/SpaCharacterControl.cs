@@ -45,11 +45,11 @@ public class SpaCharacterControl : GameView
 		}
 	}
 
-	public void Init (string name, GameRoleID roldID)
+	public void Init (string name, GameRoleID roleID)
 	{
 		m_SpaData = SpaData.Instance;
 		finishList = new List<SpaCategory> ();
-		InitCharacter (name, roldID);
+		InitCharacter (name, roleID);
 		// The texture is unloaded right after the brush is built, so the brush must not depend on
 		// the loaded asset afterward.
 		Texture2D brush = Resources.Load<Texture2D> ("brush/brush");
@@ -61,7 +61,7 @@ public class SpaCharacterControl : GameView
     private Vector3 localPosition = new Vector3(0.0f, -0.02f, 0.0f);
 	private Vector3 oriEulerAngles = new Vector3 (0, 0, 0);
 
-	private void InitCharacter (string charName, GameRoleID roldID)
+	private void InitCharacter (string charName, GameRoleID roleID)
 	{
 	  // Always uses the first main role's config; the name argument is not used.
 	  var defaultMainRole = gameGlobalData.MainRoleNames[0];
@@ -79,7 +79,7 @@ public class SpaCharacterControl : GameView
                 role.Dress.SetDressItemsActiveByCoverLayer(TallenorDressCoverLayer.Top_Underwear, false);
                 role.Dress.AddDressItem("towel");
         
-        shapingRoleData.SetRoleData (role, roldID, false);
+        shapingRoleData.SetRoleData (role, roleID, false);
 		role.transform.SetParent (transform);
 		role.transform.localPosition = localPosition;
 		role.transform.localEulerAngles = new Vector3 (0, 0, 0);

@@ -19,9 +19,9 @@ public class SpaGuide : MonoBehaviour {
         {
             icon.SetActive(true);
         }
-        foreach (int count in list)
+        foreach (int index in list)
         {
-            m_Icons[count].SetActive(false);
+            m_Icons[index].SetActive(false);
         }
     }
 

@@ -16,13 +16,13 @@ public class SpaMaskControl : MonoBehaviour
 	[SerializeField]
 	private SpaTrayView m_TrayPrefab;
 
-	private SpaPlateControl m_PlantControl;
+	private SpaPlateControl m_PlateControl;
 	private SpaTrayView m_Tray;
 	private SpaPasteButton[] m_Cucumbers;
 
 	void Start ()
 	{
-		m_PlantControl = GetComponentInParent<SpaPlateControl> ();
+		m_PlateControl = GetComponentInParent<SpaPlateControl> ();
 			
 
 		m_Cucumbers = GetComponentsInChildren<SpaPasteButton> ();
@@ -79,7 +79,7 @@ public class SpaMaskControl : MonoBehaviour
 				m_Tray = null;
 			});
 		}
-		m_PlantControl.nozzle.Show ();
+		m_PlateControl.nozzle.Show ();
 	}
 
 	/// <summary>
@@ -95,9 +95,9 @@ public class SpaMaskControl : MonoBehaviour
 		if (m_finisehd)
 			return;
 		m_finisehd = true;
-		m_PlantControl.Hide ();
+		m_PlateControl.Hide ();
 		GameObject trayObject = GameObject.Instantiate<GameObject> (m_TrayPrefab.gameObject);
-		trayObject.transform.SetParent (m_PlantControl.transform.parent, false);
+		trayObject.transform.SetParent (m_PlateControl.transform.parent, false);
 		// As first sibling, the tray draws behind its siblings.
 		trayObject.transform.SetAsFirstSibling();
 		m_Tray = trayObject.GetComponent<SpaTrayView> ();
