@@ -65,7 +65,7 @@ public class ClinicItemView : TallenorUIDragButton {
 
     public Vector3 offset;
 
-    private Vector3 bounsDefaulePanel;
+    private Vector3 bounsPanelPos;
 
     [SerializeField]
     private int SickCount = 1;//一个工具喂给几个病人,目前都是一个病人
@@ -100,7 +100,7 @@ public class ClinicItemView : TallenorUIDragButton {
         {
             // Captured once on Start; the Perspective panel is put back at this world position on
             // press and on every drag move.
-            bounsDefaulePanel = bounsPanel.transform.position;
+            bounsPanelPos = bounsPanel.transform.position;
         }
 
         clinicData.AddTreatItems(itemID, this.gameObject);
@@ -167,7 +167,7 @@ public class ClinicItemView : TallenorUIDragButton {
             m_DragTrans.localPosition -= offset;
                 if (itemID == GameClinicItemId.Perspective )
                 {
-                    bounsPanel.transform.position = bounsDefaulePanel;
+                    bounsPanel.transform.position = bounsPanelPos;
                 }
         }
         //抬起
@@ -221,16 +221,16 @@ public class ClinicItemView : TallenorUIDragButton {
         // Symptoms are hit-tested only while this tool is not yet marked complete.
         if (!clinicData.GetClinicItemState(itemID) )
         {
-            List<ClinicSickItemView> sickItemData = CCCollider.GetComponents<ClinicSickItemView>(TallenorMainController.UICamera, TallenorMainController.UICamera.WorldToScreenPoint(trigger.transform.position));
+            List<ClinicSickItemView> sickItems = CCCollider.GetComponents<ClinicSickItemView>(TallenorMainController.UICamera, TallenorMainController.UICamera.WorldToScreenPoint(trigger.transform.position));
             clinicHandSignal.Dispatch(false);
-            if (sickItemData != null && sickItemData.Count > 0)
+            if (sickItems != null && sickItems.Count > 0)
             {
-                for (int i = 0; i < sickItemData.Count; i++)
+                for (int i = 0; i < sickItems.Count; i++)
                 {
                     //触发到目标病症
-                    if (sickItemData[i].itemId == itemID )
+                    if (sickItems[i].itemId == itemID )
                     {
-                        OnHitCurePos(sickItemData[i]);
+                        OnHitCurePos(sickItems[i]);
                         break;
                     }
                 }
@@ -238,7 +238,7 @@ public class ClinicItemView : TallenorUIDragButton {
         }
         if (itemID == GameClinicItemId.Perspective)
         {
-            bounsPanel.transform.position = bounsDefaulePanel;
+            bounsPanel.transform.position = bounsPanelPos;
         }
     }
     protected override void OnCCDragEnd(PointerEventData eventData)
@@ -366,30 +366,30 @@ public class ClinicItemView : TallenorUIDragButton {
     /// <summary>
     /// 修改透明度-淡出
     /// </summary>
-    private void ClearScarAndHurtProgress(ClinicSickItemView SickItemData)
+    private void ClearScarAndHurtProgress(ClinicSickItemView sickItem)
     {
-        Color TempColor = SickItemData.woundObj.transform.GetComponent<Renderer>().material.color;
+        Color woundColor = sickItem.woundObj.transform.GetComponent<Renderer>().material.color;
         // Alpha drops by speed * deltaTime per call. With speed 5 at 60 fps that is about 0.083,
         // so about 11 overlapping frames take it from 1 to 0.1.
-        TempColor.a -= speed * Time.deltaTime;
-        TempColor.a = Mathf.Clamp(TempColor.a, 0.0f, 1.0f);
-        SickItemData.woundObj.GetComponent<Renderer>().material.color = TempColor;
+        woundColor.a -= speed * Time.deltaTime;
+        woundColor.a = Mathf.Clamp(woundColor.a, 0.0f, 1.0f);
+        sickItem.woundObj.GetComponent<Renderer>().material.color = woundColor;
 
         // Below 0.1 the wound counts as cleared: alpha is forced to 0, a star effect spawns and
         // the symptom is destroyed.
-        if (TempColor.a <= 0.1f)
+        if (woundColor.a <= 0.1f)
         {
-            TempColor.a = 0.0f;
-            SickItemData.woundObj.GetComponent<Renderer>().material.color = TempColor;
-            GameObject starPar = TallenorLoad.Instantiate(starParPerfab, SickItemData.transform.parent, TallenorLoad.TransStayOption.Local);
-            starPar.transform.localPosition = SickItemData.transform.localPosition;
+            woundColor.a = 0.0f;
+            sickItem.woundObj.GetComponent<Renderer>().material.color = woundColor;
+            GameObject starPar = TallenorLoad.Instantiate(starParPerfab, sickItem.transform.parent, TallenorLoad.TransStayOption.Local);
+            starPar.transform.localPosition = sickItem.transform.localPosition;
             starPar.transform.localScale = Vector3.one;
             TallenorAudio.PlayOnTarget(starPar, Game.TallenorAudioID.Button_Click_03);
-            Destroy(SickItemData.gameObject);
+            Destroy(sickItem.gameObject);
             cureSickCount++;
             // After the first cotton cure, the held swab's sprite is swapped for one loaded from
             // Resources.
-            if (cureSickCount == 1 && SickItemData.itemId == GameClinicItemId.Cotton )
+            if (cureSickCount == 1 && sickItem.itemId == GameClinicItemId.Cotton )
             {
                 m_DragTrans.GetComponentInChildren<UnityEngine.UI.Image>().sprite = Resources.Load<Sprite>("cotton_swab_1");
             }

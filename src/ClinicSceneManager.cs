@@ -207,8 +207,8 @@ public class ClinicSceneManager : GameGenericSceneBase
         base.initCharacter();
         // The patient is built from the first main role, placed under the chair's parent and
         // dressed in hair plus the hospital gown.
-        Pair<GameRoleID, string> MainRole = gameGlobalData.MainRoleNames[0];
-        clinicModel = roleControl.CreateTempRole(gameGlobalData.GetRoleConfigID(MainRole.First), MainRole.Second, chairObj.transform.parent, false);
+        Pair<GameRoleID, string> mainRole = gameGlobalData.MainRoleNames[0];
+        clinicModel = roleControl.CreateTempRole(gameGlobalData.GetRoleConfigID(mainRole.First), mainRole.Second, chairObj.transform.parent, false);
         clinicModel.Dress.AddDressItem(CurRole.Dress.GetDressIdsByCategory("hair"));//配置中获取头发
         clinicModel.Dress.AddDressItem(new List<string> { "hospital_dress_001", "body_all" });
         shapingRoleData.SetRoleData(clinicModel, GameRoleID.Tallenor);
@@ -232,9 +232,9 @@ public class ClinicSceneManager : GameGenericSceneBase
             yield return new WaitForEndOfFrame();
         }
         ClinicWoundPosView[] posViews = FindObjectsOfType<ClinicWoundPosView>();
-        foreach (ClinicWoundPosView temp in posViews)
+        foreach (ClinicWoundPosView posView in posViews)
         {
-            temp.SetPosition(clinicModel);
+            posView.SetPosition(clinicModel);
         }
     }
     /// <summary>
@@ -246,18 +246,18 @@ public class ClinicSceneManager : GameGenericSceneBase
         headMaterial = TallenorLoad.InstantiateOrCreateAssets<Material>("head_red");
         if (faceMaterial != null && headMaterial != null)
         {
-            TallenorDressItemModelSet temp = clinicModel.Dress.GetDressItem("head");
+            TallenorDressItemModelSet head = clinicModel.Dress.GetDressItem("head");
             // Two slots are added after the head renderer's own materials: face red, then head
             // red. For example, 3 existing materials put face at 3 and head at 4.
-            Material[] mat = new Material[temp.ItemRenderers[0].materials.Length + 2];
-            for (int i = 0; i < temp.ItemRenderers[0].materials.Length; i++)
+            Material[] materials = new Material[head.ItemRenderers[0].materials.Length + 2];
+            for (int i = 0; i < head.ItemRenderers[0].materials.Length; i++)
             {
-                mat[i] = temp.ItemRenderers[0].materials[i];
+                materials[i] = head.ItemRenderers[0].materials[i];
             }
-            mat[mat.Length - 1] = headMaterial;
-            mat[mat.Length - 2] = faceMaterial;
+            materials[materials.Length - 1] = headMaterial;
+            materials[materials.Length - 2] = faceMaterial;
 
-            temp.ItemRenderers[0].materials = mat;
+            head.ItemRenderers[0].materials = materials;
         }
 
     }
