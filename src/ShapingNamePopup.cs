@@ -27,11 +27,11 @@ public class ShapingNamePopup : TallenorGenericPopupBase {
             case TallenorUIButtonID.Popup_Save: //ApplyBtnClick
                 // Reads the upper-cased label text, not the raw input, so the saved name is always
                 // upper case.
-                string name = m_Text.text;
-                globalData.curRoleInfos.name = name;
+                string newName = m_Text.text;
+                globalData.curRoleInfos.name = newName;
                 // The name is saved before the signal goes out, so listeners see the stored value.
                 globalData.SaveRoleInfos();
-				shapingNameChangeSignal.Dispatch(name);
+				shapingNameChangeSignal.Dispatch(newName);
 				CloseBtnClick();
 				break;
 		default:

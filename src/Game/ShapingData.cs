@@ -285,31 +285,31 @@ namespace Game
         public static GridInfo GetGridInfo(ShapingCategory category)
         {
 
-            GridInfo gI;
-            gI = new GridInfo();
+            GridInfo gridInfo;
+            gridInfo = new GridInfo();
             switch (category)
             {
                 case ShapingCategory.Eyebrow:
                     {
-                        gI.padding = new RectOffset(0, 0, 25, 25);
-                        gI.cellSize = new Vector2(210f, 180f);
-                        gI.spacing = new Vector2(0, 0f);
+                        gridInfo.padding = new RectOffset(0, 0, 25, 25);
+                        gridInfo.cellSize = new Vector2(210f, 180f);
+                        gridInfo.spacing = new Vector2(0, 0f);
                     }
                     break;
                 case ShapingCategory.Eyecolor:
                     {
-                        gI.padding = new RectOffset(0, 0, 25, 25);
-                        gI.cellSize = new Vector2(210f, 180f);
-                        gI.spacing = new Vector2(0, 0f);
+                        gridInfo.padding = new RectOffset(0, 0, 25, 25);
+                        gridInfo.cellSize = new Vector2(210f, 180f);
+                        gridInfo.spacing = new Vector2(0, 0f);
                     }
                     break;
                 default:
-                    gI.padding = new RectOffset(0, 0, 25, 25);
-                    gI.cellSize = new Vector2(210f, 180f);
-                    gI.spacing = new Vector2(0, 0f);
+                    gridInfo.padding = new RectOffset(0, 0, 25, 25);
+                    gridInfo.cellSize = new Vector2(210f, 180f);
+                    gridInfo.spacing = new Vector2(0, 0f);
                     break;
             }
-            return gI;
+            return gridInfo;
         }
     }
 }

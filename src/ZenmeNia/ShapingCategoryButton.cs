@@ -44,9 +44,9 @@ namespace ZenmeNia
         public static ShapingCategoryButton Create(ShapingCategoryData data, Transform parent)
         {
             // Loaded from a prefab under the given parent, then filled from the category data.
-            ShapingCategoryButton g = TallenorLoad.Instantiate<ShapingCategoryButton>(DefaultShapingCategoryPath, parent, TallenorLoad.TransStayOption.Non);
-            g.InitInfo(data);
-            return g;
+            ShapingCategoryButton button = TallenorLoad.Instantiate<ShapingCategoryButton>(DefaultShapingCategoryPath, parent, TallenorLoad.TransStayOption.Non);
+            button.InitInfo(data);
+            return button;
         }
 
         private void InitInfo(ShapingCategoryData data)
