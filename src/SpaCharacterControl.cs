@@ -201,7 +201,6 @@ public class SpaCharacterControl : GameView
 	{
 		string pimpleTexName = "Spa/pimple_001";
 		Texture2D pimple = Resources.Load (pimpleTexName, typeof(Texture)) as Texture2D;
-		Texture2D mask = Texture2D.whiteTexture;
 		m_MainPaintKit.SetCurrentCanvasLayer (SpaCategory.Pimple.GetPaintLayer ());
 		m_MainPaintKit.CurrentBrush = new TallenorMakeupBrush (pimple);
 		// The same positions are painted on both the Pimple and PimpleSwab layers, so each step
@@ -217,7 +216,6 @@ public class SpaCharacterControl : GameView
 
 		pimpleTexName = "Spa/pimple_002";
 		pimple = Resources.Load (pimpleTexName, typeof(Texture)) as Texture2D;
-		mask = Texture2D.whiteTexture;
 		m_MainPaintKit.SetCurrentCanvasLayer (SpaCategory.PimpleSwab.GetPaintLayer ());
 		m_MainPaintKit.CurrentBrush = new TallenorMakeupBrush (pimple);
 		m_MainPaintKit.CurrentPattern = new TallenorMakeupPattern (pimple, TallenorMakeupPattern.FillMode.BrushArea);

@@ -184,7 +184,6 @@ public class HairSalonUIControl : GameView
 	{
         this.AppearView();
 		m_ItemScroll.ScrollRect.enabled = false;
-		RectTransform rectTrans = m_ItemScroll.GridGroup.GetComponent<RectTransform>();
         CCAction.MoveLocalY(m_ItemScroll.GridGroup.gameObject, -1675f, 0.3f);
 		yield return new WaitForSeconds(0.3f);
 		
