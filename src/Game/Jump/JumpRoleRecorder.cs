@@ -157,8 +157,8 @@ namespace Game.Jump
 
         private void RecordFrameInfo()
         {
-            // Frames are skipped while the game is paused, so a pause leaves a gap in the timeline
-            // rather than repeated frames.
+            // Frames are skipped while the game is paused; scaled time stands still then, so a pause
+            // leaves neither a gap in the timeline nor repeated frames.
             if (!_isRecording || Time.timeScale <= 0)
             {
                 return;

@@ -56,7 +56,7 @@ namespace Game.Jump
             // Displayed with its sign flipped relative to Power, one decimal place.
             _powerText.text = string.Format("{0:N1}", -_wind.Power);
             // Lerps by the factor's size then reapplies its sign. With range -65..-90 and factor
-            // 0.5 the offset is -77.5, so a factor of 0 snaps to 0, not -65.
+            // 0.5 the offset is -77.5; the sign of 0 is 1, so a factor of 0 gives -65.
             var offsetAngle = Mathf.Sign(_wind.PowerFactor) * Mathf.Lerp(_pointerOffsetRange.From, _pointerOffsetRange.To, Mathf.Abs(_wind.PowerFactor));
             _pointerTrans.localEulerAngles = new Vector3(0f, 0f, _pointerBaseAngle + offsetAngle);
         }
